@@ -5,7 +5,7 @@ namespace Docs.Excel
   /// <summary>
   /// Raised when record data cannot be parsed.
   /// </summary>
-  internal class ExcelDataFormatException : ExcelException
+  internal partial class ExcelDataFormatException : ExcelException
   {
     public ExcelDataFormatException(string Message)
       : base(Message)

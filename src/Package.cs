@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-
+using ICSharpCode.SharpZipLib.Zip;
 using System.Text;
 
 namespace Docs.Excel
