@@ -337,10 +337,10 @@ namespace Docs.Excel
                     // The 'v' text of an 's' cell is an index into the shared string table.
                     if (!int.TryParse(CellChild_v.InnerText, out Index))
                         throw new ExcelDataFormatException("Incorrect InnerText of \"v\" tag. InnerText = " + CellChild_v.InnerText + ".");
-                    // Rich entries go to _RichString and leave _Value unset; plain entries become
-                    // the string value.
+                    // Rich entries go through RichString, which also sets _Value to their text; plain
+                    // entries become the string value.
                     if (Sst.RichStringList[Index].IsRichString)
-                        _RichString = new RichTextString(Sst.RichStringList[Index].RichString, this);
+                        RichString = new RichTextString(Sst.RichStringList[Index].RichString, this);
                     else
                     {
                         _Value = Sst.RichStringList[Index].ToString();
@@ -1067,6 +1067,10 @@ namespace Docs.Excel
                 // cell's formula.
                 if (this.IsMerged & !this.IsTopLeftCell)
                     return this.ParentWsheet.Cells[MergedCells.FirstRow, MergedCells.FirstColumn].FormulaString;
+                // A formula's text is made from its tokens, so it follows inserted and removed
+                // rows and columns.
+                if (IsFormula && _RPN != null)
+                    return "=" + FormulaParser.RPNToString(_RPN, ParentWsheet.ParentWbook);
                 return _FormulaString;
             }
         }
@@ -1330,6 +1334,12 @@ namespace Docs.Excel
                     this._Value = value.ToString();
                     this._CellType = TypeOfCells.LabelSST;
                 }
+                // Dependents that are still formulas are recalculated for a number, boolean or
+                // date as for text.
+                if (value is ValueType)
+                    foreach (BasicExcelCell cell in UsedInCells)
+                        if (cell.IsFormula)
+                            cell.ReCountFormula();
             }
         }
 
@@ -1371,7 +1381,8 @@ namespace Docs.Excel
                     tempInt += Hyperlink.Link.Length * 2 + 6;
                     if (Hyperlink.TypeOfLink == TypeOfHyperlink.BOOKMARK)
                     {
-                        writer.NotCryptedWrite((short)(tempInt + 34));
+                        // 32 = rows and columns (8), CLSID (16), stream version (4) and flags (4).
+                        writer.NotCryptedWrite((short)(tempInt + 32));
                         writer.Write((short)this.CellIndex.RowIndex);
                         writer.Write((short)this.CellIndex.RowIndex);
                         writer.Write((short)this.CellIndex.ColumnIndex);
@@ -1510,9 +1521,9 @@ namespace Docs.Excel
                                 writer.Write(RPN);
                                 // A text result is followed by a STRING record that holds the
                                 // string itself.
-                                writer.Write((short)BIFFTYPE.String);
+                                writer.NotCryptedWrite((short)BIFFTYPE.String);
                                 byte[] temp = StringFactory.GetUnicodeBytes(this.Value.ToString(), TypeOfInputString.FormulaOrSST);
-                                writer.Write((short)temp.Length);
+                                writer.NotCryptedWrite((short)temp.Length);
                                 writer.Write(temp);
                                 break;
                             }
@@ -1532,8 +1543,8 @@ namespace Docs.Excel
                 case TypeOfCells.Boolean:
                 case TypeOfCells.BoolErr:
                     #region WriteBoolTypeOfCell
-                    writer.Write((short)BIFFTYPE.Boolerr);
-                    writer.Write((short)8);
+                    writer.NotCryptedWrite((short)BIFFTYPE.Boolerr);
+                    writer.NotCryptedWrite((short)8);
                     writer.Write((short)this.CellIndex.RowIndex);
                     writer.Write((short)this.CellIndex.ColumnIndex);
                     writer.Write(this._CellStyle.IndXF);

@@ -50,6 +50,12 @@ namespace Docs.Excel
 
         internal bool IsMerged = false;
 
+        // Binary alignment and rotation codes of the XF record.
+        internal const byte c_HAlignment_Undefined = 0, c_HAlignment_Left = 1, c_HAlignment_Center = 2, c_HAlignment_Right = 3,
+            c_HAlignment_Fill = 4, c_HAlignment_Justify = 5, c_HAlignment_CenterAcrossSelection = 6, c_HAlignment_Distributed = 7;
+        internal const byte c_VAlignment_Top = 0, c_VAlignment_Center = 1, c_VAlignment_Bottom = 2, c_VAlignment_Justify = 3, c_VAlignment_Distributed = 4;
+        internal const byte c_Rotation_Horizontal = 0;
+
         #endregion
         
         /// <summary>

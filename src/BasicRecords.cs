@@ -135,7 +135,7 @@ namespace Docs.Excel
         /// DataStream is the surrounding record stream, not this record's data. A string result
         /// reads further records from it and moves its position.
         /// </summary>
-        public FORMULA(GenericBiff Biff, Stream DataStream)
+        public FORMULA(GenericBiff Biff, Stream DataStream, BiffDecrypter decrypter)
         {
             try
             {
@@ -151,7 +151,7 @@ namespace Docs.Excel
                 FormulaLen = reader.ReadInt16();
                 FormulaData = new byte[FormulaLen];
                 FormulaData = reader.ReadBytes(FormulaLen);
-                Num = ValidValue((double)Num, DataStream);
+                Num = ValidValue((double)Num, DataStream, decrypter);
             }
             catch (Exception e)
             {
@@ -163,7 +163,7 @@ namespace Docs.Excel
         /// Returns the double unchanged unless it marks a non-numeric cached result. In that case
         /// it returns a string from the String record, an empty string, ErrorType text or null.
         /// </summary>
-        public object ValidValue(double Value, Stream DataStream)
+        public object ValidValue(double Value, Stream DataStream, BiffDecrypter decrypter)
         {
             object Number = null;
             byte[] Buffer = BitConverter.GetBytes(Value);
@@ -175,12 +175,16 @@ namespace Docs.Excel
                 switch (Buffer[0])
                 {
                     case 0x00:
-                        GenericBiff Buffbiff = new GenericBiff(DataStream);
-                        // Any records before the next String record are read and discarded.
-                        while (Buffbiff.Id != (short)RecordsID.String)
+                        GenericBiff Buffbiff;
+                        // Any records before the next String record are read and discarded. In an
+                        // encrypted file each is decrypted, to keep the key stream in step.
+                        do
                         {
                             Buffbiff = new GenericBiff(DataStream);
+                            if (decrypter != null)
+                                Buffbiff = decrypter.Decrypt(Buffbiff);
                         }
+                        while (Buffbiff.Id != (short)RecordsID.String);
                         StringRecord temp = new StringRecord(Buffbiff);
                         Number = temp.UserString;
                         break;

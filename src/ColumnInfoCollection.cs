@@ -88,19 +88,19 @@ namespace Docs.Excel
                             }
                             break;
                         case "customWidth":
-                            if (!Byte.TryParse(Attribute.Value, out CustomWidth))
+                            if (!Byte.TryParse(Attribute.Value.Replace("true", "1").Replace("false", "0"), out CustomWidth))
                             {
                                 throw new ExcelDataFormatException("Incorrect value of width - attribute. Value of width - attribute = " + Attribute.Value + ".");
                             }
                             break;
                         case "hidden":
-                            if (!Byte.TryParse(Attribute.Value, out Hidden))
+                            if (!Byte.TryParse(Attribute.Value.Replace("true", "1").Replace("false", "0"), out Hidden))
                             {
                                 throw new ExcelDataFormatException("Incorrect value of hidden - attribute. Value of hidden - attribute = " + Attribute.Value + ".");
                             }
                             break;
                         case "bestFit":
-                            if (!Byte.TryParse(Attribute.Value, out BestFit))
+                            if (!Byte.TryParse(Attribute.Value.Replace("true", "1").Replace("false", "0"), out BestFit))
                             {
                                 throw new ExcelDataFormatException("Incorrect value of hidden - attribute. Value of hidden - attribute = " + Attribute.Value + ".");
                             }
@@ -310,7 +310,10 @@ namespace Docs.Excel
         /// <param name="Index">Column index.</param>
         internal void RemoveColumnInfo(int Index)
         {
-            IList<int> indexesArray = columnDescriptorList.Keys;
+            // A copy of the keys, because the loop changes the list; the removed column's own
+            // descriptor goes first.
+            IList<int> indexesArray = new List<int>(columnDescriptorList.Keys);
+            columnDescriptorList.Remove(Index);
             for (int I = 0; I < indexesArray.Count; I++)
             {
                 if (indexesArray[I] > Index)
@@ -330,10 +333,15 @@ namespace Docs.Excel
         /// <param name="descriptor">Column descriptor for insertion.</param>
         internal void InsertColumnDescriptor(int index, ColumnDescriptor descriptor)
         {
-            for (int i = columnDescriptorList.Keys.Count - 1; i >= index; i--)
+            // Keys need not be contiguous, so the existing ones from index up are moved one
+            // right, highest first.
+            IList<int> keys = new List<int>(columnDescriptorList.Keys);
+            for (int i = keys.Count - 1; i >= 0 && keys[i] >= index; i--)
             {
-                columnDescriptorList[i].ColumnIndex++;
-                columnDescriptorList[i + 1] = columnDescriptorList[i];
+                ColumnDescriptor moved = columnDescriptorList[keys[i]];
+                columnDescriptorList.Remove(keys[i]);
+                moved.ColumnIndex++;
+                columnDescriptorList[keys[i] + 1] = moved;
             }
             columnDescriptorList[index] = descriptor;
         }

@@ -159,11 +159,11 @@ namespace Docs.Excel
 
 
 		/// <summary>
-		/// DataTime- MM.DD.YY h:mm
+		/// DataTime- MM.dd.yy h:mm
 		/// </summary>
 		public static String Date_Time
 		{
-			get { return "MM.DD.YY h:mm"; }
+			get { return "MM.dd.yy h:mm"; }
 		}
 
 

@@ -810,7 +810,12 @@ namespace Docs.Excel
                 return cell;
             }
             set{
-                ParentWsheet.Rows[ RowIndex ].Cells[ Index ] = value;
+                // Stores the first cell of value at Index, with the row and column swapped for a
+                // column range as in the getter.
+                if( IsRow )
+                    ParentWsheet.Rows[ RowIndex ][ Index ] = value.ExcelCells[ 0 ];
+                else
+                    ParentWsheet.Rows[ Index ][ RowIndex ] = value.ExcelCells[ 0 ];
             }
         }
         //---------------------------------------------------------------------

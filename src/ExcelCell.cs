@@ -315,13 +315,18 @@ namespace Docs.Excel
             }
         }
         /// <summary>
-        /// Gets this cell's formula represented in letter-number form
+        /// Gets or sets this cell's formula represented in letter-number form
         /// </summary>
         public string FormulaString
         {
             get
             {
                 return ExcelCells[0].FormulaString;
+            }
+            set
+            {
+                // The Value setter parses a text that starts with '=' as a formula.
+                ExcelCells[0].Value = value;
             }
         }
         /// <summary>

@@ -201,6 +201,10 @@ namespace Docs.Excel
     public class ExcelPicture
     {
         /// <summary>
+        /// Значения ImageType: картинка, диаграмма, прочий рисунок.
+        /// </summary>
+        internal static class ExcelImageType { internal const int Image = 0, Chart = 1, Comment = 3; }
+        /// <summary>
         /// Привязка картинки.
         /// </summary>
         private ExcelCellAnchor _Anchor;

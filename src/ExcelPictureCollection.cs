@@ -93,9 +93,16 @@ namespace Docs.Excel
         /// </summary>
         public void Add(string FileName)
         {
-            Image FileImage = Image.FromFile(FileName);
+            Add(Image.FromFile(FileName));
+        }
+
+        /// <summary>
+        /// Добавление рисунка из изображения
+        /// </summary>
+        internal void Add(Image UserImage)
+        {
             ExcelPicture NewPicture = new ExcelPicture(this);
-            NewPicture.Image = FileImage;
+            NewPicture.Image = UserImage;
             ExcelPictureList.Add(NewPicture);
         }
 

@@ -36,11 +36,11 @@ namespace Docs.Excel
         {
             for (int tableCount = 0; tableCount < Dataset.Tables.Count; tableCount++)
             {
-                ExcelWorksheet sheet = Worksheets.Add(Dataset.Tables[tableCount].TableName);
-                sheet.ReadFromDataTable(Dataset.Tables[tableCount]);
-
                 if (tableCount >= 3)
                     break;
+
+                ExcelWorksheet sheet = Worksheets.Add(Dataset.Tables[tableCount].TableName);
+                sheet.ReadFromDataTable(Dataset.Tables[tableCount]);
             }
         }
 

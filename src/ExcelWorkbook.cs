@@ -529,7 +529,7 @@ namespace Docs.Excel
                                     break;
 
                                 case (short)RecordName.SST:                                     //0x00FC
-                                    Sst = new SST(Record, (Stream)workbookStream, Fonts, this);
+                                    Sst = new SST(Record, (Stream)workbookStream, Fonts, this, MustDecrypted ? decrypter : null);
                                     break;
 
                                 case (short)RecordName.WINDOW1:                                 //0x003D
@@ -675,6 +675,7 @@ namespace Docs.Excel
 
                                 case (short)RecordName.HLINK://0x01B8
                                     HyperlinkRecord hlink = new HyperlinkRecord(Record);
+                                    Worksheet.HyperlinkList.Add(hlink);
                                     break;
 
                                 case (short)RecordName.HLINKTOOLTIP://0x0800
@@ -746,7 +747,7 @@ namespace Docs.Excel
                                     break;
 
                                 case (short)RecordName.FORMULA:                                 //0X0006
-                                    FORMULA formula = new FORMULA(Record, workbookStream);
+                                    FORMULA formula = new FORMULA(Record, workbookStream, MustDecrypted ? decrypter : null);
 
                                     int indXfFormula = formula.BasicProperts.XfIndex;
                                     int rowFormula = formula.BasicProperts.RowIndex;
@@ -803,7 +804,7 @@ namespace Docs.Excel
                                         ExcelCellAddress FirstMergeCellIndex = new ExcelCellAddress(mergedExcelCells[ind].FirstRow, mergedExcelCells[ind].FirstColumn, Worksheet.WorksheetNumber);
                                         ExcelCellAddress LastMergeCellIndex = new ExcelCellAddress(mergedExcelCells[ind].LastRow, mergedExcelCells[ind].LastColumn, Worksheet.WorksheetNumber);
 
-                                        Worksheet.Rows[mergedExcelCells[ind].FirstRow][mergedExcelCells[ind].FirstColumn].MergedCells = mergedExcelCells[ind];
+                                        Worksheet.Cells[FirstMergeCellIndex.RowIndex, FirstMergeCellIndex.ColumnIndex, LastMergeCellIndex.RowIndex, LastMergeCellIndex.ColumnIndex].IsMerged = true;
                                     }
                                     break;
 
@@ -829,7 +830,7 @@ namespace Docs.Excel
                                 case (short)RecordName.WINDOW2:
                                     Window2 win2 = new Window2(Record);
                                     Worksheet._ViewOptions.SetViewOptions(win2);
-                                    if ((win2.option & 0x0200) >> 10 == 1)                                                                                         
+                                    if ((win2.option & 0x0200) >> 9 == 1)                                                                                         
                                         _Options.ActiveWorksheet = _Worksheets.Count - 1;                                                                        
                                     break;
 
@@ -854,7 +855,7 @@ namespace Docs.Excel
             #endregion //MAIN CYCLE
 
             #region SHARED FORMULAS
-            string rpn;
+            byte[] rpn;
 
             for (int i = 0; i < _Worksheets.Count; i++)
             {
@@ -1190,7 +1191,7 @@ namespace Docs.Excel
             //The end of reading of worksheets.
 
             #region SHARED FORMULAS
-            string rpn;
+            byte[] rpn;
             SHRFMLA shrFmla;
             int shrFmlaHeight, shrFmlaWidth;
 
@@ -2051,7 +2052,7 @@ namespace Docs.Excel
                 }
             }
 
-            Line.Add(InputString.Substring(startIndex, InputString.Length - startIndex));
+            Line.Add(InputString.Substring(startIndex, InputString.Length - startIndex).Replace("\"", ""));
 
             return Line;
         }
@@ -2332,7 +2333,7 @@ namespace Docs.Excel
 
                         int start = rownum.ArrayOffsets.Length;
 
-                        for (int rowItter = rowCounter; rowItter < start; rowItter++)
+                        for (int rowItter = rowCounter; rowItter < rowCounter + start; rowItter++)
                             rows[rowItter].WriteTo(bookWriter);
 
                         for (int rowItter = 0; rowItter < start; rowItter++)
@@ -2452,6 +2453,7 @@ namespace Docs.Excel
 
             //Saves the package.
             package.Save();
+            fs.Position = 0;
             //End of writing the specific OPC.
 
             _Worksheets.Remove(_Worksheets.Count - 1);
@@ -2707,7 +2709,6 @@ namespace Docs.Excel
                 StringBuffer = "";
             }
 
-            _Worksheets.Remove(_Worksheets.Count - 1);
             OnProgress(100f - progressing);
         }
 
@@ -2798,6 +2799,10 @@ namespace Docs.Excel
             {
                 if (!IsXls)               
                     Worksheets[i].XmlHyperlinkList = new List<XmlHyperlink>();
+
+                //The print area is written as a defined name, which RemovePrintArea takes out again after writing.
+                if (Worksheets[i]._ViewOptions.printArea.HasPrintArea)
+                    defineCellNameList.Add(Worksheets[i]._ViewOptions.printArea.GetPrintArea());
                    
                 //Adds the width's table records of columns.
                 for (int ColInd = 0; ColInd < Worksheets[i].ColumnWidths.Count; ColInd++)                

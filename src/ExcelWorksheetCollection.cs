@@ -172,6 +172,7 @@ namespace Docs.Excel {
             }
             Worksheets.RemoveAt(Index);
             for (int i = 0; i < Worksheets.Count; i++) {
+                Worksheets[i].WorksheetNumber = i;
                 ExcelRow[] rows = Worksheets[i].Rows.GetRows();
                 foreach (ExcelRow row in rows) {
                     BasicExcelCell[] cells = row.GetCells();
@@ -220,10 +221,12 @@ namespace Docs.Excel {
                 throw new ExcelWorksheetIndexException("Incorrect name of worksheet.");
             }
             ExcelWorksheet NewWsheet = new ExcelWorksheet(Name, this.ParentWbook);
+            NewWsheet.WorksheetNumber = Index;
             Worksheets.Insert(Index, NewWsheet);
-            // Only sheets after the insertion point change position, so only their cells are
-            // updated.
+            // Only sheets after the insertion point change position, so only they and their
+            // cells are updated.
             for (int i = Index + 1; i < Worksheets.Count; i++) {
+                Worksheets[i].WorksheetNumber = i;
                 ExcelRow[] rows = Worksheets[i].Rows.GetRows();
                 foreach (ExcelRow row in rows) {
                     BasicExcelCell[] cells = row.GetCells();

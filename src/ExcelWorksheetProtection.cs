@@ -237,22 +237,22 @@ namespace Docs.Excel
 
       if (!scenarios)
       {
-        writer.Write((Int16)221);
-        writer.Write((Int16)0x02);
+        writer.NotCryptedWrite((Int16)221);
+        writer.NotCryptedWrite((Int16)0x02);
         writer.Write((Int16)1);
       }
 
       if (!objects)
       {
-        writer.Write((Int16)99);
-        writer.Write((Int16)0x02);
+        writer.NotCryptedWrite((Int16)99);
+        writer.NotCryptedWrite((Int16)0x02);
         writer.Write((Int16)1);
       }
 
       if (password.Length > 0)
       {
-        writer.Write((Int16)0x13);
-        writer.Write((Int16)0x02);
+        writer.NotCryptedWrite((Int16)0x13);
+        writer.NotCryptedWrite((Int16)0x02);
 
         UInt16 hashValue;
         
@@ -264,8 +264,8 @@ namespace Docs.Excel
       }
 
       // A fixed-layout record follows, with the flag word built by CreateFlags near its end.
-      writer.Write((Int16)0x0867);
-      writer.Write((Int16)0x17);
+      writer.NotCryptedWrite((Int16)0x0867);
+      writer.NotCryptedWrite((Int16)0x17);
       writer.Write((Int16)0x0363);
       writer.Write((Int64)0x00);
       writer.Write((Byte)0x00);

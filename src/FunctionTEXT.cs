@@ -11,8 +11,8 @@ namespace Docs.Excel
             _ID = 48;
             _Name = "TEXT";
             LocalName = TEXTName[locationId];
-            _MinPar = 1;
-            _MaxPar = 30;
+            _MinPar = 2;
+            _MaxPar = 2;
             _RetClass = 'V';
             _ParamClass = new char[_MaxPar];
             _ParamClass[0] = 'V';

@@ -13,10 +13,11 @@ namespace Docs.Excel
             _Name = "TRUNC";
             LocalName = TRUNCName[locationId];
             _MinPar = 1;
-            _MaxPar = 1;
+            _MaxPar = 2;
             _RetClass = 'V';
             _ParamClass = new char[_MaxPar];
             _ParamClass[0] = 'V';
+            _ParamClass[1] = 'V';
         }/* c-s */
         #endregion
 
@@ -31,6 +32,8 @@ namespace Docs.Excel
             double[] DValues;
             double TruncIndex;
 
+            // With one value the digits are 0.
+            if (Values.Length == 1) Values = new object[] { 0, Values[0] };
             DValues = Functions.ObjectToDouble(Values);
             // DValues[0] is the number of digits and DValues[1] the value that is cut.
             int Sign = Math.Sign(DValues[0]);

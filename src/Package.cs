@@ -144,6 +144,7 @@ namespace Docs.Excel
 			// Part URIs begin with '/', which is stripped for the zip entry name. Every part's
 			// PartData must be set because its Length is read.
 			ZipOutputStream outputStream = new ZipOutputStream(basePackageStream);
+			outputStream.UseZip64 = UseZip64.Off;
 
 			// 하위 객체 먼저 저장
 			foreach (PackagePart temp in packagePartList)
@@ -197,7 +198,15 @@ namespace Docs.Excel
 			ZipInputStream inputStream = new ZipInputStream(basePackageStream);
 			// The first entry is read before any null check, so the archive must contain at least
 			// one entry.
-			ZipEntry entry_Temp = inputStream.GetNextEntry();
+			ZipEntry entry_Temp;
+			try
+			{
+				entry_Temp = inputStream.GetNextEntry();
+			}
+			catch (ZipException e)
+			{
+				throw new ExcelException("The file is not a zip package.", e);
+			}
 			do
 			{
 				byte[] temp = ReadEntryData(inputStream);

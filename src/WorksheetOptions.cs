@@ -78,8 +78,8 @@ namespace Docs.Excel
                 {
                     if (attribute.Name == "showGridLines")
                     {
-                        // Any value other than "1", such as "0" or "false", turns grid lines off.
-                        if (attribute.InnerText == "1")
+                        // Any value other than "1" or "true", such as "0" or "false", turns grid lines off.
+                        if (attribute.InnerText == "1" || attribute.InnerText == "true")
                         {
                             showGridLines = 1;
                         }
@@ -92,7 +92,7 @@ namespace Docs.Excel
 
                     else if (attribute.Name == "showRowColHeaders")
                     {
-                        if (attribute.InnerText == "1")
+                        if (attribute.InnerText == "1" || attribute.InnerText == "true")
                         {
                             showHeadings = 1;
                         }
@@ -103,9 +103,9 @@ namespace Docs.Excel
                     }
                     else if (attribute.Name == "rightToLeft")
                     {
-                        // This only sets the flag. A value other than "1" leaves the previous
+                        // This only sets the flag. A value other than "1" or "true" leaves the previous
                         // setting in place.
-                        if (attribute.InnerText == "1")
+                        if (attribute.InnerText == "1" || attribute.InnerText == "true")
                         {
                             rightToLeft = 1;
                         }

@@ -48,7 +48,7 @@ namespace Docs.Excel
 
             if (sig != MAGIC_NUMBER)
             {
-                throw new System.Exception("Invalid header identification number.");
+                throw new ExcelException("Invalid header identification number.");
             }
 
             clsID1 = System.BitConverter.ToUInt64(buffHead, 8);

@@ -330,9 +330,9 @@ namespace Docs.Excel.Converting {
                 leaf.Address = new ExcelCellAddress(thisRow, thisColumn).ToString();
 
                 if (leaf.LeafType == ELeafType.Image) {
-                    // indexPicture follows the order of AddImage, so it assumes the picture list
+                    // indexPicture follows the order of Add, so it assumes the picture list
                     // starts empty.
-                    this.workbook._Worksheets[0]._ExcelPictureList.AddImage(leaf.Picture);
+                    this.workbook._Worksheets[0]._ExcelPictureList.Add(leaf.Picture);
                     this.workbook._Worksheets[0]._ExcelPictureList[indexPicture].SetPosition(thisRow, thisColumn);
                     indexPicture++;
                 } else {

@@ -419,7 +419,7 @@ namespace Docs.Excel.Converting
                     {
                         for (int i = 0; i < Rowspan - 1; i++)
                         {
-                            InsertCell(table, tag + 1, colum, false, true);
+                            InsertCell(table, tag + 1 + i, colum, false, true);
                         }
                         for (int i = 0; i < ColSpan - 1; i++)
                         {
@@ -765,6 +765,7 @@ namespace Docs.Excel.Converting
                             // The MemoryStream is left open because an Image made by FromStream
                             // needs its stream while in use.
                             currentLeaf.Picture = Image.FromStream(new System.IO.MemoryStream(bytes));
+                            currentLeaf.LeafSize = currentLeaf.Picture.Size;
                         }
                         break;
                 }
