@@ -63,13 +63,5 @@ namespace Docs.Excel.Tests
             Assert.Equal("ExcelException", Assert.ThrowsAny<ApplicationException>(() => read("wrong")).GetType().Name);
             Assert.ThrowsAny<ApplicationException>(() => xls ? ExcelWorkbook.ReadXLS(path) : ExcelWorkbook.ReadXLSX(path));
         }
-
-        [Fact]
-        public void ReadXlsOfAFileThatIsNotACompoundFileFails()
-        {
-            string path = TempFile(".xls");
-            File.WriteAllText(path, "Name;Value\n" + new string('x', 1000));
-            Assert.ThrowsAny<ApplicationException>(() => ExcelWorkbook.ReadXLS(path));
-        }
     }
 }

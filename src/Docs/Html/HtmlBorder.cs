@@ -7,52 +7,21 @@ using Docs.Html.Css;
 namespace Docs.Html
 {
 	/// <summary>
-	/// One side of the border of an HTML style.
+	/// One side of the border of an HTML style: a GridBorder that also reads attribute and inline
+	/// style values.
 	/// </summary>
-	internal class HtmlBorder
+	internal class HtmlBorder : GridBorder
 	{
 		static readonly string[] typesOfLine = { "none", "hidden", "dotted", "dashed", "solid", "double", "groove", "ridge", "inset", "outset" };
 		static readonly string[] typesOfWidth = { "thin", "medium", "thick" };
 
-		public EBorderStyle Style;
-		public int Width;
-		public Color Color;
-
 		public HtmlBorder()
 		{
-			Style = EBorderStyle.None;
-			Width = 0;
-			Color = Color.Black;
 		}
 
 		public HtmlBorder(HtmlBorder prototip)
+			: base(prototip)
 		{
-			Style = prototip.Style;
-			Width = prototip.Width;
-			Color = prototip.Color;
-		}
-
-		/// <summary>
-		/// Applies every term of a border declaration in order.
-		/// </summary>
-		public void SetGridBorder(Declaration declaration)
-		{
-			foreach (Term term in declaration.Expression.Terms)
-				SetGridBorder(term);
-		}
-
-		/// <summary>
-		/// A colour term sets the colour, a number the width, a style or width keyword the style or
-		/// width. Other terms change nothing.
-		/// </summary>
-		public void SetGridBorder(Term borderTerm)
-		{
-			if (borderTerm.IsColor)
-				Color = ColorConverter.GetColor(borderTerm.Value);
-			else if (borderTerm.Type == TypeOfTerm.Number)
-				Width = GetBorderWidth(borderTerm.Value);
-			else
-				SetKeyword(borderTerm.Value.ToLower());
 		}
 
 		public void SetGridBorder(string[] values)
