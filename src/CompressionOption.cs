@@ -6,9 +6,6 @@ namespace Docs.Excel
     internal enum CompressionOption
     {
         NotCompressed = -1,
-        Normal = 0,
-        Maximum = 1,
-        Fast = 2,
         SuperFast = 3
     }
 }

@@ -33,7 +33,8 @@ namespace Docs.Excel
         }
 
         /// <summary>
-        /// Gets the font of the first cell, or gives every cell a copy of a font.
+        /// Gets the font of the first cell (a change made through it reaches that cell only), or
+        /// gives every cell a copy of a font.
         /// </summary>
         public ExcelCellFont Font
         {
@@ -45,18 +46,27 @@ namespace Docs.Excel
             }
         }
 
+        /// <summary>
+        /// Gets or sets the horizontal alignment.
+        /// </summary>
         public TypeOfHAlignment HorizontalAlignment
         {
             get { return Cells[0].Style.HorizontalAlignment; }
             set { foreach (BasicExcelCell cell in Cells) cell.Style.HorizontalAlignment = value; }
         }
 
+        /// <summary>
+        /// Gets or sets the vertical alignment.
+        /// </summary>
         public TypeOfVAlignment VerticalAlignment
         {
             get { return Cells[0].Style.VerticalAlignment; }
             set { foreach (BasicExcelCell cell in Cells) cell.Style.VerticalAlignment = value; }
         }
 
+        /// <summary>
+        /// Gets or sets whether the text wraps in the cell.
+        /// </summary>
         public bool WrapText
         {
             get { return Cells[0].Style.WrapText; }
@@ -81,30 +91,45 @@ namespace Docs.Excel
             set { foreach (BasicExcelCell cell in Cells) cell.Style.Rotation = value; }
         }
 
+        /// <summary>
+        /// Gets or sets whether the cell is locked when the sheet is protected.
+        /// </summary>
         public bool Locked
         {
             get { return Cells[0].Style.Locked; }
             set { foreach (BasicExcelCell cell in Cells) cell.Style.Locked = value; }
         }
 
+        /// <summary>
+        /// Gets or sets whether the formula is hidden when the sheet is protected.
+        /// </summary>
         public bool Hidden
         {
             get { return Cells[0].Style.Hidden; }
             set { foreach (BasicExcelCell cell in Cells) cell.Style.Hidden = value; }
         }
 
+        /// <summary>
+        /// Gets or sets the fill pattern.
+        /// </summary>
         public TypeOfFillPattern PatternFillStyle
         {
             get { return Cells[0].Style.PatternFillStyle; }
             set { foreach (BasicExcelCell cell in Cells) cell.Style.PatternFillStyle = value; }
         }
 
+        /// <summary>
+        /// Gets or sets the colour of the fill pattern.
+        /// </summary>
         public Color PatternForeColor
         {
             get { return Cells[0].Style.PatternForeColor; }
             set { foreach (BasicExcelCell cell in Cells) cell.Style.PatternForeColor = value; }
         }
 
+        /// <summary>
+        /// Gets or sets the background colour of the fill.
+        /// </summary>
         public Color BackgroundColor
         {
             get { return Cells[0].Style.BackgroundColor; }

@@ -68,6 +68,9 @@ namespace Docs.Excel
             set { _TopLeftCell = value; }
         }
 
+        /// <summary>
+        /// Gets or sets the pane that has the focus.
+        /// </summary>
         public TypeOfActivePane ActivePane
         {
             get { return _ActivePane; }

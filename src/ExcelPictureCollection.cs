@@ -166,6 +166,8 @@ namespace Docs.Excel
             // "../drawings/drawing1.xml" becomes "/xl/drawings/drawing1.xml".
             UriDrawing = new Uri(UriDrawing.OriginalString.Replace(@"..", @"/xl"), UriKind.Relative);
             PackagePart drawingPart = _package.CreatePart(UriDrawing, @"application/vnd.openxmlformats-officedocument.drawing+xml");
+            // Media and chart names start with the drawing's name, so that the drawings of two sheets do not share them.
+            string PartPrefix = Path.GetFileNameWithoutExtension(UriDrawing.OriginalString) + "_";
             MemoryStream drawingMemoryStream = new MemoryStream();
             StreamWriter drawingWorkStream = new StreamWriter(drawingMemoryStream, System.Text.Encoding.UTF8);
             drawingWorkStream.Write(@"<?xml version=""1.0"" encoding=""UTF-8"" standalone=""yes"" ?>");
@@ -203,7 +205,7 @@ namespace Docs.Excel
 
                     // The media number is _ImageIndex + 1, the same numbering the media loop below
                     // uses. Pictures that share an image index therefore point to one media part.
-                    Uri Image = new Uri(@"../media/image" + (Picture._ImageIndex + 1).ToString() + ".jpeg", UriKind.Relative);
+                    Uri Image = new Uri(@"../media/" + PartPrefix + "image" + (Picture._ImageIndex + 1).ToString() + ".jpeg", UriKind.Relative);
                     Relationship relationshipImage = drawingPart.CreateRelationship(Image, TargetMode.Internal,
                         @"http://schemas.openxmlformats.org/officeDocument/2006/relationships/image");
 
@@ -227,7 +229,7 @@ namespace Docs.Excel
                     drawingWorkStream.Write(@"<xdr:xfrm><a:off x=""0"" y=""0"" /><a:ext cx=""0"" cy=""0"" /></xdr:xfrm>");
                     drawingWorkStream.Write(@"<a:graphic><a:graphicData uri=""http://schemas.openxmlformats.org/drawingml/2006/chart"">");
 
-                    Uri Chart = new Uri(@"../charts/chart" + ChartNumber.ToString(CultureInfo.InvariantCulture) + @".xml", UriKind.Relative);
+                    Uri Chart = new Uri(@"../charts/" + PartPrefix + "chart" + ChartNumber.ToString(CultureInfo.InvariantCulture) + @".xml", UriKind.Relative);
                     Relationship relationshipChart = drawingPart.CreateRelationship(Chart, TargetMode.Internal,
                         @"http://schemas.openxmlformats.org/officeDocument/2006/relationships/chart");
 
@@ -252,7 +254,7 @@ namespace Docs.Excel
             // as JPEG whatever its source format.
             for (int Image = 0; Image < OriginalImageList.Count; Image++)
             {
-                Uri DrawingUri = new Uri(@"/xl/media/image" + (Image + 1).ToString() + ".jpeg", UriKind.Relative);
+                Uri DrawingUri = new Uri(@"/xl/media/" + PartPrefix + "image" + (Image + 1).ToString() + ".jpeg", UriKind.Relative);
                 PackagePart DrawingPart = _package.CreatePart(DrawingUri, @"image/jpeg");
                 MemoryStream DrawingMemoryStream = new MemoryStream();
                 OriginalImageList[Image].Save(DrawingMemoryStream, ImageFormat.Jpeg);

@@ -163,6 +163,10 @@ namespace Docs.Excel {
                     // written once per visited row, so the old entry at RowIndex ends up replaced.
                     // Nothing is inserted when the sheet has no rows.
                     if (row.RowIndex >= RowIndex) {
+                        // The old key is dropped unless the row before has already taken it,
+                        // so a row with no row after it is not left under both keys.
+                        if (Rows[row.RowIndex] == row)
+                            Rows.Remove(row.RowIndex);
                         row.RowIndex++;
                         Rows[row.RowIndex] = row;
                         BasicExcelCell[] currentcells = row.GetCells();

@@ -10,7 +10,7 @@ namespace Docs.Excel
         /// <summary>
         /// Creates a table named after the worksheet: the first row gives the column names, the other rows the values.
         /// </summary>
-        public DataTable WriteToDataTable()
+        internal DataTable WriteToDataTable()
         {
             DataTable table = new DataTable(Name);
             ExcelRow[] rows = _Rows.GetRows();
@@ -42,7 +42,7 @@ namespace Docs.Excel
         /// Fills the worksheet from the table: the column names go into the first row, the values into the rows below.
         /// </summary>
         /// <param name="table">The table.</param>
-        public void ReadFromDataTable(DataTable table)
+        internal void ReadFromDataTable(DataTable table)
         {
             for (int column = 0; column < table.Columns.Count; column++)
                 _Rows[0][column].ParseValue(table.Columns[column].ColumnName);

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace Docs.Excel
 {
+    /// <summary>
+    /// A worksheet: its cells, rows and columns, and its view and print settings.
+    /// </summary>
     public partial class ExcelWorksheet
     {
         internal string _Name;

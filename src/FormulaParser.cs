@@ -564,8 +564,8 @@ namespace Docs.Excel
                 return ToText(a) + ToText(b);
             if (ptg >= 0x09)
             {
-                // Text is compared as text, ignoring case; anything else as numbers.
-                int c = a is string || b is string ? string.Compare(ToText(a), ToText(b), StringComparison.OrdinalIgnoreCase) : Functions.ObjectToDouble(new object[] { a })[0].CompareTo(Functions.ObjectToDouble(new object[] { b })[0]);
+                // Text and booleans are compared as text, ignoring case; anything else as numbers.
+                int c = a is string || b is string || a is bool || b is bool ? string.Compare(ToText(a), ToText(b), StringComparison.OrdinalIgnoreCase) : Functions.ObjectToDouble(new object[] { a })[0].CompareTo(Functions.ObjectToDouble(new object[] { b })[0]);
                 switch (ptg)
                 {
                     case 0x09: return c < 0;

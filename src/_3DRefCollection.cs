@@ -95,9 +95,9 @@ namespace Docs.Excel
             for (int i = 0; i < ExternSheetList.Count; i++)
             {
                 RefStructures refStruc = ExternSheetList[i];
-                // Only ranges starting after Index move, so a range spanning Index keeps its first
-                // sheet; the comparison is strict.
-                if (refStruc.IndFirstSheet > Index)
+                // Ranges starting after Index move, and on an insert also those starting at Index,
+                // whose sheet is pushed on by the new one.
+                if (refStruc.IndFirstSheet > Index || (IsAdd && refStruc.IndFirstSheet == Index))
                 {
                     refStruc.IndFirstSheet += Rate;
                     refStruc.IndLastSheet += Rate;

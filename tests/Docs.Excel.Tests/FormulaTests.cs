@@ -32,6 +32,7 @@ namespace Docs.Excel.Tests
         [InlineData("=Data!A1*10", "50")]
         [InlineData("=-2^2+10%", "4.1")]
         [InlineData("=1/0", "#DIV/0!")]
+        [InlineData("=A1=1=TRUE", "True")]
         public void FormulaIsCalculatedAndReadBack(string formula, string value)
         {
             ExcelCell cell = NewSheet(out _).Cells["C1"];
@@ -55,7 +56,7 @@ namespace Docs.Excel.Tests
         [Fact]
         public void PrecedentsAreTracedAndReferencesFollowRowsAndColumns()
         {
-            ExcelWorksheet ws = NewSheet(out _);
+            ExcelWorksheet ws = NewSheet(out ExcelWorkbook wb);
             ExcelCell cell = ws.Cells["C1"];
             cell.FormulaString = "=SUM(A1:A2)+$A$3";
             Assert.Equal(new[] { "A1", "A2", "A3" }, cell.GetTracePrecedents().Select(p => (char)('A' + p.FirstColumIndex) + (p.FirstRowIndex + 1).ToString()));
@@ -69,6 +70,11 @@ namespace Docs.Excel.Tests
             ws.Columns.Remove(0);
             Assert.Equal("=SUM(A1:A2)+$A$3", ws.Cells["C1"].FormulaString);
             Assert.Equal(13.0, ws.Cells["C1"].Value);
+
+            // A sheet inserted at the position of Data pushes Data on; the reference follows it.
+            ws.Cells["D1"].FormulaString = "=Data!A1";
+            wb.Worksheets.Insert(1, "Front");
+            Assert.Equal("=Data!A1", ws.Cells["D1"].FormulaString);
         }
 
         [Theory]

@@ -35,7 +35,7 @@ namespace Docs.Excel.Tests
             }
             string html = "<html><head><style>body { background-color: #FFFFCC } h1 { font-size: 16pt; font-weight: bold; color: navy }"
                 + " td, th { border: 1px solid black } .red { color: red }</style></head><body>"
-                + "<h1>Sales report</h1><p>Figures for <b>May</b></p><ul><li>North</li><li>South</li></ul>"
+                + "<h1>Sales report</h1><p>Figures for <b>May</b> <i>2024</i></p><ul><li>North</li><li>South</li></ul>"
                 + "<table><tr><th colspan=\"2\">Region</th><th rowspan=\"3\">Total</th></tr><tr><td>North</td><td class=\"red\">12</td></tr>"
                 + "<tr><td>South</td><td>7</td></tr></table><img src=\"data:image/png;base64," + png + "\"><p>End</p></body></html>";
 
@@ -50,7 +50,7 @@ namespace Docs.Excel.Tests
             Assert.Equal(16, title.Style.Font.Size);
             Assert.Equal(Color.Navy.ToArgb(), title.Style.Font.Color.ToArgb());
             Assert.Equal(0xFFFFCC, title.Style.BackgroundColor.ToArgb() & 0xFFFFFF);
-            Assert.Equal("Figures for May", ws.Cells[1, 0].Value);
+            Assert.Equal("Figures for May 2024", ws.Cells[1, 0].Value);
             Assert.Equal("●North", ws.Cells[2, 0].Value);
             Assert.Equal("●South", ws.Cells[3, 0].Value);
 

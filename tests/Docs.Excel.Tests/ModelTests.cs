@@ -110,9 +110,11 @@ namespace Docs.Excel.Tests
                 for (int c = 0; c < 3; c++)
                     ws.Cells[r, c].Value = "r" + r + "c" + c;
             ws.Cells["A1:B1"].IsMerged = true;
+            ws.Cells["A6"].Value = "gap";
 
             ws.Rows.Insert(0);
             Assert.Equal("r0c0", ws.Cells["A2"].Value);
+            Assert.True(ws.Cells["A6"].IsEmpty);
             Assert.True(ws.Cells["B2"].IsMerged);
             Assert.False(ws.Cells["B1"].IsMerged);
             ws.Rows.Remove(0);

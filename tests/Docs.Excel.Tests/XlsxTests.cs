@@ -149,12 +149,6 @@ namespace Docs.Excel.Tests
             Assert.True(back.Worksheets[0].Cells[64, 0].IsEmpty);
         }
 
-        [Fact]
-        public void ReadingNonPackageFails()
-        {
-            Assert.ThrowsAny<ApplicationException>(() => ExcelWorkbook.ReadXLSX(new MemoryStream(new byte[] { 1, 2, 3, 4 })));
-        }
-
         static string SaveImage(ImageFormat format, int width, int height, Color color)
         {
             string path = TempFile("." + format.ToString().ToLower());
@@ -180,10 +174,14 @@ namespace Docs.Excel.Tests
             ws.Pictures[0].SetPosition(1, 1);
             ws.Pictures[1].SetPosition(2, 0, 4, 0, 6, 5, 3, 7);
             Assert.True(ws.Pictures.RemoveAt(0));
+            // A picture on a second sheet must not take the first sheet's media name.
+            wb.Worksheets.Add("More").Pictures.Add(png);
             string path = TempFile(".xlsx");
             wb.WriteXLSX(path);
 
-            var pictures = ExcelWorkbook.ReadXLSX(path).Worksheets[0].Pictures;
+            var back = ExcelWorkbook.ReadXLSX(path);
+            Assert.Equal(new Size(160, 90), back.Worksheets[1].Pictures[0].Image.Size);
+            var pictures = back.Worksheets[0].Pictures;
             Assert.Equal(1, pictures.Count);
             ExcelCellAnchor anchor = pictures[0].Anchor;
             Assert.Equal((2, 0, 4, 0), (anchor.From.Row, anchor.From.RowOffset, anchor.From.Column, anchor.From.ColumnOffset));

@@ -8,28 +8,26 @@ namespace Docs.Html
 		protected string mName;
 		protected string mValue;
 
-		public HtmlAttribute(string name, string value)
+		internal HtmlAttribute(string name, string value)
 		{
 			mName = name;
 			mValue = value;
 		}
 
 		/// <summary>
-		/// Gets or sets the attribute's name.
+		/// Gets the attribute's name.
 		/// </summary>
 		public string Name
 		{
 			get { return mName; }
-			set { mName = value; }
 		}
 
 		/// <summary>
-		/// Gets or sets the attribute's value, with entities decoded.
+		/// Gets the attribute's value, with entities decoded.
 		/// </summary>
 		public string Value
 		{
 			get { return mValue; }
-			set { mValue = value; }
 		}
 	}
 }

@@ -26,13 +26,6 @@ namespace Docs.Html
 			base.InsertItem(index, item);
 		}
 
-		protected override void SetItem(int index, HtmlNode item)
-		{
-			if (mOwner != null)
-				item.SetParent(mOwner);
-			base.SetItem(index, item);
-		}
-
 		/// <summary>
 		/// Finds the tags with the given name (case-insensitive) in these nodes and all their
 		/// descendants, in document order.

@@ -7,7 +7,8 @@ namespace Docs.Html
 	/// <summary>
 	/// Builds a node tree from HTML text, tolerating malformed markup: end tags may be left out,
 	/// stray end tags are ignored, and whatever is open at the end is closed. Comments, doctype
-	/// and whitespace-only text are dropped; script and style content is kept as raw text.
+	/// and whitespace-only text between blocks are dropped; script and style content is kept as
+	/// raw text.
 	/// </summary>
 	internal class HtmlParser
 	{
@@ -100,7 +101,7 @@ namespace Docs.Html
 
 		/// <summary>
 		/// Closes the open tags from index on. A closed block tag loses the trailing space of its
-		/// last text.
+		/// last text, and that text is removed when nothing is left.
 		/// </summary>
 		void CloseFrom(int index)
 		{
@@ -115,8 +116,11 @@ namespace Docs.Html
 		static void TrimLastText(HtmlNodeCollection nodes)
 		{
 			HtmlText text = nodes.Count == 0 ? null : nodes[nodes.Count - 1] as HtmlText;
-			if (text != null)
-				text.Text = text.Text.TrimEnd(' ');
+			if (text == null)
+				return;
+			text.Text = text.Text.TrimEnd(' ');
+			if (text.Text.Length == 0)
+				nodes.Remove(text);
 		}
 
 		void ReadStartTag()
@@ -257,18 +261,19 @@ namespace Docs.Html
 		}
 
 		/// <summary>
-		/// Whitespace-only text is dropped. Other text has its whitespace runs collapsed to one space
-		/// (except inside pre), loses a leading space unless inline content precedes it, and has its
+		/// Whitespace-only text is dropped unless it follows an inline tag (the space in
+		/// "&lt;b&gt;a&lt;/b&gt; &lt;i&gt;b&lt;/i&gt;"). Text has its whitespace runs collapsed to one space (except
+		/// inside pre), loses a leading space unless inline content precedes it, and has its
 		/// entities decoded.
 		/// </summary>
 		void AddText(string text)
 		{
-			if (text.Trim(' ', '\t', '\r', '\n', '\f').Length == 0)
+			HtmlTag previous = Current.Count == 0 ? null : Current[Current.Count - 1] as HtmlTag;
+			if (text.Trim(' ', '\t', '\r', '\n', '\f').Length == 0 && (previous == null || Array.IndexOf(InlineTags, previous.Name) < 0))
 				return;
 			if (open.FindIndex(tag => tag.Name == "pre") < 0)
 			{
 				text = Regex.Replace(text, @"[ \t\r\n\f]+", " ");
-				HtmlTag previous = Current.Count == 0 ? null : Current[Current.Count - 1] as HtmlTag;
 				if (Current.Count == 0 || (previous != null && Array.IndexOf(InlineTags, previous.Name) < 0))
 					text = text.TrimStart(' ');
 			}
