@@ -203,8 +203,7 @@ namespace Docs.Excel
         {
             get
             {                
-                short Width = (short)(DefColWidth / 256);                
-                return (short)(Width * 7);
+                return (short)Math.Round(DefColWidth / (double)256 * 7);
             }
             set
             {                
@@ -228,12 +227,8 @@ namespace Docs.Excel
             {
                 double w = columnDescriptorList[ColIndex].ColumnWidth / (double)256;
                 double ww = w * 7;
-                double www = Math.Truncate(ww);
-                if (ww - www != 0)
-                {
-                    www++;
-                }
-                return (int)(www);                
+                // The stored width is rounded to 1/256 of a symbol, so it is rounded back.
+                return (int)Math.Round(ww);                
             }
             else
             {

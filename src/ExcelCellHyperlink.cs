@@ -175,6 +175,8 @@ namespace Docs.Excel
 							return TypeOfHyperlink.URL;
 						if (Link.Substring(0,7)=="mailto:")
 							return TypeOfHyperlink.URL;
+						if (Link.StartsWith("https://"))
+							return TypeOfHyperlink.URL;
 					}
 					if (Link.Length>=4 && Link.Substring(0,4)=="www.")
 					{
@@ -205,46 +207,10 @@ namespace Docs.Excel
 					// still classed as URL.
 					if ( System.IO.Path.GetExtension(Link).Length > 0 )
 					{
-						if (Link.Length>=4)
-						{
-							string [] drives = System.IO.Directory.GetLogicalDrives();
-							// The first three characters such as "c:\" are upper-cased to match
-							// the "C:\" form of the logical drive names; an absolute path is kept
-							// as written.
-							string drive = Link.Substring(0,3);
-							drive = drive.ToUpper();
-							for (int j=0;j<drives.Length;j++)
-							{
-								if (drive==drives[j])
-								{
-									return TypeOfHyperlink.URL;
-								}
-							}
-						}
-						// A relative path is resolved against the process's current directory:
-						// each ".." segment drops one trailing directory. For example,
-						// "../a/b.xls" from C:\x\y gives C:\x\a\b.xls.
-						string Current_dir = System.IO.Directory.GetCurrentDirectory();
-						string [] STemp = Link.Split('/');
-						string [] SDirectory = Current_dir.Split('\\');
-						int Cnt=0;
-						for (int i=0;i<STemp.Length;i++)
-							if (STemp[i]=="..")
-								Cnt++;
-
-						Link = "";
-						for (int i=0;i<SDirectory.Length-Cnt;i++)
-						{
-							Link = Link + SDirectory[i] +"\\" ; 
-						}
-						// Segments are taken from index Cnt onward, so the ".." segments are
-						// expected to lead the path.
-						for (int i=Cnt;i<STemp.Length;i++)
-						{
-							Link = Link + STemp[i];
-							Link = Link + "\\";
-						}
-						Link = Link.Substring(0,Link.Length-1);
+						// A relative path is resolved against the process's current directory
+						// with this system's separator; an absolute path is kept as written.
+						if (!System.IO.Path.IsPathFullyQualified(Link))
+							Link = System.IO.Path.GetFullPath(Link);
 						return TypeOfHyperlink.URL;
 					}
 					return TypeOfHyperlink.URL;

@@ -108,28 +108,34 @@ namespace Docs.Excel {
         /// <param name="RowIndex">Start position index of row.</param>
         /// <param name="positionIndex">end position of index of row.</param>
         public void MoveRow(int RowIndex, int positionIndex) {
-            ExcelRow mrow = Rows[RowIndex];
+            int step = positionIndex > RowIndex ? 1 : -1;
+            Rows.TryGetValue(RowIndex, out ExcelRow mrow);
+            Rows.Remove(RowIndex);
             BasicExcelCell[] currentcells;
-            // Each row from RowIndex + 1 through positionIndex moves up by one, overwriting the
-            // key above it; the moved row is then written into positionIndex. Only a downward move
-            // (positionIndex greater than RowIndex) is handled, and every row in that range must
-            // exist.
-            for (int rinx = RowIndex + 1; rinx <= positionIndex; rinx++) {
-                currentcells = Rows[rinx].GetCells();
+            // Each row from RowIndex + step through positionIndex moves one step toward RowIndex,
+            // into the key freed before it; a row that does not exist leaves its new key empty.
+            // The moved row is then written into positionIndex.
+            for (int rinx = RowIndex + step; rinx != positionIndex + step; rinx += step) {
+                if (!Rows.TryGetValue(rinx, out ExcelRow row))
+                    continue;
+                currentcells = row.GetCells();
                 for (int cinx = 0; cinx < currentcells.Length; cinx++) {
-                    currentcells[cinx]._CellIndex.RowIndex -= 1;
+                    currentcells[cinx]._CellIndex.RowIndex -= step;
                     currentcells[cinx].ResetReference();
                 }
-                Rows[rinx].RowIndex -= 1;
-                Rows[Rows[rinx].RowIndex] = Rows[rinx];
+                Rows.Remove(rinx);
+                row.RowIndex -= step;
+                Rows[row.RowIndex] = row;
             }
-            currentcells = mrow.GetCells();
-            for (int cinx = 0; cinx < currentcells.Length; cinx++) {
-                currentcells[cinx]._CellIndex.RowIndex = positionIndex;
-                currentcells[cinx].ResetReference();
+            if (mrow != null) {
+                currentcells = mrow.GetCells();
+                for (int cinx = 0; cinx < currentcells.Length; cinx++) {
+                    currentcells[cinx]._CellIndex.RowIndex = positionIndex;
+                    currentcells[cinx].ResetReference();
+                }
+                mrow.RowIndex = positionIndex;
+                Rows[mrow.RowIndex] = mrow;
             }
-            mrow.RowIndex = positionIndex;
-            Rows[mrow.RowIndex] = mrow;
             // Formulas are recomputed across the whole workbook because cell references changed.
             ParentWsheet.ParentWbook.RecountFormulas();
         }

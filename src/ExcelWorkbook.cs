@@ -1444,7 +1444,7 @@ namespace Docs.Excel
                         CurentRow.RemoveAll();
                     Worksheet._Rows.Add(new ExcelRow(CurentRow, Worksheet));
                     count++;
-                    if ((count + 1) % 10 == 0)
+                    if (count % 10 == 0)
                         OnProgress(countskok);
                 }
             }
@@ -1647,7 +1647,7 @@ namespace Docs.Excel
                             if (xmlAttribute.Value == "1")
                                 Worksheet._ProtectedSheet.SelectLockedCells = false;
                             break;
-                        case "selectUnlockedCell":
+                        case "selectUnlockedCells":
                             if (xmlAttribute.Value == "1")
                                 Worksheet._ProtectedSheet.SelectUnlockedCells = false;
                             break;

@@ -266,10 +266,10 @@ namespace Docs.Excel
       // A fixed-layout record follows, with the flag word built by CreateFlags near its end.
       writer.NotCryptedWrite((Int16)0x0867);
       writer.NotCryptedWrite((Int16)0x17);
-      writer.Write((Int16)0x0363);
+      writer.Write((Int16)0x0867);
       writer.Write((Int64)0x00);
       writer.Write((Byte)0x00);
-      writer.Write((Int64)0x01000200);
+      writer.Write(unchecked((Int64)0xFFFFFFFF01000200));
       writer.Write(CreateFlags());
       writer.Write((Int16)0x00);
     }

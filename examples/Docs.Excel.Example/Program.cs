@@ -68,7 +68,24 @@ namespace Docs.Excel.Example
             ExcelWorkbook fromHtml = new HtmlToExcel().Convert(HtmlDoc.Load(page));
             string htmlXlsx = Path.Combine(folder, "page.xlsx");
             fromHtml.WriteXLSX(htmlXlsx);
-            Show(htmlXlsx + " (from " + page + ")", ExcelWorkbook.ReadXLSX(htmlXlsx));
+            ShowCells(htmlXlsx + " (from " + page + ")", ExcelWorkbook.ReadXLSX(htmlXlsx));
+        }
+
+        /// <summary>
+        /// Prints each non-empty cell once with its address; a merged range at its top-left cell.
+        /// </summary>
+        static void ShowCells(string file, ExcelWorkbook workbook)
+        {
+            Console.WriteLine(file + ":");
+            ExcelWorksheet sheet = workbook.Worksheets[0];
+            int columns = sheet.Columns.Count;
+            for (int row = 0; row < sheet.Rows.Count; row++)
+                for (int column = 0; column <= columns; column++)
+                {
+                    ExcelCell cell = sheet.Cells[row, column];
+                    if (cell.FirstRowIndex == row && cell.FirstColumIndex == column && !string.IsNullOrEmpty(cell.Value?.ToString()))
+                        Console.WriteLine("  " + (char)('A' + column) + (row + 1) + ": " + cell.Value);
+                }
         }
 
         static void Show(string file, ExcelWorkbook workbook)

@@ -61,6 +61,12 @@ namespace Docs.Excel.Converting {
                 this.workbook._Worksheets[0].Columns.Insert(0);
             }
 
+            // Pictures are not moved by the inserts, so they are placed again with the same offsets.
+            ExcelPictureCollection pictures = this.workbook._Worksheets[0]._ExcelPictureList;
+            for (int i = 0; i < pictures.Count; i++) {
+                pictures[i].SetPosition(pictures[i].Anchor.From.Row + firstRow, pictures[i].Anchor.From.Column + firstColumn);
+            }
+
             return this.workbook;
         }
 
@@ -150,9 +156,8 @@ namespace Docs.Excel.Converting {
         /// </summary>
         private void ReadCSS(string SccStyles) {
             CssParser cssParser = new CssParser();
-            // Each call replaces cssDoc, so the last style block or stylesheet read is the one
-            // applied.
-            this.cssDoc = cssParser.ParseText(SccStyles);
+            // The rules of every style block and stylesheet are kept together, in the order read.
+            this.cssDoc.RuleSets.AddRange(cssParser.ParseText(SccStyles).RuleSets);
         }
 
         /// <summary>

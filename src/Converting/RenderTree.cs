@@ -209,12 +209,11 @@ namespace Docs.Excel.Converting
                 if (tableTag.Nodes[i] is HtmlTag)
                 {
                     HtmlTag tmp = tableTag.Nodes[i] as HtmlTag;
-                    if (tmp.Name.ToLower() == "tbody")
+                    if (tmp.Name.ToLower() == "thead" || tmp.Name.ToLower() == "tbody" || tmp.Name.ToLower() == "tfoot")
                     {
-                        // On finding tbody, the scan restarts from tbody's first child, so rows
-                        // directly under table and rows under tbody are both read.
-                        tableTag = tmp;
-                        i = -1;
+                        // The rows of a row group are read where the group stands, so the rows of
+                        // thead, tbody and tfoot and rows directly under table keep document order.
+                        CreateTableDescriptors(tmp, availableWidth);
                     }
                     if (tmp.Name.ToLower() == "tr")
                     {

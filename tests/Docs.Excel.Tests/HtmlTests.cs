@@ -34,39 +34,41 @@ namespace Docs.Excel.Tests
                 png = Convert.ToBase64String(stream.ToArray());
             }
             string html = "<html><head><style>body { background-color: #FFFFCC } h1 { font-size: 16pt; font-weight: bold; color: navy }"
-                + " td, th { border: 1px solid black } .red { color: red }</style></head><body>"
+                + " td, th { border: 1px solid black }</style><style>.red { color: red }</style></head><body>"
                 + "<h1>Sales report</h1><p>Figures for <b>May</b> <i>2024</i></p><ul><li>North</li><li>South</li></ul>"
-                + "<table><tr><th colspan=\"2\">Region</th><th rowspan=\"3\">Total</th></tr><tr><td>North</td><td class=\"red\">12</td></tr>"
-                + "<tr><td>South</td><td>7</td></tr></table><img src=\"data:image/png;base64," + png + "\"><p>End</p></body></html>";
+                + "<table><thead><tr><th colspan=\"2\">Region</th><th rowspan=\"3\">Total</th></tr></thead><tbody><tr><td>North</td><td class=\"red\">12</td></tr></tbody>"
+                + "<tr><td style=\"font-weight:bold\">South</td><td>7</td></tr></table><img src=\"data:image/png;base64," + png + "\"><p>End</p></body></html>";
 
-            ExcelWorkbook wb = new HtmlToExcel().Convert(HtmlDoc.Create(html));
+            ExcelWorkbook wb = new HtmlToExcel { RowStart = 1, ColumnStart = 1 }.Convert(HtmlDoc.Create(html));
             string path = Path.Combine(Path.GetTempPath(), "html_J15.xlsx");
             wb.WriteXLSX(path);
             ExcelWorksheet ws = wb.Worksheets[0];
 
-            ExcelCell title = ws.Cells[0, 0];
+            ExcelCell title = ws.Cells[1, 1];
             Assert.Equal("Sales report", title.Value);
             Assert.True(title.Style.Font.Bold);
             Assert.Equal(16, title.Style.Font.Size);
             Assert.Equal(Color.Navy.ToArgb(), title.Style.Font.Color.ToArgb());
             Assert.Equal(0xFFFFCC, title.Style.BackgroundColor.ToArgb() & 0xFFFFFF);
-            Assert.Equal("Figures for May 2024", ws.Cells[1, 0].Value);
-            Assert.Equal("●North", ws.Cells[2, 0].Value);
-            Assert.Equal("●South", ws.Cells[3, 0].Value);
+            Assert.Equal("Figures for May 2024", ws.Cells[2, 1].Value);
+            Assert.Equal("●North", ws.Cells[3, 1].Value);
+            Assert.Equal("●South", ws.Cells[4, 1].Value);
 
             ExcelCell region = Find(ws, "Region"), north = Find(ws, "North"), red = Find(ws, "12"), total = Find(ws, "Total"), south = Find(ws, "South");
             Assert.Equal(TypeOfBorderLine.Thin, region.Style.Borders.TopLineStyle);
-            Assert.Equal((region.FirstRowIndex + 1, 0), (north.FirstRowIndex, region.FirstColumIndex));
+            Assert.Equal((region.FirstRowIndex + 1, 1), (north.FirstRowIndex, region.FirstColumIndex));
             Assert.Equal((north.FirstColumIndex, red.LastColumIndex), (region.FirstColumIndex, region.LastColumIndex));
             Assert.True(red.FirstColumIndex > north.LastColumIndex);
             Assert.Equal(Color.Red.ToArgb(), red.Style.Font.Color.ToArgb());
-            Assert.Equal((region.FirstRowIndex, north.FirstRowIndex + 1, 0), (total.FirstRowIndex, total.LastRowIndex, south.FirstColumIndex));
+            Assert.Equal((region.FirstRowIndex, north.FirstRowIndex + 1, 1), (total.FirstRowIndex, total.LastRowIndex, south.FirstColumIndex));
+            Assert.True(south.Style.Font.Bold);
             Assert.Equal(region.LastColumIndex + 1, total.FirstColumIndex);
-            // The picture takes the row between the table and "End".
+            // The picture takes the row between the table and "End", shifted with the text.
             Assert.Equal(south.FirstRowIndex + 2, Find(ws, "End").FirstRowIndex);
+            Assert.Equal((south.FirstRowIndex + 1, 1), (ws.Pictures[0].Anchor.From.Row, ws.Pictures[0].Anchor.From.Column));
             using (ZipArchive zip = ZipFile.OpenRead(path))
                 Assert.Single(zip.Entries, entry => entry.FullName.StartsWith("xl/media/"));
-            Assert.Equal("Region", ExcelWorkbook.ReadXLSX(path).Worksheets[0].Cells[region.FirstRowIndex, 0].Value);
+            Assert.Equal("Region", ExcelWorkbook.ReadXLSX(path).Worksheets[0].Cells[region.FirstRowIndex, 1].Value);
         }
 
         [Fact]

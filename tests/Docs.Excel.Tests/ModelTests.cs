@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using Docs.Excel;
 using Xunit;
 
@@ -136,6 +137,14 @@ namespace Docs.Excel.Tests
             ws.Cells.MoveCell(2, 2, 5, 5);
             Assert.Equal("r1c2", ws.Cells["F6"].Value);
             Assert.True(ws.Cells["C3"].IsEmpty);
+
+            // Up, then down past rows that do not exist.
+            ExcelWorksheet moves = wb.Worksheets.Add("Moves");
+            for (int r = 0; r < 5; r++)
+                moves.Cells[r, 0].Value = "m" + r;
+            moves.Rows.MoveRow(3, 1);
+            moves.Rows.MoveRow(4, 7);
+            Assert.Equal("m0 m3 m1 m2 - - - m4", string.Join(" ", Enumerable.Range(0, 8).Select(r => moves.Cells[r, 0].Value ?? "-")));
         }
 
         [Fact]

@@ -35,6 +35,7 @@ namespace Docs.Excel.Tests
             ws.Cells["A5"].Hyperlink.Tooltip = "a tip";
             ws.Cells["B5"].Value = "to second";
             ws.Cells["B5"].Hyperlink.Link = "Second!A1";
+            ws.Cells["C5"].Hyperlink.Link = "docs/q1.pdf";
             ws.Columns[1].Width = 120;
             ws.Rows[60].Height = 30;
             ws.ViewOptions.Panes.IsFrozenPane = true;
@@ -93,6 +94,8 @@ namespace Docs.Excel.Tests
             string expected = Dump(wb);
             Assert.Equal(expected, Dump(ExcelWorkbook.ReadXLS(path)));
             Assert.Equal(expected, Dump(ExcelWorkbook.ReadXLS(new MemoryStream(bytes))));
+            // SHEETPROTECTION carries its own record type and header-data size 0xFFFFFFFF, as other readers expect.
+            Assert.Contains("67-08-17-00-67-08-00-00-00-00-00-00-00-00-00-00-02-00-01-FF-FF-FF-FF", BitConverter.ToString(bytes));
 
             float progress = 0;
             using (LocalHttpServer server = new LocalHttpServer(bytes))

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Docs.Excel.Tests
@@ -34,11 +35,14 @@ namespace Docs.Excel.Tests
             ws.Cells[4, 1].Value = "=A5*3";
             ws.Cells[4, 1].DefinedName = "Total";
             ws.Cells[5, 0].Value = "site";
-            ws.Cells[5, 0].Hyperlink.Link = "http://example.com/page";
+            ws.Cells[5, 0].Hyperlink.Link = "https://example.com/page.html";
             ws.Cells[5, 0].Hyperlink.Tooltip = "Go there";
             ws.Cells[5, 1].Hyperlink.Link = "Other!A1";
             ws.Cells[5, 1].Hyperlink.Description = "jump";
-            ws.Columns[0].Width = 120;
+            ws.Cells[5, 2].Hyperlink.Link = "docs/q1.pdf";
+            for (int r = 6; r < 10; r++)
+                ws.Cells[r, 0].Value = r;
+            ws.Columns[0].Width = 150;
             ws.Rows[0].Height = 30;
             ws.ViewOptions.Panes.XSplit = 1;
             ws.ViewOptions.Panes.YSplit = 2;
@@ -53,6 +57,7 @@ namespace Docs.Excel.Tests
             ws.Protection.IsProtected = true;
             ws.Protection.Password = "pw";
             ws.Protection.Sort = true;
+            ws.Protection.SelectUnlockedCells = false;
             ws.Header.DefaultString = "&CHead";
             ws.Footer.DefaultString = "&RPage &P";
             ws.Footer.IsDifferentFirst = true;
@@ -75,11 +80,12 @@ namespace Docs.Excel.Tests
             Assert.Equal("=A5*3", ws.Cells[4, 1].FormulaString);
             Assert.Equal(6.0, ws.Cells[4, 1].Value);
             Assert.Equal(6.0, wb.GetCellByName("Total").Value);
-            Assert.Equal("http://example.com/page", ws.Cells[5, 0].Hyperlink.Link);
+            Assert.Equal("https://example.com/page.html", ws.Cells[5, 0].Hyperlink.Link);
             Assert.Equal("Go there", ws.Cells[5, 0].Hyperlink.Tooltip);
             Assert.Equal("Other!A1", ws.Cells[5, 1].Hyperlink.Link);
             Assert.Equal("jump", ws.Cells[5, 1].Value);
-            Assert.Equal(120, ws.Columns[0].Width);
+            Assert.Equal(Path.GetFullPath("docs/q1.pdf"), ws.Cells[5, 2].Hyperlink.Link);
+            Assert.Equal(150, ws.Columns[0].Width);
             Assert.Equal(30, ws.Rows[0].Height);
             ExcelPanes panes = ws.ViewOptions.Panes;
             Assert.Equal((1, 2, "B3", TypeOfActivePane.BottomRight, true), (panes.XSplit, panes.YSplit, panes.TopLeftCell, panes.ActivePane, panes.IsFrozenPane));
@@ -90,7 +96,7 @@ namespace Docs.Excel.Tests
             Assert.Equal(3, ws.HorizontalPageBreaks[0].Row);
             Assert.Equal(2, ws.VerticalPageBreaks[0].Column);
             Assert.True(ws.Protection.IsProtected);
-            Assert.True(ws.Protection.Sort);
+            Assert.True(ws.Protection.Sort && !ws.Protection.SelectUnlockedCells);
             Assert.Equal("&CHead", ws.Header.DefaultString);
             Assert.Equal("&RPage &P", ws.Footer.DefaultString);
             Assert.True(ws.Footer.IsDifferentFirst);
@@ -108,8 +114,11 @@ namespace Docs.Excel.Tests
 
             AssertRich(ExcelWorkbook.ReadXLSX(path));
             AssertRich(ExcelWorkbook.ReadXLSX(new MemoryStream(bytes)));
+            var progress = new System.Collections.Generic.List<float>();
             using (var server = new LocalHttpServer(bytes))
-                AssertRich(ExcelWorkbook.ReadXLSX(server.Url));
+                AssertRich(ExcelWorkbook.ReadXLSX(server.Url, (sender, e) => progress.Add(e.Percent)));
+            Assert.True(progress.TrueForAll(p => p >= 0 && p <= 100));
+            Assert.Equal(100f, progress.Sum(), 1);
             File.Delete(path);
         }
 

@@ -364,9 +364,10 @@ namespace Docs.Html
 					break;
 				case "font-weight":
 					double size = 400;
-					// On a failed parse TryParse sets size to 0. A value like "bold" therefore
-					// leaves Bold unchanged. This path only ever sets Bold and never clears it.
-					double.TryParse(attributeValue, out size);
+					// "bold" and "bolder" count as 700, and another word such as "normal" leaves
+					// Bold unchanged. This path only ever sets Bold and never clears it.
+					if (!double.TryParse(attributeValue, out size))
+						size = attributeValue.ToLower().StartsWith("bold") ? 700 : 0;
 					if(size>=400)GridFont.Bold = true;
 					break;
 				case "color":
