@@ -993,7 +993,7 @@ namespace Docs.Excel
                         else if (Functions.IsBool(value.ToString()))
                         {
                             this._CellType = TypeOfCells.Boolean;
-                            this._Value = Convert.ToBoolean(value);
+                            this._Value = Functions.FunctionsList[34].HasName(value.ToUpper());
                         }
 
                         else
@@ -1617,7 +1617,7 @@ namespace Docs.Excel
                     else
                         if (Functions.IsBool(this._Value.ToString()))
                         {
-                            if (Value.ToString() == "True")
+                            if (Functions.FunctionsList[34].HasName(Value.ToString().ToUpper()))
                                 Tag.Append("<v>1</v>");
                             else
                                 Tag.Append("<v>0</v>");

@@ -35,6 +35,8 @@ namespace Docs.Excel
             double[] DNumbers = Functions.ObjectToDouble(Values);
             double Result = 0;
 
+            // Without arguments there is no function code, so the result is #VALUE!.
+            if (DNumbers.Length == 0) return "#VALUE!";
             // Element 0 is read as the function code; only code 9 adds up the elements after it,
             // and any other code returns 0.
             if (DNumbers[0] == 9)

@@ -33,7 +33,7 @@ namespace Docs.Excel
             string format = Convert.ToString(Values[0]);                                    
             // This is a .NET numeric format string under the current culture, e.g. 1234.5 with
             // "0.00" gives "1234.50" with the culture's decimal separator.
-            res = Convert.ToDouble(Values[1]).ToString(format);
+            res = Convert.ToDouble(Values[1], new System.Globalization.CultureInfo("en-US", false)).ToString(format);
             return (Object)res;
         }// Calculate
     }

@@ -52,7 +52,7 @@ namespace Docs.Excel
 
             if (Hour > 23)
             {
-                Hour /= 24;
+                Hour %= 24;
             }
 
             // A negative hour throws. Minutes and seconds are not range-checked, so 90 minutes

@@ -67,11 +67,12 @@ namespace Docs.Excel
                 }
             }
 
-            TruncIndex = DValues[1] / Precision;
+            // Decimal arithmetic keeps 0.29 with 2 digits at 29, where doubles give 28.999….
+            TruncIndex = (double)((decimal)DValues[1] / (decimal)Precision);
             // Math.Truncate rounds toward zero, so 3.14159 with 2 digits gives 314 * 0.01 = 3.14,
             // and -2.7 with 0 digits gives -2.
             double Node = Math.Truncate(TruncIndex);
-            Value = Node * Precision;
+            Value = (double)((decimal)Node * (decimal)Precision);
             Result = Value;
 
             return Result;

@@ -795,7 +795,7 @@ namespace Docs.Excel
 			// TIMEVALUE, which is built with the current LocId.
 			if (IsDouble(Values[0]))
 			{
-				Day = Convert.ToDouble(Values[0]);
+				Day = Convert.ToDouble(Values[0],new System.Globalization.CultureInfo("en-US",false));
 				Time = Day % 1;
 			}
 			else
@@ -863,7 +863,7 @@ namespace Docs.Excel
 				else if (IsBool(Value))
 				{
 					ByRes[0] = 0x1;
-					if (Value == "TRUE")
+					if (FunctionsList[34].HasName(Value))
 						ByRes[2] = 0x1;
 					else
 						ByRes[2] = 0x0;

@@ -36,10 +36,11 @@ namespace Docs.Excel
             // Example: round(1.25, 1) gives 12.5 + 0.5 = 13, then 13 / 10 = 1.3.
             int n = powers[decimal_places];
 
-            // Cast the original value to an int with the desired precision.
-            int y = (int)(number * n + 0.5);
+            // Floor the scaled value, so halves round up on both sides of zero (-1.26 gives
+            // -12.1, then -13); a double holds what an int cannot.
+            double y = Math.Floor(number * n + 0.5);
 
-            //cast back the number as a double.
+            //divide back to the designated decimal places.
             return ((double)y) / ((double)n);
         }//method
 

@@ -39,6 +39,7 @@ namespace Docs.Excel.Tests
         [InlineData("=ROUNDUP(-1.21,1)", "-1.3")]
         [InlineData("=ROUNDDOWN(-1259,-2)", "-1200")]
         [InlineData("=TRUNC(-2.7)", "-2")]
+        [InlineData("=TRUNC(0.29,2)", "0.29")]
         [InlineData("=MOD(-3,2)", "1")]
         [InlineData("=POWER(2,10)", "1024")]
         [InlineData("=LOG(8,2)", "3")]
@@ -56,9 +57,29 @@ namespace Docs.Excel.Tests
         [InlineData("=DATE(2024,13,1)", "45658")]
         [InlineData("=DATE(1900,3,1)", "61")]
         [InlineData("=DAY(61)", "1")]
+        [InlineData("=TIME(25,30,0)", "0.0625")]
         public void DatesRoundTripThroughSerials(string formula, string value)
         {
             Assert.Equal(value, Calculate(formula));
+        }
+
+        [Fact]
+        public void NumericTextIsReadWithADotInEveryCulture()
+        {
+            ExcelWorksheet ws = new ExcelWorkbook().Worksheets.Add("Sheet1");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                ws.Cells["B1"].FormulaString = "=HOUR(\"0.75\")";
+                ws.Cells["B2"].FormulaString = "=TEXT(\"0.5\",\"0.00\")";
+                Assert.Equal(18, Convert.ToInt32(ws.Cells["B1"].Value));
+                Assert.Equal("0,50", ws.Cells["B2"].Value);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }
