@@ -522,7 +522,7 @@ namespace Docs.Excel
                         }
                     }
                 }
-                Match RelOp = Regex.Match(Condition, @"\[=|<>|<=|>=|<|>\]");
+                Match RelOp = Regex.Match(Condition, @"(?<=\[)(=|<>|<=|>=|<|>)");
                 
                 // Matches a currency tag such as "[$€-…]". The text between '$' and '-' replaces
                 // the bracket at its position, here "€".
@@ -579,6 +579,7 @@ namespace Docs.Excel
                             isFormat = true;
                             break;
                     }
+                    _Format = _Format.Replace(Condition, "");
                 }
                 if (!isFormat & color.Length > 0)
                 {
@@ -674,6 +675,12 @@ namespace Docs.Excel
             string stringNumber = Convert.ToString(num);
             // The text is split on both '.' and ',' so either decimal separator works.
             string[] Dec = stringNumber.Split(new char[2] { '.', ',' });
+            // A whole number has no fractional part, so only the integer part is shown.
+            if (Dec.Length < 2)
+            {
+                FractPosition = format.IndexOf('/');
+                return "";
+            }
             double Fraction = Convert.ToDouble(Dec[1]);
             for (int i = 0; i < Dec[1].Length; i++)
                 nom *= 10;
@@ -815,13 +822,13 @@ namespace Docs.Excel
             // A format of just "mm" is taken as month.
             if (format == "mm")
                 format = "MM";
-            Match pm = Regex.Match(format, "am/pm");
+            Match pm = Regex.Match(format, "am/pm", RegexOptions.IgnoreCase);
             if (pm.Value != "")
             {
                 if (Date.Hour >= 12)
-                    format = format.Replace("am/pm", "P\\M");
+                    format = format.Replace(pm.Value, "P\\M");
                 else
-                    format = format.Replace("am/pm", "A\\M");
+                    format = format.Replace(pm.Value, "A\\M");
             }
             // The am/pm text is replaced before this scan so its 'm' is not taken for minutes. An
             // 'm' run counts as a month and becomes 'M' in two cases: it sits at the start with
@@ -856,9 +863,10 @@ namespace Docs.Excel
                         }
                     }
             }
-            // .NET uses 'H' for the 0–23 hour. The result uses the current culture for names and
-            // separators.
-            format = format.Replace("h", "H");
+            // .NET uses 'H' for the 0–23 hour; with an am/pm marker 'h' stays the 1–12 hour. The
+            // result uses the current culture for names and separators.
+            if (pm.Value == "")
+                format = format.Replace("h", "H");
             return Date.ToString(format, CultureInfo.CurrentCulture);
         }
         #endregion
@@ -882,11 +890,11 @@ namespace Docs.Excel
         /// <returns>ExcelCells, which consist cells which supply values to our cell.</returns>
         public ExcelCell[] GetTracePrecedents()
         {
-            // Precedents are looked up by row and column in this cell's worksheet.
+            // Precedents are looked up by row and column in their own worksheet.
             ExcelCell[] cell = new ExcelCell[UsingCells.Count];
             for (int i = 0; i < cell.Length; i++)
             {
-                cell[i] = ParentWsheet._Rows[UsingCells[i]._CellIndex.RowIndex].Cells[UsingCells[i]._CellIndex.ColumnIndex];
+                cell[i] = UsingCells[i].ParentWsheet._Rows[UsingCells[i]._CellIndex.RowIndex].Cells[UsingCells[i]._CellIndex.ColumnIndex];
             }
             return cell;
         }
@@ -1123,7 +1131,7 @@ namespace Docs.Excel
                     {
                         for (int i = first; i <= last; i++)
                         {
-                            ParentWsheet.Rows[Top][first].MergedCells.IsMergered = false;
+                            ParentWsheet.Rows[j][i].MergedCells.IsMergered = false;
                         }
                     }
                 }
@@ -1210,7 +1218,7 @@ namespace Docs.Excel
 
             set
             {
-                if (this._CellStyle._StringFormat != "@")
+                if (this._CellStyle._StringFormat != "@" || value == null)
                 {
                     // All numeric types are stored as double so the writers can treat Number cells
                     // alike.
@@ -1330,7 +1338,7 @@ namespace Docs.Excel
                 }
                 else
                 {
-                    // Under "@" any value is stored as its text.
+                    // Under "@" any value other than null is stored as its text.
                     this._Value = value.ToString();
                     this._CellType = TypeOfCells.LabelSST;
                 }

@@ -415,16 +415,16 @@ namespace Docs.Excel
             // Font are changed in place, not replaced.
             set
             {
-                this._BordersStyle.BottomLineColor = ColorPalette.GetColor(64);
+                this._BordersStyle.BottomLineColor = ColorPalette.GetColor(0);
                 this._BordersStyle.BottomLineStyle = TypeOfBorderLine.None;
                 this._BordersStyle.Diagonal = TypeOfDiagonal.None;
-                this._BordersStyle.DiagonalLineColor = ColorPalette.GetColor(64);
+                this._BordersStyle.DiagonalLineColor = ColorPalette.GetColor(0);
                 this._BordersStyle.DiagonalLineStyle = TypeOfBorderLine.None;
-                this._BordersStyle.LeftLineColor = ColorPalette.GetColor(64);
+                this._BordersStyle.LeftLineColor = ColorPalette.GetColor(0);
                 this._BordersStyle.LeftLineStyle = TypeOfBorderLine.None;
-                this._BordersStyle.RightLineColor = ColorPalette.GetColor(64);
+                this._BordersStyle.RightLineColor = ColorPalette.GetColor(0);
                 this._BordersStyle.RightLineStyle = TypeOfBorderLine.None;
-                this._BordersStyle.TopLineColor = ColorPalette.GetColor(64);
+                this._BordersStyle.TopLineColor = ColorPalette.GetColor(0);
                 this._BordersStyle.TopLineStyle = TypeOfBorderLine.None;
                 this._BackgroundColor = ColorPalette.GetColor(65);
                 this._PatternFillStyle = TypeOfFillPattern.None;
@@ -440,6 +440,7 @@ namespace Docs.Excel
                 this._VAlignment = TypeOfVAlignment.Bottom;
                 this._Locked = 1;
                 this._StringFormat = "";
+                this._CellDataFormat = TypeOfCellDataFormat.Unknown;
                 this._Rotation = 0;
                 this._Hidden = 0;
                 this._WrapText = 0;

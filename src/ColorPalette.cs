@@ -40,7 +40,7 @@ namespace Docs.Excel
 			Palette[0] = Color.Black; // Black 
 			Palette[1] = Color.White; // White 
 			Palette[2] = Color.Red; // Red 
-			Palette[3] = Color.Green; // Bright Green 
+			Palette[3] = Color.Lime; // Bright Green 
 			Palette[4] = Color.Blue; // Blue 
 			Palette[5] = Color.Yellow; // Yelloww 
 			Palette[6] = Color.Magenta; // Pink 

@@ -592,7 +592,9 @@ namespace Docs.Excel
             // Family, CharSet and Reserved are not compared, so fonts that differ only in those
             // are equal. Color uses System.Drawing.Color equality, which also compares name and
             // known-colour state, so a named colour differs from the same ARGB built with
-            // FromArgb.
+            // FromArgb. Null equals only null.
+            if( (object)lhs == null || (object)rhs == null )
+                return (object)lhs == (object)rhs;
             if( lhs._Atributes != rhs._Atributes )
                 return false;
             if( lhs._BoldStyle != rhs._BoldStyle )
@@ -631,7 +633,7 @@ namespace Docs.Excel
             return (this == _obj);
         }
         //---------------------------------------------------------------------
-        public override int GetHashCode(){  return base.GetHashCode();}
+        public override int GetHashCode(){  return System.HashCode.Combine( _Atributes, _BoldStyle, _Color, _Height, _Name, _Script, _Underline );}
         //---------------------------------------------------------------------
     }
 }
@@ -751,7 +753,7 @@ namespace Docs.Excel
         public ExcelCell this[ int Index ]
         {
             get{
-                if( IsRow )
+                if( !IsRow )
                     { if( Index < 0 || Index > 1048575 ) 
                         throw new 
                         ExcelRowIndexException("Incorrect index of ExcelRow.");}

@@ -350,7 +350,9 @@ namespace Docs.Excel
         /// </summary>
         public static bool operator ==(ExcelCellBorder lhs, ExcelCellBorder rhs)
         {
-            // check each field
+            // check each field; null equals only null
+            if ((object)lhs == null || (object)rhs == null)
+                return (object)lhs == (object)rhs;
 
             if (lhs._LeftLineColor.R != rhs._LeftLineColor.R)
                 return false;
@@ -410,7 +412,7 @@ namespace Docs.Excel
         /// </summary>
         public static bool operator !=(ExcelCellBorder lhs, ExcelCellBorder rhs)
         {
-            // Delegates to ==, which reads fields of both operands, so neither may be null.
+            // Delegates to ==, which also handles null operands.
             if (lhs == rhs)
                 return false;
             return true;
@@ -438,12 +440,12 @@ namespace Docs.Excel
         }
 
         /// <summary>
-        /// Gets the unique hash code for the instance of this type
+        /// Gets the hash code, the same for equal borders
         /// </summary>
         /// <returns>The hash value</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return HashCode.Combine(_LeftLineStyle, _RightLineStyle, _TopLineStyle, _BottomLineStyle, _Diagonal, _DiagonalLineStyle);
         }
     };
 }

@@ -73,6 +73,7 @@ namespace Docs.Excel.Tests
 
             // A sheet inserted at the position of Data pushes Data on; the reference follows it.
             ws.Cells["D1"].FormulaString = "=Data!A1";
+            Assert.Equal(5.0, ws.Cells["D1"].GetTracePrecedents()[0].Value);
             wb.Worksheets.Insert(1, "Front");
             Assert.Equal("=Data!A1", ws.Cells["D1"].FormulaString);
         }

@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Docs.Excel;
 using Xunit;
@@ -36,6 +38,18 @@ namespace Docs.Excel.Tests
             Assert.Equal(5.0, ws.Cells[9, 27].Value);
             Assert.Equal("03.15.24 13:05", ws.Cells["D4"].ValueWithFormat());
             Assert.Equal("1,234.50", ws.Cells["E5"].ValueWithFormat());
+            ws.Cells["E5"].Style.StringFormat = "[>100]0;[<10]0.00;0.0";
+            ws.Cells["E5"].Value = 5;
+            Assert.Equal("5.00", ws.Cells["E5"].ValueWithFormat());
+            ws.Cells["E5"].Style.StringFormat = "# ?/4";
+            ws.Cells["E5"].Value = 3;
+            Assert.Equal("3 ", ws.Cells["E5"].ValueWithFormat());
+            ws.Cells["D4"].Style.StringFormat = "h:mm AM/PM";
+            Assert.Equal("1:05 PM", ws.Cells["D4"].ValueWithFormat());
+            ws.Cells["E6"].Style.StringFormat = "@";
+            ws.Cells["E6"].Value = "text";
+            ws.Cells["E6"].Value = null;
+            Assert.True(ws.Cells["E6"].IsEmpty);
 
             ws.Cells["A1:C2"].IsMerged = true;
             Assert.True(ws.Cells["C2"].IsMerged);
@@ -76,6 +90,24 @@ namespace Docs.Excel.Tests
                 Assert.Equal(-45, corner.Rotation);
                 Assert.Equal(TypeOfBorderLine.None, sheet.Cells["D4"].Style.Borders.TopLineStyle);
             }
+            Assert.False(range.Style.Font == null || range.Style.Font.Equals(null));
+            Assert.False(range.Style.Borders == null || range.Style.Borders.Equals(null));
+
+            // A font colour given as palette index 3 in a file reads as bright green.
+            ws.Cells["E5"].Style.Font = new ExcelCellFont("Arial", 10, Color.Orange);
+            var file = new MemoryStream(wb.WriteXLSX().ToArray());
+            using (var zip = new ZipArchive(file, ZipArchiveMode.Update, true))
+            {
+                ZipArchiveEntry styles = zip.GetEntry("xl/styles.xml");
+                string xml;
+                using (var reader = new StreamReader(styles.Open()))
+                    xml = reader.ReadToEnd();
+                styles.Delete();
+                using (var writer = new StreamWriter(zip.CreateEntry("xl/styles.xml").Open()))
+                    writer.Write(xml.Replace("rgb=\"FFFFA500\"", "indexed=\"3\""));
+            }
+            file.Position = 0;
+            Assert.Equal(Color.Lime.ToArgb(), ExcelWorkbook.ReadXLSX(file).Worksheets["Styled"].Cells["E5"].Style.Font.Color.ToArgb());
         }
 
         [Fact]
