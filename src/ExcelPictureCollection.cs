@@ -199,8 +199,8 @@ namespace Docs.Excel
                 {
                     drawingWorkStream.Write(@"<xdr:pic><xdr:nvPicPr><xdr:cNvPr ");
                     drawingWorkStream.Write(@"id=""" + Picture.Id.ToString() + @""" ");
-                    drawingWorkStream.Write(@"name=""" + Picture.Name + @""" ");
-                    drawingWorkStream.Write(@"descr=""" + Picture.Descriptor + @""" />");
+                    drawingWorkStream.Write(@"name=""" + _package.XmlValidateString(Picture.Name ?? "") + @""" ");
+                    drawingWorkStream.Write(@"descr=""" + _package.XmlValidateString(Picture.Descriptor ?? "") + @""" />");
                     drawingWorkStream.Write(@"<xdr:cNvPicPr><a:picLocks noChangeAspect=""1"" /></xdr:cNvPicPr></xdr:nvPicPr>");
 
                     // The media number is _ImageIndex + 1, the same numbering the media loop below
@@ -221,8 +221,8 @@ namespace Docs.Excel
                     ChartNumber++;
                     drawingWorkStream.Write(@"<xdr:graphicFrame macro=""""><xdr:nvGraphicFramePr><xdr:cNvPr ");
                     drawingWorkStream.Write(@"id=""" + Picture.Id.ToString() + @""" ");
-                    drawingWorkStream.Write(@"name=""" + Picture.Name + @""" ");
-                    drawingWorkStream.Write(@"descr=""" + Picture.Descriptor + @""" />");
+                    drawingWorkStream.Write(@"name=""" + _package.XmlValidateString(Picture.Name ?? "") + @""" ");
+                    drawingWorkStream.Write(@"descr=""" + _package.XmlValidateString(Picture.Descriptor ?? "") + @""" />");
                     drawingWorkStream.Write(@"<xdr:cNvGraphicFramePr><a:graphicFrameLocks /></xdr:cNvGraphicFramePr></xdr:nvGraphicFramePr>");
                     // The offset and extent are zero because the anchor above sets the frame's
                     // position and size.
@@ -347,6 +347,10 @@ namespace Docs.Excel
                 // image indices then drop by one.
                 OriginalImageList.RemoveAt(ImageIndex);
                 ExcelPictureList.RemoveAt(PictureIndex);
+                // A picture before the removed one may point at a later image too, so its index shifts
+                // down the same way.
+                for (int index = 0; index < PictureIndex; ++index)
+                    if (ExcelPictureList[index]._ImageIndex > ImageIndex) --ExcelPictureList[index]._ImageIndex;
                 for (int index = PictureIndex; index < ExcelPictureList.Count; ++index)
                 {
                     // Indices above the removed image shift down to keep pointing at the same

@@ -56,10 +56,11 @@ namespace Docs.Excel
 			packagePartList.Add(newPart);
 
 			string partName = partUri.OriginalString;
-			// Types ending in "+xml" get a per-part Override, and any other type is registered
-			// once per extension as a Default. The content type must be at least four characters
-			// long or Substring throws.
-			if (contentType.Substring(contentType.Length - 4, 4) == "+xml")
+			// Types ending in "+xml", and any type of an .xml part (whose Default is always written
+			// as application/xml), get a per-part Override; any other type is registered once per
+			// extension as a Default. The content type must be at least four characters long or
+			// Substring throws.
+			if (contentType.Substring(contentType.Length - 4, 4) == "+xml" || Path.GetExtension(partName) == ".xml")
 			{
 				// The first registration for a key wins, so a later, different content type for
 				// the same name or extension is ignored.
@@ -412,6 +413,11 @@ namespace Docs.Excel
 
 			foreach (XmlNode element in relRoot.ChildNodes)
 			{
+				// Each relationship starts from the defaults, so nothing carries over from the one before.
+				id_Temp = string.Empty;
+				relType_Temp = string.Empty;
+				targetUri_Temp = string.Empty;
+				targetMode_Temp = TargetMode.Internal;
 				tempNode = element;
 				tempAttrColl = tempNode.Attributes;
 

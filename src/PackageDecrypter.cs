@@ -69,8 +69,9 @@ namespace Docs.Excel
             CryptoStream csDecrypt = new CryptoStream(new MemoryStream(data), transform, CryptoStreamMode.Read);
 
             // The output is always streamLength bytes, including when the verifier is decrypted.
+            // Reads go on until the buffer is full or the data ends, as one read may return less.
             byte[] dataDecrypt = new byte[streamLength];
-            csDecrypt.Read(dataDecrypt, 0, streamLength);
+            csDecrypt.ReadAtLeast(dataDecrypt, streamLength, false);
 
             return dataDecrypt;
         }

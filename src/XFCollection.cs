@@ -58,8 +58,9 @@ namespace Docs.Excel
 
             XmlNodeList XmlXfs = XmlCellXfs.ChildNodes;
             
-            // Walks count entries, not ChildNodes.Count, so fewer children than count gives a null
-            // node and a NullReferenceException, while extra children are ignored.
+            // Walks count entries, not ChildNodes.Count, so extra children are ignored; fewer
+            // children than count is a format error.
+            if (count > XmlXfs.Count) throw new ExcelDataFormatException("Value of count attribute of cellXfs does not match the number of child elements. Value of count attribute = \"" + attCount.Value + "\".");
             for (int i = 0; i < count; i++)
             {
                 if (XmlXfs[i].Name != "xf") throw new ExcelDataFormatException("Unknown child elements of cellXfs. Name of unknown child elements - \"" + XmlXfs[i].Name + "\".");

@@ -294,6 +294,10 @@ namespace Docs.Excel
 
         public static bool operator == (XmlBorder lhs, XmlBorder rhs)
         {
+            if (ReferenceEquals(lhs, rhs))
+                return true;
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+                return false;
             if (lhs.BottomLineColor != rhs.BottomLineColor)
                 return false;
             if (lhs.BottomLineStyle != rhs.BottomLineStyle)
@@ -341,7 +345,8 @@ namespace Docs.Excel
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return HashCode.Combine(HashCode.Combine(LeftLineStyle, LeftLineColor, RightLineStyle, RightLineColor, TopLineStyle, TopLineColor, BottomLineStyle, BottomLineColor),
+                Diagonal, DiagonalLineStyle, DiagonalLineColor);
         }
     }
 }

@@ -56,6 +56,14 @@ namespace Docs.Excel
                             B = Convert.ToByte(_XmlAttribute.Value.Substring(6, 2), 16);
                             _Color = Color.FromArgb(A, R, G, B);
                         }
+                        else if (_XmlAttribute.Value.Length == 6)
+                        {
+                            // Six hex digits are read as RRGGBB, opaque.
+                            R = Convert.ToByte(_XmlAttribute.Value.Substring(0, 2), 16);
+                            G = Convert.ToByte(_XmlAttribute.Value.Substring(2, 2), 16);
+                            B = Convert.ToByte(_XmlAttribute.Value.Substring(4, 2), 16);
+                            _Color = Color.FromArgb(R, G, B);
+                        }
                         else if (_XmlAttribute.Value.Length == 4)
                         {
                             R = Convert.ToByte(_XmlAttribute.Value.Substring(0, 1), 16);

@@ -349,11 +349,18 @@ namespace Docs.Excel
             return _ForegroundColor.ToArgb().ToString("X");
         }
         /// <summary>
-        /// Compares by value and dereferences both sides without a null check, so comparing with
-        /// null throws NullReferenceException.
+        /// Compares by value; two nulls are equal, and null is unequal to any fill.
         /// </summary>
         public static bool operator ==(XmlFill lhs, XmlFill rhs)
         {
+            if (ReferenceEquals(lhs, rhs))
+            {
+                return true;
+            }
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+            {
+                return false;
+            }
             if (lhs.FillType != rhs.FillType)
             {
                 return false;
@@ -370,6 +377,10 @@ namespace Docs.Excel
         }
         public static bool operator !=(XmlFill lhs, XmlFill rhs)
         {
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+            {
+                return !ReferenceEquals(lhs, rhs);
+            }
             // The | evaluates every comparison; the result is always the negation of ==.
             if (lhs.FillType != rhs.FillType | lhs.BackgroundColor != rhs.BackgroundColor | lhs.ForegroundColor != rhs.ForegroundColor)
             {
@@ -379,7 +390,7 @@ namespace Docs.Excel
         }
         /// <summary>
         /// A cast failure on an object of another type returns false. A null obj casts successfully
-        /// and then reaches ==, which dereferences it.
+        /// and then reaches ==, which returns false for it.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -396,12 +407,11 @@ namespace Docs.Excel
         }
         
         /// <summary>
-        /// Returns the reference-based hash, so two fills that are equal by Equals usually hash
-        /// differently; hashed collections will not find equal fills.
+        /// Hashes the same three values that == compares, so fills equal by Equals hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return HashCode.Combine(FillType, BackgroundColor, ForegroundColor);
         }
     }
 }

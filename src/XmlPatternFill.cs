@@ -25,9 +25,10 @@ namespace Docs.Excel
 
             if (Fills.HasChildNodes)
             {
-                // The pattern type is taken from the first attribute of the element, whatever its
-                // name.
-                FillType = SetFillPattern(FillTag.Attributes[0]);
+                // The pattern type is taken from the patternType attribute; without it there is no
+                // pattern.
+                if (FillTag.Attributes["patternType"] != null)
+                    FillType = SetFillPattern(FillTag.Attributes["patternType"]);
 
                 XmlNodeList FillChildNodes = FillTag.ChildNodes;
                 foreach (XmlNode FillChildNode in FillChildNodes)

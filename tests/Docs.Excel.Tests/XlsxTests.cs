@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Xunit;
 
@@ -103,6 +104,22 @@ namespace Docs.Excel.Tests
             Assert.Equal("&Cfirst", ws.Footer.FirstPageString);
         }
 
+        static byte[] EditPart(byte[] xlsx, string name, Func<string, string> edit)
+        {
+            var stream = new MemoryStream();
+            stream.Write(xlsx, 0, xlsx.Length);
+            using (var zip = new ZipArchive(stream, ZipArchiveMode.Update, true))
+            {
+                string text;
+                using (var reader = new StreamReader(zip.GetEntry(name).Open()))
+                    text = reader.ReadToEnd();
+                zip.GetEntry(name).Delete();
+                using (var writer = new StreamWriter(zip.CreateEntry(name).Open()))
+                    writer.Write(edit(text));
+            }
+            return stream.ToArray();
+        }
+
         [Fact]
         public void RichWorkbookRoundTripsThroughPathStreamAndUri()
         {
@@ -119,6 +136,9 @@ namespace Docs.Excel.Tests
                 AssertRich(ExcelWorkbook.ReadXLSX(server.Url, (sender, e) => progress.Add(e.Percent)));
             Assert.True(progress.TrueForAll(p => p >= 0 && p <= 100));
             Assert.Equal(100f, progress.Sum(), 1);
+            // Other writers leave out a "none" pattern type and give colours as six hex digits.
+            AssertRich(ExcelWorkbook.ReadXLSX(new MemoryStream(EditPart(bytes, "xl/styles.xml",
+                xml => xml.Replace("<patternFill patternType=\"none\" />", "<patternFill />").Replace("rgb=\"FFFFFF00\"", "rgb=\"FFFF00\"")))));
             File.Delete(path);
         }
 
@@ -183,8 +203,17 @@ namespace Docs.Excel.Tests
             ws.Pictures[0].SetPosition(1, 1);
             ws.Pictures[1].SetPosition(2, 0, 4, 0, 6, 5, 3, 7);
             Assert.True(ws.Pictures.RemoveAt(0));
+            ws.Pictures[0].Name = "Blue & \"wide\" <1>";
+            ws.Pictures[0].Descriptor = "it's <blue>";
             // A picture on a second sheet must not take the first sheet's media name.
-            wb.Worksheets.Add("More").Pictures.Add(png);
+            var more = wb.Worksheets.Add("More").Pictures;
+            more.Add(jpeg);
+            more.Add(png);
+            more.Add(jpeg);
+            // The first jpeg picture shares its image; the second is then its image's last user,
+            // and the png picture before it must follow its image's new index.
+            Assert.True(more.RemoveAt(0));
+            Assert.True(more.RemoveAt(1));
             string path = TempFile(".xlsx");
             wb.WriteXLSX(path);
 
@@ -196,6 +225,7 @@ namespace Docs.Excel.Tests
             Assert.Equal((2, 0, 4, 0), (anchor.From.Row, anchor.From.RowOffset, anchor.From.Column, anchor.From.ColumnOffset));
             Assert.Equal((6, 5, 3, 7), (anchor.To.Row, anchor.To.RowOffset, anchor.To.Column, anchor.To.ColumnOffset));
             Assert.Equal(new Size(80, 50), pictures[0].Image.Size);
+            Assert.Equal(("Blue & \"wide\" <1>", "it's <blue>"), (pictures[0].Name, pictures[0].Descriptor));
             File.Delete(png);
             File.Delete(jpeg);
             File.Delete(path);
