@@ -75,10 +75,12 @@ namespace Docs.Excel
 		/// <param name="ColumnPosition"></param>
 		public void MoveColumn(int ColumnIndex, int ColumnPosition)
 		{
-			// The position is incremented first, so the blank column lands just after the
-			// requested position. For example, position 2 inserts at 3, and the cells move into
-			// column 3.
-			Insert(++ColumnPosition);
+			// For a move to the right the position is incremented first, so the blank column lands
+			// just after the requested position. For example, position 2 inserts at 3, and the
+			// cells move into column 3. For a move to the left the blank column goes at the
+			// position and pushes the source column one to the right.
+			if (ColumnPosition >= ColumnIndex) ColumnPosition++; else ColumnIndex++;
+			Insert(ColumnPosition);
 			ExcelRow[] Rowss = Rows.GetRows();
 			for (int index = 0; index < Rowss.Length; ++index)
 				ParentWsheet.Cells.MoveCell(Rowss[index].RowIndex, ColumnIndex, Rowss[index].RowIndex, ColumnPosition);

@@ -220,9 +220,9 @@ namespace Docs.Excel {
                             _Currentaddress = currentcells[cinx].CellIndex;
                         }
                         if (!(_MergedCellsList.ContainsKey(_Currentaddress.ToString()))) {
-                            // The lookup goes through the list position, so it relies on row
-                            // positions matching row indexes.
-                            _MergedCellsList.Add(_Currentaddress.ToString(), currentrows[_Currentaddress.RowIndex][_Currentaddress.ColumnIndex].MergedCells);
+                            // The lookup goes by row index, so stored rows need not start at
+                            // zero or be contiguous.
+                            _MergedCellsList.Add(_Currentaddress.ToString(), Rows[_Currentaddress.RowIndex][_Currentaddress.ColumnIndex].MergedCells);
                         }
                     }
                 }

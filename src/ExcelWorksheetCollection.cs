@@ -145,9 +145,8 @@ namespace Docs.Excel {
         /// Index of worksheet.
         /// </returns>
         internal int GetIndex(string Name) {
-            // The counter is a byte, so positions wrap after 255 sheets. Returns -1 when the name
-            // is not found.
-            byte i = 0;
+            // Returns -1 when the name is not found.
+            int i = 0;
             foreach (ExcelWorksheet sheet in Worksheets) {
                 if (sheet._Name == Name) {
                     return i;

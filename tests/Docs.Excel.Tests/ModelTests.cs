@@ -45,6 +45,12 @@ namespace Docs.Excel.Tests
             ws.Cells["A6"].RichString.Add("bold ", new ExcelCellFont("Arial", 10, Color.Black, true, false, false, TypeOfScript.None, TypeOfUnderline.None));
             ws.Cells["A6"].RichString.Add("plain", new ExcelCellFont("Arial", 10, Color.Black));
             Assert.Equal("bold plain", ws.Cells["A6"].Value);
+
+            // Sheets past position 255 are still found by name.
+            for (int i = 3; i < 260; i++)
+                wb.Worksheets.Insert(i, "S" + i);
+            wb.Worksheets.Remove("S257");
+            Assert.Equal(("One", "S258"), (wb.Worksheets[1].Name, wb.Worksheets[257].Name));
         }
 
         [Fact]
@@ -121,12 +127,17 @@ namespace Docs.Excel.Tests
             ws.Rows.Remove(0);
             Assert.Equal("r2c2", ws.Cells["C3"].Value);
 
+            ws.Columns[1].Width = 100;
+            ws.Columns[2].Width = 120;
+            ws.Columns[5].Width = 140;
             ws.Columns.Insert(1);
             Assert.Equal("r2c1", ws.Cells["C3"].Value);
             Assert.True(ws.Cells["C1"].IsMerged);
+            Assert.Equal((100, 120, 140), (ws.Columns[2].Width, ws.Columns[3].Width, ws.Columns[6].Width));
             ws.Columns.Remove(1);
             Assert.Equal("r1c1", ws.Cells["B2"].Value);
             Assert.Equal("r1c2", ws.Cells["C2"].Value);
+            Assert.Equal((100, 120, 140), (ws.Columns[1].Width, ws.Columns[2].Width, ws.Columns[5].Width));
 
             ws.Rows.MoveRow(1, 2);
             Assert.Equal("r1c0", ws.Cells["A3"].Value);
@@ -134,6 +145,9 @@ namespace Docs.Excel.Tests
             ws.Columns.MoveColumn(0, 1);
             Assert.Equal("r2c0", ws.Cells["B2"].Value);
             Assert.Equal("r2c1", ws.Cells["A2"].Value);
+            ws.Columns.MoveColumn(1, 0);
+            Assert.Equal("r2c0", ws.Cells["A2"].Value);
+            Assert.Equal("r2c1", ws.Cells["B2"].Value);
             ws.Cells.MoveCell(2, 2, 5, 5);
             Assert.Equal("r1c2", ws.Cells["F6"].Value);
             Assert.True(ws.Cells["C3"].IsEmpty);
@@ -145,6 +159,12 @@ namespace Docs.Excel.Tests
             moves.Rows.MoveRow(3, 1);
             moves.Rows.MoveRow(4, 7);
             Assert.Equal("m0 m3 m1 m2 - - - m4", string.Join(" ", Enumerable.Range(0, 8).Select(r => moves.Cells[r, 0].Value ?? "-")));
+
+            // A merged area below rows that are not stored.
+            moves.Cells["C20:D21"].IsMerged = true;
+            moves.Cells["C20"].Value = "top";
+            moves.Rows.Insert(0);
+            Assert.Equal("top", moves.Cells["D22"].Value);
         }
 
         [Fact]
