@@ -1644,6 +1644,8 @@ namespace Docs.Excel
                     {
                         if (this.Value.ToString().ToUpper() == "TRUE")
                             Tag.Append("<v>1</v>");
+                        else if (Functions.IsErorr(_Value))
+                            Tag.Append("<v>" + _Value + "</v>");
                         else
                             Tag.Append("<v>0</v>");
                     }
@@ -1663,7 +1665,10 @@ namespace Docs.Excel
                     CellType = "t=\"s\" ";
                     break;
                 case TypeOfCells.BoolErr:
-                    CellType = "t=\"b\" ";
+                    if (Functions.IsErorr(_Value))
+                        CellType = "t=\"e\" ";
+                    else
+                        CellType = "t=\"b\" ";
                     break;
                 case TypeOfCells.Number:
                 case TypeOfCells.RK:

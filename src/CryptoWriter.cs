@@ -179,6 +179,11 @@ namespace Docs.Excel
                 return tmpHead;
             }
 
+            if (value is SByte)
+            {
+                return new byte[] { (byte)(sbyte)value };
+            }
+
             // Заполнение байт, если передано значение типа BOOleam
             if (value is Boolean)
             {

@@ -163,9 +163,9 @@ namespace Docs.Excel
 
                 if (!Flag)
                 {
-                    // This new supbook is given Worksheets.Count - 1 sheets, while the first-time
-                    // branch above uses Count; the search above only matches Count.
-                    indSupbook = (short)refs.Add(new Supbook(parentWorkbook.Worksheets.Count - 1));
+                    // Like the first-time branch above, this new supbook is sized to the current
+                    // sheet count, which the search above matches for later names.
+                    indSupbook = (short)refs.Add(new Supbook(parentWorkbook.Worksheets.Count));
                 }
             }
 

@@ -32,10 +32,10 @@ namespace Docs.Excel
         {
             try
             {
-                // Reads three consecutive little-endian Int16 values in the order row, first
-                // column, last column, six bytes in all. ReadInt16 is signed, so a stored 0xFFFF
-                // widens to -1.
-                this.IndOfFirstRow = reader.ReadInt16();
+                // Reads three consecutive little-endian 16-bit values in the order row, first
+                // column, last column, six bytes in all. The row is unsigned, so rows above 32767
+                // keep their index; the columns are signed, so a stored 0xFFFF widens to -1.
+                this.IndOfFirstRow = reader.ReadUInt16();
                 this.IndOfFirstColumn = reader.ReadInt16();
                 this.IndOfLastColumn = reader.ReadInt16();
             }

@@ -12,7 +12,7 @@ namespace Docs.Excel
         public string Label;
 
         // LABEL length.
-        private byte Length;
+        private ushort Length;
 
         /// <summary>
         /// Creates new LABEL, with data from GenericBiff (data after record identifiers - Length, and data that stored in continue records).
@@ -27,9 +27,8 @@ namespace Docs.Excel
                 BinaryReader reader = new BinaryReader(stream);
 
                 BasicProperts = new BasicProperties(reader);
-                // The character count is a single byte here, so a LABEL string holds at most 255
-                // characters.
-                Length = reader.ReadByte();
+                // The character count is two bytes wide, followed by the option byte.
+                Length = reader.ReadUInt16();
                 Label = StringFactory.ReadComplexString(reader, Length);
             }
             catch (Exception e)

@@ -26,7 +26,7 @@ namespace Docs.Excel
                 BinaryReader reader = new BinaryReader(Biff.GetDataStream());
 
                 BasicProperts = new BasicProperties(reader);
-                // Here the character count is 16 bits, unlike the 8-bit count in LABEL.
+                // Here the character count is 16 bits, as in LABEL.
                 Length = reader.ReadInt16();
                 UserString = StringFactory.ReadComplexString(reader, Length);
                 NumOfStuct = reader.ReadByte();

@@ -444,11 +444,9 @@ namespace Docs.Excel
             StringBuilder XF = new StringBuilder();
 
             XF.Append("<xf numFmtId=\"" + IndFormat.ToString());
-            // This changes the field itself: a font index above 4 drops by one, so 6 is written as
-            // 5 and a second call writes 4. Indexes 0 to 4 are left as they are.
-            if (IndFont > 4)
-                IndFont--;
-            XF.Append("\" fontId=\"" + IndFont.ToString());
+            // A font index above 4 is written one lower, so 6 is written as 5; the field itself is
+            // left as it is. Indexes 0 to 4 are written as they are.
+            XF.Append("\" fontId=\"" + (IndFont > 4 ? IndFont - 1 : IndFont).ToString());
 
             XF.Append("\" fillId=\"" + IndPatternFill.ToString());
             // xfId is always written as 0.

@@ -35,9 +35,9 @@ namespace Docs.Excel
         {
             for (int i = 0; i < SupBookList.Count; i++)
             {
-                // Two SUPBOOKs count as equal when the sheet count and the own-workbook flag
-                // match, so the same book is stored only once.
-                if (SupBookList[i].NumberOfSheets == SupBook.NumberOfSheets && SupBookList[i].OwnWorkbook == SupBook.OwnWorkbook)
+                // Two own-workbook SUPBOOKs count as equal when the sheet count matches, so this
+                // book is stored only once; every other book keeps its own record.
+                if (SupBook.OwnWorkbook == 0x401 && SupBookList[i].NumberOfSheets == SupBook.NumberOfSheets && SupBookList[i].OwnWorkbook == SupBook.OwnWorkbook)
                     return i;
             }
             SupBookList.Add(SupBook);
@@ -92,6 +92,7 @@ namespace Docs.Excel
                 Rate++;
             else
                 Rate--;
+            bool[] counted = new bool[SupBookList.Count];
             for (int i = 0; i < ExternSheetList.Count; i++)
             {
                 RefStructures refStruc = ExternSheetList[i];
@@ -100,16 +101,20 @@ namespace Docs.Excel
                 if (refStruc.IndFirstSheet > Index || (IsAdd && refStruc.IndFirstSheet == Index))
                 {
                     refStruc.IndFirstSheet += Rate;
-                    refStruc.IndLastSheet += Rate;
-                    // The SUPBOOK sheet count changes once per shifted entry, so two entries on
-                    // one SUPBOOK change it by 2.
+                    // The SUPBOOK sheet count changes once, however many of its entries shift.
                     Supbook supBook = GetSupBook(refStruc.IndSupBookRec);
-                    supBook.NumberOfSheets += Rate;
+                    if (!counted[refStruc.IndSupBookRec])
+                        supBook.NumberOfSheets += Rate;
+                    counted[refStruc.IndSupBookRec] = true;
                     // Supbook and RefStructures are written back after editing, which keeps the
                     // change if they are value types.
                     SupBookList[refStruc.IndSupBookRec] = supBook;
-                    ExternSheetList[i] = refStruc;
                 }
+                // The last sheet follows the same rule, and also moves when a removed sheet ends a
+                // range of several sheets, so a range that spans Index grows or shrinks with it.
+                if (refStruc.IndLastSheet > Index || (refStruc.IndLastSheet == Index && (IsAdd || refStruc.IndFirstSheet < Index)))
+                    refStruc.IndLastSheet += Rate;
+                ExternSheetList[i] = refStruc;
             }
         }
         /// <summary>

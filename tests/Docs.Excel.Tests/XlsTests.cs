@@ -88,6 +88,9 @@ namespace Docs.Excel.Tests
         public void WorkbookComesBackEqualFromFileStreamAndUri()
         {
             ExcelWorkbook wb = BuildWorkbook();
+            // A formula on another sheet, and a page break below row 32767.
+            wb.Worksheets[0].Cells["C4"].Value = "=Second!A1";
+            wb.Worksheets[0].HorizontalPageBreaks.Add(40000);
             string path = Path.Combine(Path.GetTempPath(), "XlsTests-j5.xls");
             wb.WriteXLS(path);
             byte[] bytes = wb.WriteXLS().ToArray();
@@ -96,11 +99,31 @@ namespace Docs.Excel.Tests
             Assert.Equal(expected, Dump(ExcelWorkbook.ReadXLS(new MemoryStream(bytes))));
             // SHEETPROTECTION carries its own record type and header-data size 0xFFFFFFFF, as other readers expect.
             Assert.Contains("67-08-17-00-67-08-00-00-00-00-00-00-00-00-00-00-02-00-01-FF-FF-FF-FF", BitConverter.ToString(bytes));
+            // The own-workbook SUPBOOK of the names counts the four sheets written, the trial sheet among them.
+            Assert.Contains("AE-01-04-00-04-00-01-04", BitConverter.ToString(bytes));
 
             float progress = 0;
             using (LocalHttpServer server = new LocalHttpServer(bytes))
                 Assert.Equal(expected, Dump(ExcelWorkbook.ReadXLS(server.Url, (sender, e) => progress += e.Percent)));
             Assert.Equal(100f, progress, 1);
+
+            // C1 made an error cell (#N/A) in the file keeps its error through .xlsx.
+            int at = BitConverter.ToString(bytes).IndexOf("05-02-08-00-00-00-02-00") / 3;
+            bytes[at + 10] = 0x2A;
+            bytes[at + 11] = 1;
+            Assert.Equal("#N/A", ExcelWorkbook.ReadXLSX(ExcelWorkbook.ReadXLS(new MemoryStream(bytes)).WriteXLSX()).Worksheets[0].Cells["C1"].Value);
+        }
+
+        [Fact]
+        public void ReferencesToOtherBooksAndSheetRangesAreKept()
+        {
+            // LibreOffice's file: Data!B1 sums Data:Second!A1, and A2 and A3 refer to two other books
+            // whose SUPBOOKs hold the same sheet count.
+            ExcelWorkbook wb = ExcelWorkbook.ReadXLS(Path.Combine(AppContext.BaseDirectory, "data", "links.xls"));
+            Assert.Equal(1.0, wb.Worksheets[0].Cells["A1"].Value);
+            // A sheet inserted inside the range widens it to three sheets: EXTERNSHEET entry 0, 0, 2.
+            wb.Worksheets.Insert(1, "Mid");
+            Assert.Contains("17-00-14-00-03-00-00-00-00-00-02-00-01-00", BitConverter.ToString(wb.WriteXLS().ToArray()));
         }
 
         [Fact]
