@@ -10,6 +10,7 @@ namespace Docs.Excel.Converting
 		private static Canvas canvas;
 		private Graphics graphics;
 		private static volatile bool  isInitialized = false;
+		private static readonly object initializeLock = new object();
 
 		private Canvas()
 		{
@@ -20,9 +21,11 @@ namespace Docs.Excel.Converting
 
 		public static void Initialized()
 		{
-			if (!isInitialized) {
-				isInitialized = true;
-				canvas = new Canvas();
+			lock (initializeLock) {
+				if (!isInitialized) {
+					canvas = new Canvas();
+					isInitialized = true;
+				}
 			}
 		}
 

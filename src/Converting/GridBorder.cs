@@ -187,16 +187,16 @@ namespace Docs.Excel.Converting
         /// <returns></returns>
         int GetWidth(string widthName)
         {
-            // thin gives 2, medium 4 and thick 6. The result feeds ToExcelBorderStyle, which
+            // thin gives 1, medium 2 and thick 3. The result feeds ToExcelBorderStyle, which
             // distinguishes only the widths 1 and 2.
             switch (widthName)
             {
                 case "thin":
-                    return 2;
+                    return 1;
                 case "medium":
-                    return 4;
+                    return 2;
                 case "thick":
-                    return 6;
+                    return 3;
                 default:
                     break;
             }

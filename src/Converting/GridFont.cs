@@ -98,7 +98,7 @@ namespace Docs.Excel.Converting
                 if (term.Type == TypeOfTerm.Number
                     && term.Seperator == null)
                 {
-                    Size = Convert.ToInt32(term.Value);
+                    SetSize(term.Value);
                     continue;
                 }
                 switch (term.Value)
@@ -161,7 +161,7 @@ namespace Docs.Excel.Converting
                     return;
                 case "3":
                 case "small":
-                case "smaler":
+                case "smaller":
                     Size = 12;
                     return;
                 case "4":

@@ -129,8 +129,9 @@ namespace Docs.Excel.Converting
                         break;
                     case "font-weight":
                         fontWeight = 400;
-                        double.TryParse(declaration.Expression.Terms[0].Value, out fontWeight);
-                        if (fontWeight >= 400)
+                        if (!double.TryParse(declaration.Expression.Terms[0].Value, out fontWeight))
+                            fontWeight = declaration.Expression.Terms[0].Value.ToLower().StartsWith("bold") ? 700 : 400;
+                        if (fontWeight > 400)
                         {
                             this.GridFont.Bold = true;
                             break;

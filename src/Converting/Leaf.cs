@@ -1,4 +1,5 @@
 using System.Collections.Generic;       //Тип List<T>
+using System.Linq;
 using System.Drawing;                   //Размер
 using Docs.Excel.Geometry;
 using Docs.Html;
@@ -147,6 +148,7 @@ namespace Docs.Excel.Converting
                         StringWidth += (int)strSize.Width;
                     }
                 }
+                font.Dispose();
             }
             // Example: availableWidth 100, three words each 40 wide and 15 high. The third word
             // wraps, giving 104 by 34. Two such words on one line give 84 by 19. Empty text gives
@@ -201,15 +203,17 @@ namespace Docs.Excel.Converting
                 if (LeafType == ELeafType.Table)
                 {
                     Size retSize = new Size();
-                    // The column count comes from the first row, so later rows must not have more
-                    // cells than it.
-                    int[] maxWidth = new int[TableDescriptors[0].Length];
+                    // The column count comes from the longest row.
+                    int[] maxWidth = new int[TableDescriptors.Max(row => row.Length)];
 
                     //расчет размеров по строкам таблицы
                     for (int i = 0; i < TableDescriptors.Count; i++)
                     {
+                        int rowHeight = 0;
                         for (int j = 0; j < TableDescriptors[i].Length; j++)
                         {
+                            if (rowHeight < TableDescriptors[i][j].ContainSize.Height)
+                                rowHeight = TableDescriptors[i][j].ContainSize.Height;
                             // For each column, the widest value over all rows wins. An explicit
                             // bounds width is used when set, otherwise the content width. Example:
                             // bounds 50 in one row and content 70 with zero bounds in another give
@@ -223,9 +227,9 @@ namespace Docs.Excel.Converting
                             if (maxWidth[j] < TableDescriptors[i][j].bounds.Width)
                                 maxWidth[j] = TableDescriptors[i][j].bounds.Width;
                         }
-                        // Each row's height is taken from its first cell only, and the row heights
-                        // are summed.
-                        retSize.Height += TableDescriptors[i][0].ContainSize.Height;
+                        // Each row's height is taken from its tallest cell, and the row heights are
+                        // summed.
+                        retSize.Height += rowHeight;
                     }
                     for (int i = 0; i < maxWidth.Length; i++)
                         retSize.Width += maxWidth[i];

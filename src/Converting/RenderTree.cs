@@ -38,9 +38,10 @@ namespace Docs.Excel.Converting
             firstTableLeaf = new Leaf();
 
             // The last leaf has no successor to fix its X, so it is positioned here before the
-            // empty leaves are dropped.
+            // empty leaves are dropped. A body with no content makes no leaf.
             Layout(bodyTag, pageWidth, true);
-            currentLeaf.Position.X = GetXPosition(currentLeaf);
+            if (currentLeaf != null)
+                currentLeaf.Position.X = GetXPosition(currentLeaf);
             ClearEmpty();
         }
 
@@ -228,8 +229,8 @@ namespace Docs.Excel.Converting
 
         private CellDescriptor[] CreateRowDescriptors(HtmlTag tableRowTag, int availableWidth)
         {
-            // The array is sized by all child nodes, so each cell keeps its node index. Slots of
-            // children that are not td or th stay null.
+            // The array is sized by all child nodes, and the slots of children that are not td or
+            // th are dropped at the end, so the row holds only its cells.
             CellDescriptor[] result = new CellDescriptor[tableRowTag.Nodes.Count];
             for (int i = 0; i < tableRowTag.Nodes.Count; i++)
             {
@@ -242,7 +243,7 @@ namespace Docs.Excel.Converting
                     }
                 }
             }
-            return result;
+            return Array.FindAll(result, cell => cell != null);
         }
 
         private CellDescriptor CreateCellDescriptors(HtmlTag nodeTag, int availableWidth)
@@ -362,7 +363,7 @@ namespace Docs.Excel.Converting
 
                             currentHeight += currentLeaf.LeafSize.Height;
                         }
-                        if (tmp.RowSpan > 0)
+                        if (tmp.RowSpan > 0 && i == tmp.leafs.Count - 1)
                         {
                             tmp.leafs[tmp.leafs.Count - 1].LeafSize.Height += rowSpanSize;
                             tmp.leafs[tmp.leafs.Count - 1].Style.VAlignment = EVericalAlignment.Center;

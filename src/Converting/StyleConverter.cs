@@ -155,11 +155,11 @@ namespace Docs.Excel.Converting
                     StyleConverter.SetSize(cellStyle._Font, value);
                     break;
                 case "font-weight":
-                    // A numeric weight such as 700 is stored as is; keywords like "bold" fail to
-                    // parse and fall back to 400.
+                    // A numeric weight such as 700 is stored as is; "bold" and "bolder" count as
+                    // 700 and any other keyword falls back to 400.
                     double dValue = 400;
                     if (!double.TryParse(value, out dValue))
-                        dValue = 400;
+                        dValue = value.ToLower().StartsWith("bold") ? 700 : 400;
                     cellStyle._Font._BoldStyle = (short)dValue;
                     break;
                 case "color":
@@ -215,7 +215,7 @@ namespace Docs.Excel.Converting
                 case "border-bottom-width":
                     cellStyle._BordersStyle.BottomLineStyle = GetBorderValue(cellStyle._BordersStyle.BottomLineStyle, GetBorderWidth(value));
                     break;
-                case "border-bottom-color:":
+                case "border-bottom-color":
                     cellStyle._BordersStyle.BottomLineColor = GetColor(value);
                     break;
                 case "border-top":
@@ -227,7 +227,7 @@ namespace Docs.Excel.Converting
                 case "border-top-width":
                     cellStyle._BordersStyle.TopLineStyle = GetBorderValue(cellStyle._BordersStyle.TopLineStyle, GetBorderWidth(value));
                     break;
-                case "border-top-color:":
+                case "border-top-color":
                     cellStyle._BordersStyle.TopLineColor = GetColor(value);
                     break;
                 case "border-left":
@@ -239,7 +239,7 @@ namespace Docs.Excel.Converting
                 case "border-left-width":
                     cellStyle._BordersStyle.LeftLineStyle = GetBorderValue(cellStyle._BordersStyle.LeftLineStyle, GetBorderWidth(value));
                     break;
-                case "border-left-color:":
+                case "border-left-color":
                     cellStyle._BordersStyle.LeftLineColor = GetColor(value);
                     break;
                 case "border-right":
@@ -251,7 +251,7 @@ namespace Docs.Excel.Converting
                 case "border-right-width":
                     cellStyle._BordersStyle.RightLineStyle = GetBorderValue(cellStyle._BordersStyle.RightLineStyle, GetBorderWidth(value));
                     break;
-                case "border-rigth-color:":
+                case "border-right-color":
                     cellStyle._BordersStyle.RightLineColor = GetColor(value);
                     break;
                 case "background-color":
@@ -468,11 +468,11 @@ namespace Docs.Excel.Converting
             {
                 if (StringColor.Length == 4)
                 {
-                    // In the three-digit form each digit is used as the whole channel value, so
-                    // "#f00" gives a red of 15, not 255.
-                    red = System.Convert.ToInt16(StringColor.Substring(1, 1), 16);
-                    green = System.Convert.ToInt16(StringColor.Substring(2, 1), 16);
-                    blue = System.Convert.ToInt16(StringColor.Substring(3, 1), 16);
+                    // In the three-digit form each digit is doubled, so "#f00" gives a red of
+                    // 0xff, 255.
+                    red = System.Convert.ToInt16(StringColor.Substring(1, 1), 16) * 17;
+                    green = System.Convert.ToInt16(StringColor.Substring(2, 1), 16) * 17;
+                    blue = System.Convert.ToInt16(StringColor.Substring(3, 1), 16) * 17;
                 }
                 else if (StringColor.Length == 7)
                 {
@@ -574,7 +574,7 @@ namespace Docs.Excel.Converting
                 case "2":
                     cellFont.Size = 10;
                     break;
-                case "smaler":
+                case "smaller":
                 case "small":
                 case "3":
                     cellFont.Size = 12;

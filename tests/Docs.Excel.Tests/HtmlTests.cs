@@ -69,6 +69,17 @@ namespace Docs.Excel.Tests
             using (ZipArchive zip = ZipFile.OpenRead(path))
                 Assert.Single(zip.Entries, entry => entry.FullName.StartsWith("xl/media/"));
             Assert.Equal("Region", ExcelWorkbook.ReadXLSX(path).Worksheets[0].Cells[region.FirstRowIndex, 1].Value);
+
+            // An empty body, a script between cells, rows of unequal length, a row-spanning cell of
+            // several lines and a nested row whose second cell is the taller one.
+            Assert.Null(new HtmlToExcel().Convert(HtmlDoc.Create("<html><body></body></html>")).Worksheets[0].Cells[0, 0].Value);
+            ws = new HtmlToExcel().Convert(HtmlDoc.Create("<html><body><table align=\"center\"><tr><td>a</td><script>s</script><td>b</td></tr>"
+                + "<tr><td>c</td><td>d</td><td>e</td></tr></table><table><tr><td rowspan=\"2\">p1<br>p2<br>p3</td><td>q1</td></tr><tr><td>q2</td></tr>"
+                + "<tr><td>r1</td></tr></table><table><tr><td><table><tr><td><img src=\"data:image/png;base64," + png + "\"></td><td>s1<br>s2<br>s3<br>s4</td></tr></table></td><td>u</td></tr>"
+                + "<tr><td>t1</td></tr></table></body></html>")).Worksheets[0];
+            Assert.Equal((Find(ws, "a").LastColumIndex + 1, Find(ws, "c").FirstColumIndex), (Find(ws, "b").FirstColumIndex, Find(ws, "a").FirstColumIndex));
+            Assert.Equal(Find(ws, "p3").LastRowIndex + 1, Find(ws, "r1").FirstRowIndex);
+            Assert.Equal(Find(ws, "s4").LastRowIndex + 1, Find(ws, "t1").FirstRowIndex);
         }
 
         [Fact]
@@ -89,14 +100,16 @@ namespace Docs.Excel.Tests
         public void CssRulesApplyBySpecificity()
         {
             string html = "<html><head><style>.x { color: green } #y { color: red } p { color: blue } a:hover, p:first-child { color: yellow }"
-                + " div > p { font-weight: bold } div p { font-style: italic } @media print { p { font-size: 30pt } }</style></head>"
-                + "<body><div><p class=\"x\">one</p><p class=\"x\" id=\"y\">two</p><span><p>three</p></span></div></body></html>";
+                + " div > p { font-weight: bold } div p { font-style: italic } @media print { p { font-size: 30pt } } span p { border: thin solid black } .n { font-weight: 400 }</style></head>"
+                + "<body><div><p class=\"x\">one</p><p class=\"x\" id=\"y\">two</p><span><p>three</p></span></div><p class=\"n\">four</p><p style=\"font-weight:400\">five</p></body></html>";
             ExcelWorksheet ws = new HtmlToExcel().Convert(HtmlDoc.Create(html)).Worksheets[0];
             ExcelCellFont one = ws.Cells[0, 0].Style.Font, two = ws.Cells[1, 0].Style.Font, three = ws.Cells[2, 0].Style.Font;
             Assert.Equal(new[] { Color.Green.ToArgb(), Color.Red.ToArgb(), Color.Blue.ToArgb() }, new[] { one.Color.ToArgb(), two.Color.ToArgb(), three.Color.ToArgb() });
             Assert.Equal(new[] { true, true, false }, new[] { one.Bold, two.Bold, three.Bold });
             Assert.True(one.Italic && three.Italic);
             Assert.Equal(11, three.Size);
+            Assert.Equal(TypeOfBorderLine.Thin, ws.Cells[2, 0].Style.Borders.BottomLineStyle);
+            Assert.Equal(new[] { false, false }, new[] { Find(ws, "four").Style.Font.Bold, Find(ws, "five").Style.Font.Bold });
         }
     }
 }

@@ -139,13 +139,13 @@ namespace Docs.Html
 						GridFont.SetFontStyle(declaration.Expression.Terms[0].Value);
 						break;
 					case "font-weight":
-						// A numeric weight of 400 or more sets Bold and a smaller one clears it,
-						// so "700" is bold and "300" is not. A non-numeric value such as "bold"
+						// A numeric weight above 400 sets Bold and any other clears it, so "700"
+						// is bold and "400" is not. A non-numeric value such as "bold"
 						// goes to SetFontStyle.
 						double size = 400;
 						if (double.TryParse(declaration.Expression.Terms[0].Value, out size))
 						{
-							if (size >= 400) GridFont.Bold = true;
+							if (size > 400) GridFont.Bold = true;
 							else GridFont.Bold = false;
 						}
 						else GridFont.SetFontStyle(declaration.Expression.Terms[0].Value);
@@ -368,7 +368,7 @@ namespace Docs.Html
 					// Bold unchanged. This path only ever sets Bold and never clears it.
 					if (!double.TryParse(attributeValue, out size))
 						size = attributeValue.ToLower().StartsWith("bold") ? 700 : 0;
-					if(size>=400)GridFont.Bold = true;
+					if(size>400)GridFont.Bold = true;
 					break;
 				case "color":
 					bool e;

@@ -34,9 +34,10 @@ namespace Docs.Html
 			{
 				// The 1x1 bitmap only provides a Graphics to measure text with. Nothing is drawn
 				// on it.
-				Bitmap bitmap = new Bitmap(1, 1);
-				Graphics gr = Graphics.FromImage(bitmap);
-				SizeF stringSize = gr.MeasureString(((HtmlText)OwnerNode).Text, OwnerNode.style.GridFont.ToDrawingFont());
+				using Bitmap bitmap = new Bitmap(1, 1);
+				using Graphics gr = Graphics.FromImage(bitmap);
+				using Font font = OwnerNode.style.GridFont.ToDrawingFont();
+				SizeF stringSize = gr.MeasureString(((HtmlText)OwnerNode).Text, font);
 
 				// Rounds up, so 10.2 x 15.6 becomes 11 x 16 and area 176.
 				size=Size.Ceiling(stringSize);
