@@ -832,16 +832,17 @@ namespace Docs.Excel
             }
             // The am/pm text is replaced before this scan so its 'm' is not taken for minutes. An
             // 'm' run counts as a month and becomes 'M' in two cases: it sits at the start with
-            // 'y' or 'd' one separator later, or it has 'y' or 'd' two positions back. So "m/d/yy"
-            // turns into "M/d/yy" and "d/m/yyyy" into "d/M/yyyy". Replacing with the same number
-            // of characters keeps the match indexes valid.
+            // 'y' or 'd' one separator later or nothing after it, or it has 'y' or 'd' two
+            // positions back. So "m/d/yy" turns into "M/d/yy", "mmmm" into "MMMM" and "d/m/yyyy"
+            // into "d/M/yyyy". Replacing with the same number of characters keeps the match
+            // indexes valid.
             MatchCollection M = Regex.Matches(format, "m+");
             for (int i = 0; i < M.Count; i++)
             {
                 Z9 = M[i].Index;
                 if (Z9 == 0)
                 {
-                    if (format[M[i].Length + 1] == 'y' | format[M[i].Length + 1] == 'd')
+                    if (M[i].Length + 1 >= format.Length || format[M[i].Length + 1] == 'y' | format[M[i].Length + 1] == 'd')
                     {
                         format = format.Remove(Z9, M[i].Length);
                         for (int d = 0; d < M[i].Length; d++)

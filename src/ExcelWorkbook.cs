@@ -34,6 +34,8 @@ namespace Docs.Excel
 
         private ProgressEventHandler progressEventHandler;
 
+        private static readonly object initializeLock = new object();
+
         /// <summary>
         /// Occurs when the percent of excel-file reading is raising.
         /// </summary>
@@ -103,10 +105,15 @@ namespace Docs.Excel
             _3DRefs = new _3DRefCollection();
             defineCellNameList = new DefineCellNameCollection(this);
 
-            if (!Functions.IsInitialized)
-                Functions.InitFunctions();
-            if (!ColorPalette.IsInitialized)
-                ColorPalette.InitPalette();
+            // The function list and palette are shared, so workbooks made at once on several
+            // threads fill them one at a time.
+            lock (initializeLock)
+            {
+                if (!Functions.IsInitialized)
+                    Functions.InitFunctions();
+                if (!ColorPalette.IsInitialized)
+                    ColorPalette.InitPalette();
+            }
         }
 
         /// <summary>

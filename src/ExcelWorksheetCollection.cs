@@ -170,6 +170,9 @@ namespace Docs.Excel {
                 throw new ExcelWorksheetIndexException("Incorrect index of worksheet.");
             }
             Worksheets.RemoveAt(Index);
+            // Workbook-level 3D references are renumbered first, with false meaning a removal, so
+            // the formulas below are checked against the sheets as they now stand.
+            ParentWbook._3DRefs.ReplaseIndOfSheet(Index, false);
             for (int i = 0; i < Worksheets.Count; i++) {
                 Worksheets[i].WorksheetNumber = i;
                 ExcelRow[] rows = Worksheets[i].Rows.GetRows();
@@ -192,9 +195,6 @@ namespace Docs.Excel {
                     }
                 }
             }
-            // Workbook-level 3D references are renumbered after the cells, with false meaning a
-            // removal.
-            ParentWbook._3DRefs.ReplaseIndOfSheet(Index, false);
         }
         /// <summary>
         /// Removes worksheet from collection by its name.

@@ -114,6 +114,9 @@ namespace Docs.Excel
                 // range of several sheets, so a range that spans Index grows or shrinks with it.
                 if (refStruc.IndLastSheet > Index || (refStruc.IndLastSheet == Index && (IsAdd || refStruc.IndFirstSheet < Index)))
                     refStruc.IndLastSheet += Rate;
+                // A reference to the removed sheet alone now points at no sheet.
+                else if (!IsAdd && refStruc.IndFirstSheet == Index)
+                    refStruc.IndFirstSheet = -1;
                 ExternSheetList[i] = refStruc;
             }
         }

@@ -76,6 +76,11 @@ namespace Docs.Excel.Tests
             Assert.Equal(5.0, ws.Cells["D1"].GetTracePrecedents()[0].Value);
             wb.Worksheets.Insert(1, "Front");
             Assert.Equal("=Data!A1", ws.Cells["D1"].FormulaString);
+            // Removing it again keeps the reference on Data, and a reference to the removed sheet stays off Data.
+            ws.Cells["E1"].FormulaString = "=Front!A1";
+            wb.Worksheets.Remove("Front");
+            wb.Worksheets["Data"].Cells["A1"].Value = 6;
+            Assert.Equal((6.0, "=Front!A1"), (ws.Cells["D1"].Value, ws.Cells["E1"].FormulaString));
         }
 
         [Theory]

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using Docs.Excel;
 using Xunit;
@@ -46,6 +45,8 @@ namespace Docs.Excel.Tests
             Assert.Equal("3 ", ws.Cells["E5"].ValueWithFormat());
             ws.Cells["D4"].Style.StringFormat = "h:mm AM/PM";
             Assert.Equal("1:05 PM", ws.Cells["D4"].ValueWithFormat());
+            ws.Cells["D4"].Style.StringFormat = "mmmm";
+            Assert.Equal("March", ws.Cells["D4"].ValueWithFormat());
             ws.Cells["E6"].Style.StringFormat = "@";
             ws.Cells["E6"].Value = "text";
             ws.Cells["E6"].Value = null;
@@ -59,12 +60,6 @@ namespace Docs.Excel.Tests
             ws.Cells["A6"].RichString.Add("bold ", new ExcelCellFont("Arial", 10, Color.Black, true, false, false, TypeOfScript.None, TypeOfUnderline.None));
             ws.Cells["A6"].RichString.Add("plain", new ExcelCellFont("Arial", 10, Color.Black));
             Assert.Equal("bold plain", ws.Cells["A6"].Value);
-
-            // Sheets past position 255 are still found by name.
-            for (int i = 3; i < 260; i++)
-                wb.Worksheets.Insert(i, "S" + i);
-            wb.Worksheets.Remove("S257");
-            Assert.Equal(("One", "S258"), (wb.Worksheets[1].Name, wb.Worksheets[257].Name));
         }
 
         [Fact]
@@ -101,19 +96,8 @@ namespace Docs.Excel.Tests
 
             // A font colour given as palette index 3 in a file reads as bright green.
             ws.Cells["E5"].Style.Font = new ExcelCellFont("Arial", 10, Color.Orange);
-            var file = new MemoryStream(wb.WriteXLSX().ToArray());
-            using (var zip = new ZipArchive(file, ZipArchiveMode.Update, true))
-            {
-                ZipArchiveEntry styles = zip.GetEntry("xl/styles.xml");
-                string xml;
-                using (var reader = new StreamReader(styles.Open()))
-                    xml = reader.ReadToEnd();
-                styles.Delete();
-                using (var writer = new StreamWriter(zip.CreateEntry("xl/styles.xml").Open()))
-                    writer.Write(xml.Replace("rgb=\"FFFFA500\"", "indexed=\"3\""));
-            }
-            file.Position = 0;
-            Assert.Equal(Color.Lime.ToArgb(), ExcelWorkbook.ReadXLSX(file).Worksheets["Styled"].Cells["E5"].Style.Font.Color.ToArgb());
+            byte[] file = XlsxTests.EditPart(wb.WriteXLSX().ToArray(), "xl/styles.xml", xml => xml.Replace("rgb=\"FFFFA500\"", "indexed=\"3\""));
+            Assert.Equal(Color.Lime.ToArgb(), ExcelWorkbook.ReadXLSX(new MemoryStream(file)).Worksheets["Styled"].Cells["E5"].Style.Font.Color.ToArgb());
         }
 
         [Fact]

@@ -104,7 +104,7 @@ namespace Docs.Excel.Tests
             Assert.Equal("&Cfirst", ws.Footer.FirstPageString);
         }
 
-        static byte[] EditPart(byte[] xlsx, string name, Func<string, string> edit)
+        internal static byte[] EditPart(byte[] xlsx, string name, Func<string, string> edit)
         {
             var stream = new MemoryStream();
             stream.Write(xlsx, 0, xlsx.Length);
