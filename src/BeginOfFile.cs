@@ -16,10 +16,10 @@ namespace Docs.Excel
             Type = (TypeBOF)BitConverter.ToInt16(Biff.Data, 2);
         }
 
-        public BeginOfFile(short type)
+        public BeginOfFile(TypeBOF type)
         {
             Version = 0x0600;
-            Type = (TypeBOF)type;
+            Type = type;
         }
 
         /// <summary>

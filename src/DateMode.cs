@@ -29,7 +29,7 @@ namespace Docs.Excel
 
         public void WriteTo(WorkbookWriter writer)
         {
-            writer.NotCryptedWrite((short)0x0022);
+            writer.NotCryptedWrite((short)RecordName.DATEMODE);
             writer.NotCryptedWrite((short)2);
             writer.Write(Mode);
         }

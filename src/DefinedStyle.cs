@@ -14,7 +14,7 @@ namespace Docs.Excel
 
         public void WriteTo(WorkbookWriter writer)
         {
-            writer.NotCryptedWrite((short)0x0293);
+            writer.NotCryptedWrite((short)RecordName.STYLE);
             writer.NotCryptedWrite((short)Data.Length);
             writer.Write(Data);
         }

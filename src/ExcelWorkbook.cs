@@ -2248,7 +2248,7 @@ namespace Docs.Excel
                 encrypter.InitRC4((short)0);
             }
 
-            new BeginOfFile((short)5).WriteTo(bookWriter);
+            new BeginOfFile(TypeBOF.WorkbookGlobals).WriteTo(bookWriter);
             if (password != string.Empty)
                 encrypter.filePass.WriteTo(bookWriter);
 
@@ -2289,7 +2289,7 @@ namespace Docs.Excel
                 _sheet = Worksheets[i];
                 BoundSheetsPrepare[i].WriteBOfPos(bookWriter, (int)bookWriter.BaseStream.Length);
 
-                new BeginOfFile((short)16).WriteTo(bookWriter);
+                new BeginOfFile(TypeBOF.Worksheet).WriteTo(bookWriter);
 
                 _sheet.Index.WriteTo(bookWriter);
                 _sheet.ColumnWidths.WriteTo(bookWriter);

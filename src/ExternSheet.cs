@@ -56,7 +56,7 @@ namespace Docs.Excel
 
     public void WriteTo(WorkbookWriter writer)
     {
-      writer.NotCryptedWrite((Int16)0x17);
+      writer.NotCryptedWrite((Int16)RecordName.EXTERNSHEET);
       // The length is two bytes for the count plus six for each entry, so three entries give 20.
       writer.NotCryptedWrite((Int16)(REFStructs.Length * 6 + 2));
 

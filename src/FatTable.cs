@@ -115,7 +115,7 @@ namespace Docs.Excel
                 case Sector.FATSECT:
                     break;
 
-                case Sector.FREETEXT:
+                case Sector.FREESECT:
                     break;
 
                 default:
@@ -139,10 +139,10 @@ namespace Docs.Excel
 
             // The buffer size of the CompondDocument must be a multiple of 512. 
             //мы хотим расширить наш поток до кратного 512 байта
-            if (Stream.Length % 512 != 0)
+            if (Stream.Length % Sector.SECTOR_SIZE != 0)
             {
-                int inSect = (rangeLenght / 512);
-                Stream.SetLength(512 * (inSect + 1));
+                int inSect = (rangeLenght / Sector.SECTOR_SIZE);
+                Stream.SetLength(Sector.SECTOR_SIZE * (inSect + 1));
             }
 
             //Добиваем получившийся размер пакета до нужного нам

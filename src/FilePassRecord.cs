@@ -47,7 +47,7 @@ namespace Docs.Excel
         /// </summary>
         public void WriteTo(WorkbookWriter writer)
         {
-            writer.NotCryptedWrite((short)0x002F);
+            writer.NotCryptedWrite((short)RecordName.FILEPASS);
             writer.NotCryptedWrite((short)54);
             writer.NotCryptedWrite((short)1);
             writer.NotCryptedWrite((short)1);

@@ -60,7 +60,7 @@ namespace Docs.Excel
         public void WriteTo(WorkbookWriter writer)
         {
             byte[] chars = Encoding.Unicode.GetBytes(FormatString);
-            writer.NotCryptedWrite((short)0x041E);
+            writer.NotCryptedWrite((short)RecordName.FORMAT);
             writer.NotCryptedWrite((short)(5 + chars.Length));
             writer.Write(FormatIndex);
             writer.Write((short)FormatString.Length);

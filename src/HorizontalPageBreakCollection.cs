@@ -160,7 +160,7 @@ namespace Docs.Excel
 			// The record header is type 27, then the body length: 2 bytes of count plus 6 per
 			// break. For example, 3 breaks give 3*6+2 = 20. The length fits a short only up to
 			// 5460 breaks.
-			writer.NotCryptedWrite((short)27);
+			writer.NotCryptedWrite((short)RecordName.HORIZONTALPAGEBREAKS);
 			writer.NotCryptedWrite((short)(Count*6 + 2));
 			writer.Write((short)Count);
 

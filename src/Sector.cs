@@ -9,7 +9,7 @@ namespace Docs.Excel
         //sect
         public const int ENDOFCHAIN = -2;
 
-        public const int FREETEXT = -1;
+        public const int FREESECT = -1;
         public const int FATSECT = -3;
         public const int DIFSECT = -4;
         public const int SECTOR_SIZE = 512;

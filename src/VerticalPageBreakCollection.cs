@@ -161,7 +161,7 @@ namespace Docs.Excel
 			// The record header is type 26, then the body length: 2 bytes of count plus 6 per
 			// break. For example, 4 breaks give 4*6+2 = 26. The length fits a short only up to
 			// 5460 breaks.
-			writer.NotCryptedWrite((short)26);
+			writer.NotCryptedWrite((short)RecordName.VERTICALPAGEBREAKS);
 			writer.NotCryptedWrite((short)(Count*6 + 2));
 			writer.Write((short)Count);
 

@@ -133,7 +133,7 @@ namespace Docs.Excel
         {
             // The header goes through NotCryptedWrite and the body through Write. Length 20
             // matches the body: seven ushorts (14) plus one uint (4) plus one ushort (2).
-            writer.NotCryptedWrite((System.Int16)0xE0);
+            writer.NotCryptedWrite((short)RecordName.XF);
             writer.NotCryptedWrite((System.Int16)20);
             writer.Write(Prop0);
             writer.Write(Prop1);

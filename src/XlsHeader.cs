@@ -78,7 +78,7 @@ namespace Docs.Excel
 
         public XlsHeader()
         {
-            sig = 0xE11AB1A1E011CFD0;
+            sig = MAGIC_NUMBER;
             clsID1 = 0x0000000000000000;
             clsID2 = 0x0000000000000000;
             minorVersion = 0x003E;
@@ -101,7 +101,7 @@ namespace Docs.Excel
 
             for (byte i = 0; i < 109; i++)
             {
-                sectFat[i] = Sector.FREETEXT;
+                sectFat[i] = Sector.FREESECT;
             }
         }
 
