@@ -169,7 +169,7 @@ namespace Docs.Excel
             byte[] Buffer = BitConverter.GetBytes(Value);
             // Bytes 6 and 7 both 0xFFFF set an all-ones exponent with a nonzero mantissa, which is
             // a NaN pattern, so no finite numeric result is taken for a marker.
-            if (BitConverter.ToUInt16(Buffer, 6) == (ushort)0xFFFF)
+            if (BitConverter.ToUInt16(Buffer, 6) == 0xFFFF)
             {
                 // Byte 0 selects the result type and byte 2 carries its value.
                 switch (Buffer[0])
@@ -185,16 +185,15 @@ namespace Docs.Excel
                                 Buffbiff = decrypter.Decrypt(Buffbiff);
                         }
                         while (Buffbiff.Id != (short)RecordsID.String);
-                        StringRecord temp = new StringRecord(Buffbiff);
-                        Number = temp.UserString;
+                        Number = new StringRecord(Buffbiff).UserString;
                         break;
                     case 0x01:
                         // Cases 1 and 2 pass flag 0 and 1, the same flag BOOLERR reads from its
                         // own record.
-                        Number = ErrorType.GetTypeError(Buffer[2], (byte)0x00);
+                        Number = ErrorType.GetTypeError(Buffer[2], 0);
                         break;
                     case 0x02:
-                        Number = ErrorType.GetTypeError(Buffer[2], (byte)0x01);
+                        Number = ErrorType.GetTypeError(Buffer[2], 1);
                         break;
                     case 0x03:
                         Number = "";

@@ -5,8 +5,6 @@ namespace Docs.Excel
 {
     internal class BiffEncrypter : BiffCrypter
     {
-        private const int SIZE_OF_ENCRYPTED_BLOCK = 0x0400;
-
         #region Constructors
 
         public BiffEncrypter()

@@ -472,7 +472,7 @@ namespace Docs.Excel
                                     decrypter = new BiffDecrypter(FilePass, password);
                                     if (decrypter.EncryptionKeyVerification())
                                     {
-                                        decrypter.InitRC4((short)0);
+                                        decrypter.InitRC4(0);
                                         decrypter.Skip(78);
                                         MustDecrypted = true;
                                     }
@@ -536,7 +536,7 @@ namespace Docs.Excel
                                     break;
 
                                 case (short)RecordName.SST:                                     //0x00FC
-                                    Sst = new SST(Record, (Stream)workbookStream, Fonts, this, MustDecrypted ? decrypter : null);
+                                    Sst = new SST(Record, workbookStream, Fonts, this, MustDecrypted ? decrypter : null);
                                     break;
 
                                 case (short)RecordName.WINDOW1:                                 //0x003D
@@ -2245,7 +2245,7 @@ namespace Docs.Excel
             {
                 bookWriter = new CryptoWriter(fs, encrypter);
                 encrypter.CreateFilePassRecord(password);
-                encrypter.InitRC4((short)0);
+                encrypter.InitRC4(0);
             }
 
             new BeginOfFile(TypeBOF.WorkbookGlobals).WriteTo(bookWriter);
@@ -2380,7 +2380,7 @@ namespace Docs.Excel
             if (fs.Length % 0x0200 != 0)
             {
                 int length = (int)fs.Length / 0x200;
-                fs.SetLength((long)((0x200 * (length + 1))));
+                fs.SetLength(0x200 * (length + 1));
             }
 
             if (fs.Length < 4096)

@@ -21,7 +21,6 @@ namespace Docs.Excel
             // integer rather than the high bits of a double.
             bool fMul = (rk & 1) != 0;
             bool fInt = (rk & 2) != 0;
-            int num;
 
             if (fInt)
             {
@@ -41,8 +40,7 @@ namespace Docs.Excel
             {
                 // The two flag bits are cleared before the bits are reused as the high 32 bits of
                 // a double.
-                num = rk & ~3;
-                value = ToDouble(num);
+                value = ToDouble(rk & ~3);
                 if (fMul)
                 {
                     value /= 100.0;

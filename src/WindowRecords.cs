@@ -10,7 +10,6 @@ namespace Docs.Excel
 
         public Window1(GenericBiff Biff)
         {
-            Data = new byte[Biff.Length];
             Data = Biff.Data;
         }
 
@@ -111,11 +110,11 @@ namespace Docs.Excel
             writer.NotCryptedWrite((short)18);
 
             writer.Write((short)option);
-            writer.Write((int)0);
+            writer.Write(0);
             writer.Write((short)0x40);
-            writer.Write((int)0);
+            writer.Write(0);
             writer.Write((short)this.parentWorksheet._ViewOptions.zoom);
-            writer.Write((int)0);
+            writer.Write(0);
         }
     }
 

@@ -22,9 +22,6 @@ namespace Docs.Excel
         ushort Color2;
         byte FillParent;
 
-        ushort Temp;
-        int Temp1;
-
         public XFRecord(XF Xf)
         {
             // When there is no pattern, the background differs from palette color 65 and the
@@ -98,35 +95,30 @@ namespace Docs.Excel
             Prop6 = (ushort)Xf.Diagonal;
             Prop6 <<= 7;
             
-            Temp = (ushort)ColorPalette.GetIdColor(Xf.RightLineColor);
-            Prop6 |= Temp;
+            Prop6 |= (ushort)ColorPalette.GetIdColor(Xf.RightLineColor);
             Prop6 <<= 7;
             
-            Temp = (ushort)ColorPalette.GetIdColor(Xf.LeftLineColor);
-            Prop6 |= Temp;
+            Prop6 |= (ushort)ColorPalette.GetIdColor(Xf.LeftLineColor);
             Prop7 = 0;
             // Top color is bits 0-6, bottom 7-13, diagonal color 14-20, diagonal style 21-25 and
             // the fill pattern from bit 26.
-            Prop7 = (byte)FillParent;
+            Prop7 = FillParent;
             Prop7 <<= 5;
             Prop7 |= (uint)Xf.DiagonalLineStyle;
             Prop7 <<= 7;
             
-            Temp1 = ColorPalette.GetIdColor(Xf.DiagonalLineColor);
-            Prop7 |= (uint)Temp1;
+            Prop7 |= (uint)ColorPalette.GetIdColor(Xf.DiagonalLineColor);
             Prop7 <<= 7;
             
-            Temp1 = ColorPalette.GetIdColor(Xf.BottomLineColor);
-            Prop7 |= (uint)Temp1;
+            Prop7 |= (uint)ColorPalette.GetIdColor(Xf.BottomLineColor);
             Prop7 <<= 7;
             
-            Temp1 = ColorPalette.GetIdColor(Xf.TopLineColor);
-            Prop7 |= (uint)Temp1;
+            Prop7 |= (uint)ColorPalette.GetIdColor(Xf.TopLineColor);
             Prop8 = 0;
             // Color2 is bits 0-6 and Color1 bits 7-13.
-            Prop8 |= (ushort)Color1;
+            Prop8 |= Color1;
             Prop8 <<= 7;
-            Prop8 |= (ushort)Color2;
+            Prop8 |= Color2;
         }
 
         public void WriteTo(WorkbookWriter writer)
