@@ -13,8 +13,8 @@ namespace Docs.Excel
         {
             MD5 md5 = MD5.Create();
 
-            byte[] truncatedPassword = Encoding.Unicode.GetBytes(password);
-            byte[] hash = md5.ComputeHash(truncatedPassword);
+            byte[] passwordBytes = Encoding.Unicode.GetBytes(password);
+            byte[] hash = md5.ComputeHash(passwordBytes);
 
             byte[] digest = new byte[21];
 

@@ -42,12 +42,12 @@ namespace Docs.Excel
 
             rc4 = new RC4(encryptionKey);
 
-            byte[] encryptedVerifier = rc4.Encode(filePass.encryptedVerifier);
-            byte[] encryptedVerifierHash = rc4.Encode(filePass.encryptedVerifierHash);
+            byte[] verifier = rc4.Encode(filePass.encryptedVerifier);
+            byte[] verifierHash = rc4.Encode(filePass.encryptedVerifierHash);
 
-            encryptionKey = md5.ComputeHash(encryptedVerifier);
+            encryptionKey = md5.ComputeHash(verifier);
 
-            if(KeyEquals(encryptedVerifierHash, encryptionKey))
+            if(KeyEquals(verifierHash, encryptionKey))
             {
                 return true;
             }

@@ -68,12 +68,12 @@ namespace Docs.Excel
             BaseStream.Seek(pend.offset, SeekOrigin.Begin);
             
             // число переводим в массив байт
-            byte[] tmpdata = BitConverter.GetBytes(value);
+            byte[] valueBytes = BitConverter.GetBytes(value);
 
-            for (int i = 0; i < tmpdata.Length; i++)
+            for (int i = 0; i < valueBytes.Length; i++)
             {
                 // Проводим побитовое Исключающее ИЛИ число с соответсствующим числом энкриптед байт
-                this.BaseStream.WriteByte((byte)(tmpdata[i] ^ pend.encryptBytes[i]));
+                this.BaseStream.WriteByte((byte)(valueBytes[i] ^ pend.encryptBytes[i]));
             }
 
             BaseStream.Seek(0, SeekOrigin.End);

@@ -16,29 +16,29 @@ namespace Docs.Excel
         {
             RedBlackTree<DirectoryEntry> tree = new RedBlackTree<DirectoryEntry>();
 
-            foreach (DirectoryEntry temp in storageEntry.Members.Values)
+            foreach (DirectoryEntry member in storageEntry.Members.Values)
             {
-                tree.Add(temp);
+                tree.Add(member);
             }
 
-            DirectoryEntry tempDirectoryEntry;
+            DirectoryEntry entry;
 
-            foreach (RedBlackTreeNode<DirectoryEntry> temp in tree.InorderTreeWalk(tree.Root))
+            foreach (RedBlackTreeNode<DirectoryEntry> node in tree.InorderTreeWalk(tree.Root))
             {
-                tempDirectoryEntry = temp.Data;
-                tempDirectoryEntry.NodeColor = GetNodeColor(temp.Color);
-                tempDirectoryEntry.LeftChildDID = GetNodeID(temp.Left);
-                tempDirectoryEntry.RightChildDID = GetNodeID(temp.Right);
+                entry = node.Data;
+                entry.NodeColor = GetNodeColor(node.Color);
+                entry.LeftChildDID = GetNodeID(node.Left);
+                entry.RightChildDID = GetNodeID(node.Right);
 
-                if (tempDirectoryEntry.Members.Count > 0)
+                if (entry.Members.Count > 0)
                 {
-                    tempDirectoryEntry.EntryType = DirectoryEntryType.Storage;
-                    tempDirectoryEntry.MembersTreeNodeDID = BuildStorageEntry(tempDirectoryEntry);
+                    entry.EntryType = DirectoryEntryType.Storage;
+                    entry.MembersTreeNodeDID = BuildStorageEntry(entry);
                 }
                 else
                 {
-                    tempDirectoryEntry.EntryType = DirectoryEntryType.Stream;
-                    tempDirectoryEntry.MembersTreeNodeDID = -1;
+                    entry.EntryType = DirectoryEntryType.Stream;
+                    entry.MembersTreeNodeDID = -1;
                 }
 
             }

@@ -28,15 +28,15 @@ namespace Docs.Excel
             SectorCollection sectorCollection = CompoundFile.Sectors;
             DifTable difTable = null;
             fatTable = new List<int>();
-            int N = header.numSectFat;
+            int headerFatSectors = header.numSectFat;
             if (header.sectDif > 0)
             {
                 // fat занимает больше чем 109 секторов
-                N = FatSectInHead;
+                headerFatSectors = FatSectInHead;
                 difTable = new DifTable(CompoundFile);
             }
 
-            for (int i = 0; i < N; i++)
+            for (int i = 0; i < headerFatSectors; i++)
             {
                 Sector sec = sectorCollection[header.sectFat[i]];
 

@@ -9,7 +9,7 @@ namespace Docs.Excel
     {
         #region Fields
 
-        const byte blockNumber = 128;
+        const byte MiniFatRecordsInSector = 128;
 
         /// <summary>
         /// Таблица, отображающая цепи мини-секторов.
@@ -38,7 +38,7 @@ namespace Docs.Excel
             {
                 Sector sec = sectorCollection[(int)miniFatIndex[i]];
 
-                for (int j = 0; j < blockNumber; j++)
+                for (int j = 0; j < MiniFatRecordsInSector; j++)
                 {
                     miniFatTable.Add(System.BitConverter.ToInt32(sec.data, 4 * j));
                 }

@@ -28,7 +28,7 @@ namespace Docs.Excel
 
         private void Swap(byte[] array, int index1, int index2)
         {
-            byte num = array[index1]; array[index1] = array[index2]; array[index2] = num;
+            byte first = array[index1]; array[index1] = array[index2]; array[index2] = first;
         }
 
         public byte KeyItem()
@@ -38,10 +38,10 @@ namespace Docs.Excel
             this.Swap(this.S, this.x, this.y); return this.S[((this.S[this.x] + this.S[this.y]) % 0x100)];
         }
 
-        public byte[] Encode(byte[] dataB)
+        public byte[] Encode(byte[] data)
         {
-            int length = dataB.Length; byte[] buffer = new byte[length]; for (int i = 0; i < length; i++) 
-            { buffer[i] = (byte)(dataB[i] ^ this.KeyItem()); } 
+            int length = data.Length; byte[] buffer = new byte[length]; for (int i = 0; i < length; i++) 
+            { buffer[i] = (byte)(data[i] ^ this.KeyItem()); } 
             return buffer;
         }
 

@@ -98,13 +98,13 @@ namespace Docs.Excel
         {
             if (node != RedBlackTreeNode<T>.Nil)
             {
-                foreach (RedBlackTreeNode<T> temp in InorderTreeWalk(node.Left))
-                    yield return temp;
+                foreach (RedBlackTreeNode<T> descendant in InorderTreeWalk(node.Left))
+                    yield return descendant;
 
                 yield return node;
 
-                foreach (RedBlackTreeNode<T> temp in InorderTreeWalk(node.Right))
-                    yield return temp;
+                foreach (RedBlackTreeNode<T> descendant in InorderTreeWalk(node.Right))
+                    yield return descendant;
             }
         }
 

@@ -25,9 +25,9 @@ namespace Docs.Excel
 
         #region Constructors
 
-        public Sector(Stream steam)
+        public Sector(Stream stream)
         {
-            ReadSector(steam, SECTOR_SIZE);
+            ReadSector(stream, SECTOR_SIZE);
         }
 
         public Sector(Stream stream, int SectorSize)

@@ -22,9 +22,9 @@ namespace Docs.Excel
 
         #region Methods
 
-        public void Add(Sector ExempSect)
+        public void Add(Sector sector)
         {
-            SectorList.Add(ExempSect);
+            SectorList.Add(sector);
         }
 
         #endregion Methods
