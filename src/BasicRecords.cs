@@ -97,7 +97,7 @@ namespace Docs.Excel
         public BasicProperties BasicPropers;
         public string BoolError;
         public byte FlagError;
-        private byte Buffer;
+        private byte Value;
 
         public BOOLERR(GenericBiff Biff)
         {
@@ -107,9 +107,9 @@ namespace Docs.Excel
                 BinaryReader reader = new BinaryReader(DataStream);
                 BasicPropers = new BasicProperties(reader);
                 // The value byte comes before the flag byte, and both go to ErrorType together.
-                Buffer = reader.ReadByte();
+                Value = reader.ReadByte();
                 FlagError= reader.ReadByte();
-                BoolError = ErrorType.GetTypeError(Buffer, FlagError);
+                BoolError = ErrorType.GetTypeError(Value, FlagError);
             }
             catch (Exception e)
             {
@@ -175,17 +175,17 @@ namespace Docs.Excel
                 switch (Buffer[0])
                 {
                     case 0x00:
-                        GenericBiff Buffbiff;
+                        GenericBiff record;
                         // Any records before the next String record are read and discarded. In an
                         // encrypted file each is decrypted, to keep the key stream in step.
                         do
                         {
-                            Buffbiff = new GenericBiff(DataStream);
+                            record = new GenericBiff(DataStream);
                             if (decrypter != null)
-                                Buffbiff = decrypter.Decrypt(Buffbiff);
+                                record = decrypter.Decrypt(record);
                         }
-                        while (Buffbiff.Id != (short)RecordsID.String);
-                        Number = new StringRecord(Buffbiff).UserString;
+                        while (record.Id != (short)RecordsID.String);
+                        Number = new StringRecord(record).UserString;
                         break;
                     case 0x01:
                         // Cases 1 and 2 pass flag 0 and 1, the same flag BOOLERR reads from its

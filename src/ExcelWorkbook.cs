@@ -415,13 +415,13 @@ namespace Docs.Excel
 
                 if (Record.Id == (short)RecordName.BOF)
                 {
-                    BeginOfFile BData = new BeginOfFile(Record);
+                    BeginOfFile bof = new BeginOfFile(Record);
 
-                    if (BData.Version != 0x600)
+                    if (bof.Version != 0x600)
                         throw new Exception("Versions below Excel 97/2000 are currently not supported.");
 
                     #region WORKBOOK GLOBALS
-                    if (BData.Type == TypeBOF.WorkbookGlobals)
+                    if (bof.Type == TypeBOF.WorkbookGlobals)
                     {
                         while (Record.Id != (short)RecordName.EOF)
                         {
@@ -581,7 +581,7 @@ namespace Docs.Excel
                     #endregion //WORKBOOK GLOBALS
 
                     #region WORKSHEET METADATA
-                    if (BData.Type == TypeBOF.Worksheet)
+                    if (bof.Type == TypeBOF.Worksheet)
                     {
                         //The worksheet creating.
                         ExcelWorksheet Worksheet = Worksheets.Add(BoundSheets[Worksheets.Count].Name);
@@ -2226,9 +2226,9 @@ namespace Docs.Excel
             FormatCollection FormatsPrepare;
             XFCollection XFTablePrepare;
             BoundSheetCollection BoundSheetsPrepare;
-            SST Sst;
+            SST SstPrepare;
 
-            PreparingToWrite(out FontTablePrepare, out FormatsPrepare, out XFTablePrepare, out BoundSheetsPrepare, out Sst, true);
+            PreparingToWrite(out FontTablePrepare, out FormatsPrepare, out XFTablePrepare, out BoundSheetsPrepare, out SstPrepare, true);
 
             if (defineCellNameList.Count > 0)            
                 defineCellNameList.PreparingToWrite();            
@@ -2236,14 +2236,14 @@ namespace Docs.Excel
             //Writtting.
             BiffEncrypter encrypter;
 
-            MemoryStream fs = new MemoryStream();
+            MemoryStream workbookStream = new MemoryStream();
 
             encrypter = new BiffEncrypter();
             if (password == string.Empty)            
-                bookWriter = new WorkbookWriter(fs);            
+                bookWriter = new WorkbookWriter(workbookStream);            
             else
             {
-                bookWriter = new CryptoWriter(fs, encrypter);
+                bookWriter = new CryptoWriter(workbookStream, encrypter);
                 encrypter.CreateFilePassRecord(password);
                 encrypter.InitRC4(0);
             }
@@ -2266,7 +2266,7 @@ namespace Docs.Excel
             if (defineCellNameList.Count > 0)            
                 defineCellNameList.WriteTo(bookWriter);     
            
-            Sst.WriteTo(bookWriter);
+            SstPrepare.WriteTo(bookWriter);
             BoundSheetsPrepare.WriteTo(bookWriter);
 
             //writes the metadata end of file.
@@ -2276,7 +2276,7 @@ namespace Docs.Excel
 
             int rowCounter;
             long firstRowDtPos, posDBCell;
-            DBCell rownum;
+            DBCell dbCell;
             ExcelRow[] rows;
             BasicExcelCell cell;
             ExcelWorksheet _sheet;
@@ -2334,31 +2334,31 @@ namespace Docs.Excel
 
                     for (int DBInd = 0; DBInd < _sheet.DBCells.Count; DBInd++)
                     {
-                        rownum = _sheet.DBCells[DBInd];
+                        dbCell = _sheet.DBCells[DBInd];
                         firstRowDtPos = bookWriter.BaseStream.Position;
                         posDBCell = firstRowDtPos + 0x14;
 
-                        int start = rownum.ArrayOffsets.Length;
+                        int rowsInBlock = dbCell.ArrayOffsets.Length;
 
-                        for (int rowItter = rowCounter; rowItter < rowCounter + start; rowItter++)
+                        for (int rowItter = rowCounter; rowItter < rowCounter + rowsInBlock; rowItter++)
                             rows[rowItter].WriteTo(bookWriter);
 
-                        for (int rowItter = 0; rowItter < start; rowItter++)
+                        for (int rowItter = 0; rowItter < rowsInBlock; rowItter++)
                         {
-                            rownum.ArrayOffsets[rowItter] = (short)(bookWriter.BaseStream.Position - posDBCell);
+                            dbCell.ArrayOffsets[rowItter] = (short)(bookWriter.BaseStream.Position - posDBCell);
                             posDBCell = bookWriter.BaseStream.Position;
 
-                            BasicExcelCell[] C = rows[rowCounter++].GetCells();
-                            for (int Cind = 0, c = C.Length; Cind < c; Cind++)
+                            BasicExcelCell[] cells = rows[rowCounter++].GetCells();
+                            for (int Cind = 0, c = cells.Length; Cind < c; Cind++)
                             {
-                                cell = C[Cind];
+                                cell = cells[Cind];
 
                                 if (!cell.Style.IsDefaultStyle || cell.IsEmpty == false)                                
                                     cell.WriteTo(bookWriter);
                             }
                         }
 
-                        rownum.FirstRowOffset = (int)(bookWriter.BaseStream.Position - firstRowDtPos);
+                        dbCell.FirstRowOffset = (int)(bookWriter.BaseStream.Position - firstRowDtPos);
                         bookWriter.WritePended((int)bookWriter.BaseStream.Position);
                         Worksheets[i].DBCells[DBInd].WriteTo(bookWriter);
 
@@ -2377,23 +2377,23 @@ namespace Docs.Excel
             }
 
             //Correction of length file.
-            if (fs.Length % 0x0200 != 0)
+            if (workbookStream.Length % 0x0200 != 0)
             {
-                int length = (int)fs.Length / 0x200;
-                fs.SetLength(0x200 * (length + 1));
+                int length = (int)workbookStream.Length / 0x200;
+                workbookStream.SetLength(0x200 * (length + 1));
             }
 
-            if (fs.Length < 4096)
-                fs.SetLength(4096);
+            if (workbookStream.Length < 4096)
+                workbookStream.SetLength(4096);
 
-            fs.Position = 0;
+            workbookStream.Position = 0;
 
             //Removes the trial worksheet and the print area defined names.
             _Worksheets.Remove(_Worksheets.Count - 1);
             defineCellNameList.RemovePrintArea();
 
             //Returns the generated stream.
-            return fs;
+            return workbookStream;
         }
                 
         #endregion //Microsoft Excel. XLS Writting

@@ -17,14 +17,14 @@ namespace Docs.Excel
         /// <summary>
         /// Constructor. Creates struct with specified parameters.
         /// </summary>
-        /// <param name="_fc">Zero-based index of first character in cell's Unicode string to which this format run applies</param>
-        /// <param name="_if">Zero-based index into Font record</param>
-        public STRUN(byte _fc, byte _if)
+        /// <param name="firstChar">Zero-based index of first character in cell's Unicode string to which this format run applies</param>
+        /// <param name="indexFont">Zero-based index into Font record</param>
+        public STRUN(byte firstChar, byte indexFont)
         {
             // Both fields are single bytes, so a run can start at character 255 at most and can
             // refer to font index 255 at most.
-            firstChar = _fc;
-            indexFont = _if;
+            this.firstChar = firstChar;
+            this.indexFont = indexFont;
         }
     }
 }

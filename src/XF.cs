@@ -631,16 +631,16 @@ namespace Docs.Excel
         /// </summary>
         public override bool Equals(object obj)
         {
-            XF NewXF;
+            XF other;
             try
             {
-                NewXF = (XF)obj;
+                other = (XF)obj;
             }
             catch (Exception)
             {
                 return false;
             }
-            return this == NewXF;
+            return this == other;
         }
 
         public override int GetHashCode()

@@ -20,7 +20,7 @@ namespace Docs.Excel
 
         ushort Color1;
         ushort Color2;
-        byte FillParent;
+        byte FillPattern;
 
         public XFRecord(XF Xf)
         {
@@ -29,13 +29,13 @@ namespace Docs.Excel
             // colors swapped.
             if (Xf.PatternFill == 0 & Xf.BackGroundColor != ColorPalette.GetColor(65) & Xf.PatternForeColor == ColorPalette.GetColor(64))
             {
-                FillParent = 1;
+                FillPattern = 1;
                 Color1 = (ushort)ColorPalette.GetIdColor(Xf.PatternForeColor);
                 Color2 = (ushort)ColorPalette.GetIdColor(Xf.BackGroundColor);
             }
             else
             {
-                FillParent = Xf.PatternFill;
+                FillPattern = Xf.PatternFill;
                 Color1 = (ushort)ColorPalette.GetIdColor(Xf.BackGroundColor);
                 Color2 = (ushort)ColorPalette.GetIdColor(Xf.PatternForeColor);
             }
@@ -102,7 +102,7 @@ namespace Docs.Excel
             Prop7 = 0;
             // Top color is bits 0-6, bottom 7-13, diagonal color 14-20, diagonal style 21-25 and
             // the fill pattern from bit 26.
-            Prop7 = FillParent;
+            Prop7 = FillPattern;
             Prop7 <<= 5;
             Prop7 |= (uint)Xf.DiagonalLineStyle;
             Prop7 <<= 7;
