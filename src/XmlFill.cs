@@ -208,76 +208,58 @@ namespace Docs.Excel
             StringBuilder StringBuilderTemp = new StringBuilder();
 
             StringBuilderTemp.Append("<fill><gradientFill ");
-            byte b = this.FillType;
-            switch (b)
+            switch (this.FillType)
             {
                 case (0x13):
-                    var tempVar4 = StringBuilderTemp;
-                    tempVar4.Append("degree=\"90\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("degree=\"90\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x15):
-                    var tempVar5 = StringBuilderTemp;
-                    tempVar5.Append("degree=\"90\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"0.5\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop><stop position=\"1\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop>");
+                    StringBuilderTemp.Append("degree=\"90\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"0.5\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop><stop position=\"1\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop>");
                     break;
                 case (0x14):
-                    var tempVar6 = StringBuilderTemp;
-                    tempVar6.Append("degree=\"270\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("degree=\"270\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x16):
-                    var tempVar7 = StringBuilderTemp;
-                    tempVar7.Append("degree=\"0\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("degree=\"0\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x18):
-                    var tempVar8 = StringBuilderTemp;
-                    tempVar8.Append("degree=\"0\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"0.5\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop><stop position=\"1\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop>");
+                    StringBuilderTemp.Append("degree=\"0\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"0.5\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop><stop position=\"1\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop>");
                     break;
                 case (0x17):
-                    var tempVar9 = StringBuilderTemp;
-                    tempVar9.Append("degree=\"180\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("degree=\"180\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x19):
-                    var tempVar10 = StringBuilderTemp;
-                    tempVar10.Append("degree=\"45\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("degree=\"45\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x1B):
-                    var tempVar11 = StringBuilderTemp;
-                    tempVar11.Append("degree=\"45\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"0.5\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop><stop position=\"1\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop>");
+                    StringBuilderTemp.Append("degree=\"45\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"0.5\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop><stop position=\"1\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop>");
                     break;
                 case (0x1A):
-                    var tempVar12 = StringBuilderTemp;
-                    tempVar12.Append("degree=\"225\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("degree=\"225\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x1C):
-                    var tempVar13 = StringBuilderTemp;
-                    tempVar13.Append("degree=\"135\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("degree=\"135\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x1E):
-                    var tempVar14 = StringBuilderTemp;
-                    tempVar14.Append("degree=\"135\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"0.5\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop><stop position=\"1\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop>");
+                    StringBuilderTemp.Append("degree=\"135\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"0.5\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop><stop position=\"1\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop>");
                     break;
                 case (0x1D):
-                    var tempVar15 = StringBuilderTemp;
-                    tempVar15.Append("degree=\"315\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("degree=\"315\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x1F):
-                    var tempVar16 = StringBuilderTemp;
-                    tempVar16.Append("type=\"path\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("type=\"path\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x20):
-                    var tempVar17 = StringBuilderTemp;
-                    tempVar17.Append("type=\"path\" left=\"1\" right=\"1\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("type=\"path\" left=\"1\" right=\"1\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x21):
-                    var tempVar18 = StringBuilderTemp;
-                    tempVar18.Append("type=\"path\" top=\"1\" bottom=\"1\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("type=\"path\" top=\"1\" bottom=\"1\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x22):
-                    var tempVar19 = StringBuilderTemp;
-                    tempVar19.Append("type=\"path\" left=\"1\" right=\"1\" top=\"1\" bottom=\"1\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("type=\"path\" left=\"1\" right=\"1\" top=\"1\" bottom=\"1\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 case (0x23):
-                    var tempVar20 = StringBuilderTemp;
-                    tempVar20.Append("type=\"path\" left=\"0.5\" right=\"0.5\" top=\"0.5\" bottom=\"0.5\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
+                    StringBuilderTemp.Append("type=\"path\" left=\"0.5\" right=\"0.5\" top=\"0.5\" bottom=\"0.5\"><stop position=\"0\"><color rgb=\"" + this.GetBackgroundColor() + "\" /></stop><stop position=\"1\"><color rgb=\"" + this.GetForegroundColor() + "\" />" + "</stop>");
                     break;
                 // Only reachable for values inside 0x13 to 0x23 that have no case above; the range
                 // check in CreateFillTag keeps other values out.

@@ -92,7 +92,7 @@ namespace Docs.Excel
 			}
 			XmlFillList = new XmlFill[listXmlFill.Count];
 			for (int j = 0; j < listXmlFill.Count; j++) {
-				XmlFillList[j] = (XmlFill)listXmlFill[j];
+				XmlFillList[j] = listXmlFill[j];
 			}
 
 		}
