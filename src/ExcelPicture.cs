@@ -255,7 +255,7 @@ namespace Docs.Excel
         {
             // Type 3 stays when the anchor has neither xdr:pic nor xdr:graphicFrame. If both
             // appear, the later one sets the type.
-            _imgType = 3;
+            _imgType = ExcelImageType.Comment;
             _Anchor = new ExcelCellAnchor();
             _ParentCollection = ParentCollection;
             foreach (XmlAttribute attr in XmlAnchorTag.Attributes)
@@ -276,11 +276,11 @@ namespace Docs.Excel
                         _Anchor.To = new ExcelCellAnchorAddress(aXdrNode);
                         break;
                     case "xdr:pic":
-                        this._imgType = 0;
+                        this._imgType = ExcelImageType.Image;
                         this.ReadPictureProperties(aXdrNode, DrawingPart);
                         break;
                     case "xdr:graphicFrame":
-                        this._imgType = 1;
+                        this._imgType = ExcelImageType.Chart;
                         this.ReadGraphicProperties(aXdrNode, DrawingPart);
                         break;
                 }

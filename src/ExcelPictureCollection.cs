@@ -205,8 +205,8 @@ namespace Docs.Excel
 
                     // The media number is _ImageIndex + 1, the same numbering the media loop below
                     // uses. Pictures that share an image index therefore point to one media part.
-                    Uri Image = new Uri(@"../media/" + PartPrefix + "image" + (Picture._ImageIndex + 1).ToString() + ".jpeg", UriKind.Relative);
-                    Relationship relationshipImage = drawingPart.CreateRelationship(Image, TargetMode.Internal,
+                    Uri imageUri = new Uri(@"../media/" + PartPrefix + "image" + (Picture._ImageIndex + 1).ToString() + ".jpeg", UriKind.Relative);
+                    Relationship relationshipImage = drawingPart.CreateRelationship(imageUri, TargetMode.Internal,
                         @"http://schemas.openxmlformats.org/officeDocument/2006/relationships/image");
 
                     drawingWorkStream.Write(@"<xdr:blipFill><a:blip xmlns:r=""http://schemas.openxmlformats.org/officeDocument/2006/relationships"" r:embed=""" + relationshipImage.Id + @""" />");
@@ -229,13 +229,13 @@ namespace Docs.Excel
                     drawingWorkStream.Write(@"<xdr:xfrm><a:off x=""0"" y=""0"" /><a:ext cx=""0"" cy=""0"" /></xdr:xfrm>");
                     drawingWorkStream.Write(@"<a:graphic><a:graphicData uri=""http://schemas.openxmlformats.org/drawingml/2006/chart"">");
 
-                    Uri Chart = new Uri(@"../charts/" + PartPrefix + "chart" + ChartNumber.ToString(CultureInfo.InvariantCulture) + @".xml", UriKind.Relative);
-                    Relationship relationshipChart = drawingPart.CreateRelationship(Chart, TargetMode.Internal,
+                    Uri chartUri = new Uri(@"../charts/" + PartPrefix + "chart" + ChartNumber.ToString(CultureInfo.InvariantCulture) + @".xml", UriKind.Relative);
+                    Relationship relationshipChart = drawingPart.CreateRelationship(chartUri, TargetMode.Internal,
                         @"http://schemas.openxmlformats.org/officeDocument/2006/relationships/chart");
 
                     drawingWorkStream.Write(@"<c:chart xmlns:c=""http://schemas.openxmlformats.org/drawingml/2006/chart"" xmlns:r=""http://schemas.openxmlformats.org/officeDocument/2006/relationships"" r:id=""" + relationshipChart.Id + @""" />");
                     drawingWorkStream.Write(@"</a:graphicData></a:graphic></xdr:graphicFrame><xdr:clientData /></xdr:twoCellAnchor>");
-                    CreateXmlChart(_package, Chart, ComprOpt, Picture);
+                    CreateXmlChart(_package, chartUri, ComprOpt, Picture);
 
                     #endregion
                 }
@@ -252,15 +252,15 @@ namespace Docs.Excel
 
             // One JPEG part is created per stored image, not per picture, and every image is saved
             // as JPEG whatever its source format.
-            for (int Image = 0; Image < OriginalImageList.Count; Image++)
+            for (int imageIndex = 0; imageIndex < OriginalImageList.Count; imageIndex++)
             {
-                Uri DrawingUri = new Uri(@"/xl/media/" + PartPrefix + "image" + (Image + 1).ToString() + ".jpeg", UriKind.Relative);
-                PackagePart DrawingPart = _package.CreatePart(DrawingUri, @"image/jpeg");
-                MemoryStream DrawingMemoryStream = new MemoryStream();
-                OriginalImageList[Image].Save(DrawingMemoryStream, ImageFormat.Jpeg);
-                DrawingPart.PartData = DrawingMemoryStream.ToArray();
-                DrawingMemoryStream.Close();
-                DrawingMemoryStream.Dispose();
+                Uri mediaUri = new Uri(@"/xl/media/" + PartPrefix + "image" + (imageIndex + 1).ToString() + ".jpeg", UriKind.Relative);
+                PackagePart mediaPart = _package.CreatePart(mediaUri, @"image/jpeg");
+                MemoryStream mediaMemoryStream = new MemoryStream();
+                OriginalImageList[imageIndex].Save(mediaMemoryStream, ImageFormat.Jpeg);
+                mediaPart.PartData = mediaMemoryStream.ToArray();
+                mediaMemoryStream.Close();
+                mediaMemoryStream.Dispose();
             }
 
             #endregion /*Создание картинок в рисунках*/
@@ -283,12 +283,12 @@ namespace Docs.Excel
 
             XmlDocument ChartDoc = Picture.Chart.ChartXmlDoc;
 
-            MemoryStream DrawingMemoryStream = new MemoryStream();
-            XmlTextWriter writer = new XmlTextWriter(DrawingMemoryStream, System.Text.Encoding.UTF8);
+            MemoryStream chartMemoryStream = new MemoryStream();
+            XmlTextWriter writer = new XmlTextWriter(chartMemoryStream, System.Text.Encoding.UTF8);
             // The chart XML is written without indentation.
             writer.Indentation = 0;
             ChartDoc.Save(writer);
-            ChartPart.PartData = DrawingMemoryStream.ToArray();
+            ChartPart.PartData = chartMemoryStream.ToArray();
         }
 
         /// <summary>
@@ -334,10 +334,9 @@ namespace Docs.Excel
                 ExcelPictureList.RemoveAt(PictureIndex);
                 for (int index = PictureIndex; index < ExcelPictureList.Count; ++index)
                 {
-                    ExcelPicture excelPicture = ExcelPictureList[index];
                     // The following pictures are renumbered, and the name is built from Id − 1.
                     // For example, Id 5 becomes 4 with the name "Picture3".
-                    excelPicture.Id -= 1;
+                    ExcelPictureList[index].Id -= 1;
                     ExcelPictureList[index].Name = "Picture" + (ExcelPictureList[index].Id - 1);
                 }
             }
@@ -357,11 +356,9 @@ namespace Docs.Excel
                     // stored image.
                     if (ExcelPictureList[index]._ImageIndex >= ImageIndex)
                     {
-                        ExcelPicture imagePicture = ExcelPictureList[index];
-                        --imagePicture._ImageIndex;
+                        --ExcelPictureList[index]._ImageIndex;
                     }
-                    ExcelPicture excelPicture = ExcelPictureList[index];
-                    excelPicture.Id -= 1;
+                    ExcelPictureList[index].Id -= 1;
                     // This branch builds the name with a space, so Id 5 becomes 4 with the name
                     // "Picture 3".
                     ExcelPictureList[index].Name = "Picture " + (ExcelPictureList[index].Id - 1);
