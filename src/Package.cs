@@ -408,8 +408,6 @@ namespace Docs.Excel
 			xdoc.XmlResolver = null;
 			xdoc.Load(new MemoryStream(relationshipData));
 			XmlNode relRoot = xdoc.GetElementsByTagName("Relationships")[0];
-			XmlNode tempNode;
-			XmlAttributeCollection tempAttrColl;
 
 			foreach (XmlNode element in relRoot.ChildNodes)
 			{
@@ -418,10 +416,8 @@ namespace Docs.Excel
 				relType_Temp = string.Empty;
 				targetUri_Temp = string.Empty;
 				targetMode_Temp = TargetMode.Internal;
-				tempNode = element;
-				tempAttrColl = tempNode.Attributes;
 
-				foreach (XmlAttribute attr in tempAttrColl)
+				foreach (XmlAttribute attr in element.Attributes)
 				{
 					if (attr.Name == "Id")
 					{
@@ -442,7 +438,7 @@ namespace Docs.Excel
 						else
 							targetMode_Temp = TargetMode.Internal;
 					}
-				} // foreach(XmlAttribute attr in tempAttrColl) {
+				} // foreach(XmlAttribute attr in element.Attributes) {
 
 				// RelativeOrAbsolute keeps absolute external targets intact.
 				part.AddRelationship(new Relationship(this, part.Uri,

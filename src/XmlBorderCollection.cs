@@ -39,8 +39,8 @@ namespace Docs.Excel
         public XmlBorderCollection(XFCollection XfTable)
         {
             XmlBorder _XmlBorder;
-            List<XmlBorder> BorderList_Untyped = new List<XmlBorder>();
-            BorderList_Untyped.Add(new XmlBorder());
+            List<XmlBorder> listXmlBorder = new List<XmlBorder>();
+            listXmlBorder.Add(new XmlBorder());
             for (short i = 0; i < XfTable.Count; ++i)
             {
                 _XmlBorder = new XmlBorder(XfTable[i]);
@@ -49,11 +49,11 @@ namespace Docs.Excel
                     // Contains uses Equals, which the loop below repeats to find the index. The
                     // check exists only to choose between reusing an existing entry and appending
                     // a new one.
-                    if (BorderList_Untyped.Contains(_XmlBorder))
+                    if (listXmlBorder.Contains(_XmlBorder))
                     {
-                        for (int j = 0; j < BorderList_Untyped.Count; ++j)
+                        for (int j = 0; j < listXmlBorder.Count; ++j)
                         {
-                            if (BorderList_Untyped[j] == _XmlBorder)
+                            if (listXmlBorder[j] == _XmlBorder)
                             {
                                 XfTable[i].IndBorder = j;
                                 break;
@@ -62,8 +62,8 @@ namespace Docs.Excel
                     }
                     else
                     {
-                        BorderList_Untyped.Add(_XmlBorder);
-                        XfTable[i].IndBorder = BorderList_Untyped.Count - 1;
+                        listXmlBorder.Add(_XmlBorder);
+                        XfTable[i].IndBorder = listXmlBorder.Count - 1;
                     }
                 }
                 else
@@ -71,10 +71,10 @@ namespace Docs.Excel
                     XfTable[i].IndBorder = 0;
                 }
             }
-            BorderList = new XmlBorder[BorderList_Untyped.Count];
-            for (int k = 0; k < BorderList_Untyped.Count; ++k)
+            BorderList = new XmlBorder[listXmlBorder.Count];
+            for (int k = 0; k < listXmlBorder.Count; ++k)
             {
-                BorderList[k] = BorderList_Untyped[k];
+                BorderList[k] = listXmlBorder[k];
             }
         }
 

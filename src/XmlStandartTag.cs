@@ -11,7 +11,7 @@ namespace Docs.Excel
         /// <summary>
         /// The empty "none" pattern used as the default fill.
         /// </summary>
-        public static XmlElement XmlStandartParentFill(XmlDocument ParentDocument)
+        public static XmlElement XmlStandartPatternFill(XmlDocument ParentDocument)
         {
             XmlElement FillsNode = ParentDocument.CreateElement("patternFill", "http://schemas.openxmlformats.org/spreadsheetml/2006/main");
             FillsNode.SetAttribute("patternType", "none");
