@@ -1206,7 +1206,7 @@ namespace Docs.Excel
             {
                 for (short j = 0; j < Worksheets[i].ShrFmlaList.Count; j++)
                 {
-                    shrFmla = Worksheets[i].ShrFmlaList[(int)j];
+                    shrFmla = Worksheets[i].ShrFmlaList[j];
                     shrFmlaHeight = shrFmla.LastRow - shrFmla.FirstRow;
                     shrFmlaWidth = shrFmla.LastCol - shrFmla.FirstCol;
 
@@ -1307,8 +1307,7 @@ namespace Docs.Excel
             //sheet
             Ref[0] = Ref[0].Replace("'", "");
             //cells
-            string temp = Ref[1].Replace("$", "");
-            string[] CellAddress = temp.Split(':');
+            string[] CellAddress = Ref[1].Replace("$", "").Split(':');
 
             ExcelCellAddress topLeftCell = ExcelCellCollection.GetSimpleIndex(CellAddress[0], _Worksheets[Ref[0]].WorksheetNumber);
             ExcelCellAddress bottomRightCell;
@@ -1330,8 +1329,8 @@ namespace Docs.Excel
             xmlThemeDocument.XmlResolver = null;
             xmlThemeDocument.Load(new MemoryStream(themePart.PartData));
 
-            XmlNode workbook = xmlThemeDocument.GetElementsByTagName("a:themeElements")[0];
-            foreach (XmlNode childNode in workbook.ChildNodes)
+            XmlNode themeElements = xmlThemeDocument.GetElementsByTagName("a:themeElements")[0];
+            foreach (XmlNode childNode in themeElements.ChildNodes)
             {
                 if (childNode.Name == "a:clrScheme")
                 {
@@ -1444,7 +1443,7 @@ namespace Docs.Excel
                 int count = 0;
                 if (rows.Count < 10)
                     OnProgress(sheetPercent * 0.8f);
-                float countskok = sheetPercent * 0.8f / (rows.Count / 10);
+                float progressStep = sheetPercent * 0.8f / (rows.Count / 10);
                 foreach (XmlNode CurentRow in rows)
                 {
                     if (count >= 64)
@@ -1452,7 +1451,7 @@ namespace Docs.Excel
                     Worksheet._Rows.Add(new ExcelRow(CurentRow, Worksheet));
                     count++;
                     if (count % 10 == 0)
-                        OnProgress(countskok);
+                        OnProgress(progressStep);
                 }
             }
             else
@@ -1555,9 +1554,7 @@ namespace Docs.Excel
                 XmlNodeList headerFooterChildNodes = rows[0].ChildNodes;
                 foreach (XmlNode childNode in headerFooterChildNodes)
                 {
-                    string str = childNode.Name;
-
-                    switch (str)
+                    switch (childNode.Name)
                     {
                         case "evenHeader":
                             Worksheet._Header.EvenPageString = childNode.InnerText;
@@ -1732,7 +1729,7 @@ namespace Docs.Excel
             for (int i = 1; i < sourceUriSplited.Length; i++)
                 UriDoc += "/" + sourceUriSplited[i];
 
-            worksheet.commentsBuffer = relationship.Package.GetPart(new Uri(UriDoc.ToString(), UriKind.Relative)).PartData;           
+            worksheet.commentsBuffer = relationship.Package.GetPart(new Uri(UriDoc, UriKind.Relative)).PartData;           
         }
 
         private void ReadVmlDocument(ExcelWorksheet worksheet, XmlNode legacyDrawing, PackagePart worksheetPart)
@@ -1755,7 +1752,7 @@ namespace Docs.Excel
                     for (int i = 1; i < sourceUriSplited.Length; i++)
                         UriDoc += "/" + sourceUriSplited[i];
 
-                    worksheet.vmlBuffer = relationship.Package.GetPart(new Uri(UriDoc.ToString(),UriKind.Relative)).PartData;  
+                    worksheet.vmlBuffer = relationship.Package.GetPart(new Uri(UriDoc,UriKind.Relative)).PartData;  
                     break;
                 }               
             }
@@ -2408,8 +2405,8 @@ namespace Docs.Excel
         {
             FileStream outStream = File.Open(FileName, FileMode.Create, FileAccess.ReadWrite);
 
-            MemoryStream Package = CreatePackageStream();
-            Package.WriteTo(outStream);
+            MemoryStream packageStream = CreatePackageStream();
+            packageStream.WriteTo(outStream);
 
             outStream.Close();
         }
