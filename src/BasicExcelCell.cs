@@ -1444,7 +1444,7 @@ namespace Docs.Excel
                         tempInt = 12 + (this.Hyperlink.Tooltip.Length) * 2;
                         writer.NotCryptedWrite((short)tempInt);
 
-                        writer.Write((short)0x0800);
+                        writer.Write((short)BIFFTYPE.ToolTip);
                         writer.Write((short)this.CellIndex.RowIndex);
                         writer.Write((short)this.CellIndex.RowIndex);
                         writer.Write((short)this.CellIndex.ColumnIndex);

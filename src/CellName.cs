@@ -98,7 +98,7 @@ namespace Docs.Excel
             // global, with UTF-16 text. The formula is one ptgArea3d.
             bool isPrintArea = name == "Print_Area";
             byte[] nameBytes = isPrintArea ? new byte[] { 0x06 } : Encoding.Unicode.GetBytes(name);
-            writer.NotCryptedWrite((short)0x0018);
+            writer.NotCryptedWrite((short)RecordName.NAME);
             writer.NotCryptedWrite((short)(15 + nameBytes.Length + 11));
             writer.Write((short)(isPrintArea ? 0x0020 : 0));
             writer.Write((byte)0);

@@ -451,7 +451,7 @@ namespace Docs.Excel
 
             // Record type is written first, then the body length: 0x10 plus two bytes per name
             // character. "Calibri" gives 0x10 + 14 = 0x1E (30). FontRecord writes the body.
-            wbStream.Write( (short)0x31 );
+            wbStream.Write( (short)RecordName.FONT );
             wbStream.Write( (short)(0x10 + Name.Length * 2 ) );
 
             FontRecord font = new FontRecord( this );
@@ -468,7 +468,7 @@ namespace Docs.Excel
         {
             // Writes the same header as GetStream, through NotCryptedWrite, before FontRecord
             // writes the body.
-            writer.NotCryptedWrite( (short)0x31 );
+            writer.NotCryptedWrite( (short)RecordName.FONT );
             writer.NotCryptedWrite( (short)(0x10 + Name.Length * 2 ) );
             new FontRecord( this ).WriteTo( writer );
         }

@@ -90,7 +90,7 @@ namespace Docs.Excel
         {
             // Without a top-left cell the bottom-right pane starts right after the split.
             ExcelCellAddress topLeft = _TopLeftCell == null ? new ExcelCellAddress(_ySplit, _xSPlit) : ExcelCellCollection.GetSimpleIndex(_TopLeftCell, 0);
-            writer.NotCryptedWrite((short)0x0041);
+            writer.NotCryptedWrite((short)RecordName.PANE);
             writer.NotCryptedWrite((short)10);
             writer.Write((short)_xSPlit);
             writer.Write((short)_ySplit);

@@ -195,7 +195,7 @@ namespace Docs.Excel
                 options |= 0x0040;
             if (!StyleCell.Style.IsDefaultStyle)
                 options |= 0x0080;
-            writer.NotCryptedWrite((short)0x0208);
+            writer.NotCryptedWrite((short)RecordName.ROW);
             writer.NotCryptedWrite((short)16);
             writer.Write((short)RowIndex);
             writer.Write((short)FirstCellIndex);

@@ -231,27 +231,27 @@ namespace Docs.Excel
     internal void WriteTo(WorkbookWriter writer)
     {
       // The record header is written with NotCryptedWrite, while the payload goes through Write.
-      writer.NotCryptedWrite((Int16)0x12);
+      writer.NotCryptedWrite((Int16)RecordName.PROTECT);
       writer.NotCryptedWrite((Int16)0x02);
       writer.Write((Int16)1);
 
       if (!scenarios)
       {
-        writer.NotCryptedWrite((Int16)221);
+        writer.NotCryptedWrite((Int16)RecordName.SCENPROTECT);
         writer.NotCryptedWrite((Int16)0x02);
         writer.Write((Int16)1);
       }
 
       if (!objects)
       {
-        writer.NotCryptedWrite((Int16)99);
+        writer.NotCryptedWrite((Int16)RecordName.OBJPROTECT);
         writer.NotCryptedWrite((Int16)0x02);
         writer.Write((Int16)1);
       }
 
       if (password.Length > 0)
       {
-        writer.NotCryptedWrite((Int16)0x13);
+        writer.NotCryptedWrite((Int16)RecordName.PASSWORD);
         writer.NotCryptedWrite((Int16)0x02);
 
         UInt16 hashValue;
@@ -264,9 +264,9 @@ namespace Docs.Excel
       }
 
       // A fixed-layout record follows, with the flag word built by CreateFlags near its end.
-      writer.NotCryptedWrite((Int16)0x0867);
+      writer.NotCryptedWrite((Int16)RecordName.SHEETPROTECTION);
       writer.NotCryptedWrite((Int16)0x17);
-      writer.Write((Int16)0x0867);
+      writer.Write((Int16)RecordName.SHEETPROTECTION);
       writer.Write((Int64)0x00);
       writer.Write((Byte)0x00);
       writer.Write(unchecked((Int64)0xFFFFFFFF01000200));

@@ -64,7 +64,7 @@ namespace Docs.Excel
 
 		public void WriteTo( WorkbookWriter writer )
 		{
-			writer.NotCryptedWrite( (Int16)229 );
+			writer.NotCryptedWrite( (Int16)RecordName.MERGEDCELLS );
 			// The record header is type 229, then the length: 2 bytes of count plus 8 per range.
 			// For example, 2 ranges give 2+2*8 = 18. Num is an Int16, so the count is written as 2
 			// bytes.
