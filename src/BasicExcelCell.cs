@@ -801,8 +801,8 @@ namespace Docs.Excel
         {
             double HMS;
             int Z9;
-            long MDY = (long)((long)num / 1);
-            double HMStemp = (double)((double)num % 1);
+            long MDY = (long)num;
+            double HMStemp = (double)num % 1;
             DateTime Date = new DateTime(1899, 12, 31, 0, 0, 0);
             // Whole serial days count from 1899-12-31, so 1 is 1900-01-01 and 59 is 1900-02-28.
             // Above 59 one day is taken off, so 61 becomes 1900-03-01 and 60 lands on the same day
@@ -815,7 +815,7 @@ namespace Docs.Excel
             // about f × 86400, so 0.5 gives 43200 seconds (12:00:00). Rounding to whole seconds
             // drops milliseconds.
             HMStemp = HMStemp * 1e9;
-            HMS = (double)((double)HMStemp / 1.1574074e8);
+            HMS = HMStemp / 1.1574074e8;
             HMS = HMS * 10000d;
             HMS = Math.Round(HMS);
             Date = Date.AddSeconds(HMS);
@@ -1193,8 +1193,8 @@ namespace Docs.Excel
                     if((double)this._Value < 0)
                         return this._Value;
                     double HMS;
-                    long MDY = (long)((double)this._Value / 1);
-                    double HMStemp = (double)((double)this._Value % 1);
+                    long MDY = (long)(double)this._Value;
+                    double HMStemp = (double)this._Value % 1;
                     DateTime Date = new DateTime(1899, 12, 31, 0, 0, 0);
                     // This uses the same serial rule as DateToString: up to 59 the serial is days
                     // after 1899-12-31, above 59 it is one day less, so 61 is 1900-03-01.
@@ -1205,7 +1205,7 @@ namespace Docs.Excel
                     // Scales the day fraction to seconds, about f × 86400, so 0.25 gives 21600
                     // seconds, 06:00.
                     HMStemp = HMStemp * 1e9;
-                    HMS = (double)((double)HMStemp / 1.1574074e8);
+                    HMS = HMStemp / 1.1574074e8;
                     HMS = HMS * 10000d;
                     HMS = Math.Round(HMS);
                     Date = Date.AddSeconds(HMS);
@@ -1500,8 +1500,7 @@ namespace Docs.Excel
                     {
                         if (Functions.IsErorr(this.Value.ToString()))
                         {
-                            double temp = Functions.ValidValueOfFormula(this.Value.ToString());
-                            writer.Write(temp);
+                            writer.Write(Functions.ValidValueOfFormula(this.Value.ToString()));
                             writer.Write((short)0);
                             writer.Write((int)0);
                             writer.Write((short)RPN.Length);
@@ -1513,8 +1512,7 @@ namespace Docs.Excel
                         {
                             if (Functions.IsDouble(this.Value))
                             {
-                                double temp = Convert.ToDouble(this.Value, CI);
-                                writer.Write(temp);
+                                writer.Write(Convert.ToDouble(this.Value, CI));
                                 writer.Write((short)0);
                                 writer.Write((int)0);
                                 writer.Write((short)RPN.Length);

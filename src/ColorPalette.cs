@@ -601,7 +601,6 @@ namespace Docs.Excel
 		/// </summary>
 		internal static Color TintCorrection(Color InavidColor, double Tint)
 		{
-			Color ActualColor;
 			HSLColor HSLCol;
 			Byte MaxByte = 0xFF;
 
@@ -610,18 +609,15 @@ namespace Docs.Excel
 			if (Tint < 0)
 			{
 				// Scales luminosity down. With L = 100 and Tint = -0.25, the result is 75.
-				HSLCol.Luminosity = (Double)(HSLCol.Luminosity * (1 + Tint));
+				HSLCol.Luminosity = HSLCol.Luminosity * (1 + Tint);
 			}
 			else if (Tint > 0)
 			{
 				// Blends toward 255: L*(1-t) + 255*t. With L = 100 and Tint = 0.5, the result is
 				// 50 + 127.5 = 177.5. This assumes HSLColor keeps luminosity on a 0-255 scale.
-				HSLCol.Luminosity = (Double)((HSLCol.Luminosity) * (1 - Tint) + (MaxByte - MaxByte * (1 - Tint)));
+				HSLCol.Luminosity = (HSLCol.Luminosity) * (1 - Tint) + (MaxByte - MaxByte * (1 - Tint));
 			}
-			ActualColor = (Color)HSLCol;
-
-
-			return ActualColor;
+			return (Color)HSLCol;
 
 
 		}

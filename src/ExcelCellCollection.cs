@@ -125,8 +125,7 @@ namespace Docs.Excel
                                 }
                                 cells.Add(bec);
                             }
-                            ExcelCell excelCell = new ExcelCell(ParentWsheet, cells);
-                            return excelCell;
+                            return new ExcelCell(ParentWsheet, cells);
                         }
                     default:
                         throw new ExcelCellIndexException("Incorrect index of cell.");
@@ -215,8 +214,7 @@ namespace Docs.Excel
             int.TryParse(row.Value, out rowNumber);
             // Rows are converted from one-based to zero-based, so "C3" becomes row 2.
             rowNumber = rowNumber - 1;
-            ExcelCellAddress ec = new ExcelCellAddress(rowNumber, colNumber, (short)WorksheetNumber);
-            return ec;
+            return new ExcelCellAddress(rowNumber, colNumber, (short)WorksheetNumber);
         }
 
         internal static ExcelCellAddress[] GetComplexIndex(string[] address, int WorksheetNumber)

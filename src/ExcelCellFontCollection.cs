@@ -94,7 +94,7 @@ namespace Docs.Excel {
             get {
                 // The index is the stored key, not the position, so it may be 5 for the fifth
                 // font; key 4 is never present.
-                return (ExcelCellFont)FontList[(short)Index];
+                return FontList[(short)Index];
             }
         }
 
@@ -122,7 +122,7 @@ namespace Docs.Excel {
             // assigned.
             IList<short> keys = FontList.Keys;
             for (int i = 0; i < keys.Count; i++) {
-                ((ExcelCellFont)FontList[keys[i]]).WriteTo(writer);
+                FontList[keys[i]].WriteTo(writer);
             }
         }
 

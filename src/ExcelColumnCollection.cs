@@ -27,7 +27,6 @@ namespace Docs.Excel
 		{
 			// Only the first character is checked, and it must be an uppercase Latin letter.
 			// Converting the rest of the name is left to ColumNameToIndex.
-			char symb = address.ToUpper()[address.Length - 1];
 			if (address[0] < 'A' || address[0] > 'Z') throw new ExcelColumnIndexException("The column index contains odd symbols.");
 			return ExcelColumn.ColumNameToIndex(address);
 		}
@@ -136,8 +135,7 @@ namespace Docs.Excel
 				if (Index < 0 || Index > 16383)
 					throw new ExcelColumnIndexException("Incorrect index of column.");
 				// Each call returns a new ExcelColumn, so nothing is cached between calls.
-				ExcelColumn _ExcelColumn = new ExcelColumn(Index, ParentWsheet);
-				return _ExcelColumn;
+				return new ExcelColumn(Index, ParentWsheet);
 			}
 		}
 		/// <summary>

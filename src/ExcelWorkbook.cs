@@ -171,8 +171,7 @@ namespace Docs.Excel
             //This block checks if the file name is a URL by separating the 
             //string with the scheme "http", "https" or "ftp".
 
-            string FileName = fileName;
-            string[] URLParts = FileName.Split('/');
+            string[] URLParts = fileName.Split('/');
 
             if (URLParts.Length > 1)
             {
@@ -1795,13 +1794,8 @@ namespace Docs.Excel
         /// <returns>Created object instance.</returns>
         public static ExcelWorkbook ReadCSV(string fileName, char csvDelimeter, System.Text.Encoding characterEncoding)
         {
-            Uri FileURL = null;
-
             if (CheckFileNameIsURL(fileName))
-            {
-                FileURL = new Uri(fileName);
-                return ReadCSV(FileURL, csvDelimeter, characterEncoding);
-            }
+                return ReadCSV(new Uri(fileName), csvDelimeter, characterEncoding);
 
             if (CheckPathOfFileName(fileName))
                 return ReadCSV(CreateFileStream(fileName), csvDelimeter, characterEncoding);
@@ -1819,13 +1813,8 @@ namespace Docs.Excel
         /// <returns>Created object instance.</returns>
         public static ExcelWorkbook ReadCSV(string fileName, char csvDelimeter, System.Text.Encoding characterEncoding, ProgressEventHandler readingProgressHandler)
         {
-            Uri FileURL = null;
-
             if (CheckFileNameIsURL(fileName))
-            {
-                FileURL = new Uri(fileName);
-                return ReadCSV(FileURL, csvDelimeter, characterEncoding, readingProgressHandler);
-            }
+                return ReadCSV(new Uri(fileName), csvDelimeter, characterEncoding, readingProgressHandler);
 
             if (CheckPathOfFileName(fileName))
                 return ReadCSV(CreateFileStream(fileName), csvDelimeter, characterEncoding, readingProgressHandler);
@@ -2008,7 +1997,7 @@ namespace Docs.Excel
 
                 rowIndex++;
 
-                OnProgress(((float)CsvInputString.Length / (float)CsvStream.Length) * 100f);
+                OnProgress(((float)CsvInputString.Length / CsvStream.Length) * 100f);
 
                 if (rowIndex >= 64)
                 {
@@ -2869,13 +2858,13 @@ namespace Docs.Excel
                                             Cells[CellInd]._RichString.RichString[RSInd].IndFont = NewFontTable.AddFont(Cells[CellInd]._RichString.RichString[RSInd]._UsingFont, true);
 
                                         int SSTNumber = NewSST.AddUserStrings(Cells[CellInd]._RichString);
-                                        Worksheets[i].Rows[rows[RowInd].RowIndex][Cells[CellInd].CellIndex.ColumnIndex].IndSst = (int)SSTNumber;
+                                        Worksheets[i].Rows[rows[RowInd].RowIndex][Cells[CellInd].CellIndex.ColumnIndex].IndSst = SSTNumber;
                                     } 
                                     else
                                     {
                                         string line = Convert.ToString(Cells[CellInd].Value, digitCulture);
                                         int SSTNumber = NewSST.AddUserStrings(new RichTextString(line, Cells[CellInd]));
-                                        Worksheets[i].Rows[rows[RowInd].RowIndex][Cells[CellInd].CellIndex.ColumnIndex].IndSst = (int)SSTNumber;
+                                        Worksheets[i].Rows[rows[RowInd].RowIndex][Cells[CellInd].CellIndex.ColumnIndex].IndSst = SSTNumber;
                                     }
 
                                     if ((Cells[CellInd].CellType == TypeOfCells.Hyperlink) && (!IsXls))
