@@ -526,7 +526,7 @@ namespace Docs.Excel
                 
                 // Matches a currency tag such as "[$€-…]". The text between '$' and '-' replaces
                 // the bracket at its position, here "€".
-                Match color = Regex.Match(Condition, @"\$.+-");
+                Match currency = Regex.Match(Condition, @"\$.+-");
                 
 
                 double Value = 0d;
@@ -581,21 +581,21 @@ namespace Docs.Excel
                     }
                     _Format = _Format.Replace(Condition, "");
                 }
-                if (!isFormat & color.Length > 0)
+                if (!isFormat & currency.Length > 0)
                 {
                     _Format = Pieces[j];
                     _Format = _Format.Replace(Condition, "");
-                    _Format = _Format.Insert(StrtPt, color.Value.Substring(1, color.Value.Length - 2));
+                    _Format = _Format.Insert(StrtPt, currency.Value.Substring(1, currency.Value.Length - 2));
                     isFormat = true;
                 }
                 // Any other bracket, such as a colour name, is removed and the section is used.
-                if (!isFormat & color.Length == 0 & RelOp.Length == 0 & Condition.Length > 0)
+                if (!isFormat & currency.Length == 0 & RelOp.Length == 0 & Condition.Length > 0)
                 {
                     _Format = Pieces[j];
                     _Format = _Format.Replace(Condition, "");
                     isFormat = true;
                 }
-                if (!isFormat & color.Length == 0 & RelOp.Length == 0 & Condition.Length == 0)
+                if (!isFormat & currency.Length == 0 & RelOp.Length == 0 & Condition.Length == 0)
                 {
                     _Format = Pieces[j];
                     isFormat = true;
@@ -665,10 +665,10 @@ namespace Docs.Excel
         private string DecimalToIndicatedDivision(decimal num, string format, out int FractPosition)
         {
             bool isChangedDivision = false;
-            int Divisiond = 1;
+            int fixedDenominator = 1;
             double a, b, t;
             int Quotient;
-            double nom = 1;
+            double denominator = 1;
             FractPosition = 0;
 
             string Result;
@@ -683,7 +683,7 @@ namespace Docs.Excel
             }
             double Fraction = Convert.ToDouble(Dec[1]);
             for (int i = 0; i < Dec[1].Length; i++)
-                nom *= 10;
+                denominator *= 10;
             for (int i = 0; i < format.Length; i++)
             {
                 if (format[i] == '/')
@@ -710,13 +710,13 @@ namespace Docs.Excel
                                     return Result;
                                 }
                                 isChangedDivision = true;
-                                Divisiond = 16;
+                                fixedDenominator = 16;
                                 break;
                             }
                             else if (format[j] == '0')
                             {
                                 isChangedDivision = true;
-                                Divisiond *= 10;
+                                fixedDenominator *= 10;
                             }
                             else
                                 break;
@@ -729,7 +729,7 @@ namespace Docs.Excel
                             return Result;
                         }
                         isChangedDivision = true;
-                        Divisiond = 2;
+                        fixedDenominator = 2;
                         break;
                     case '4':
                         if (num < (decimal)0.25)
@@ -738,7 +738,7 @@ namespace Docs.Excel
                             return Result;
                         }
                         isChangedDivision = true;
-                        Divisiond = 4;
+                        fixedDenominator = 4;
                         break;
                     case '8':
                         if (num < (decimal)0.125)
@@ -747,7 +747,7 @@ namespace Docs.Excel
                             return Result;
                         }
                         isChangedDivision = true;
-                        Divisiond = 8;
+                        fixedDenominator = 8;
                         break;
                     case '3':
                         break;
@@ -759,13 +759,13 @@ namespace Docs.Excel
             {
                 // Rescales to the fixed denominator: 75/100 with /8 gives t = 12.5, so the result
                 // is 6/8 after rounding.
-                t = nom / Divisiond;
-                nom /= t;
+                t = denominator / fixedDenominator;
+                denominator /= t;
                 Fraction /= t;
             }
             else
             {
-                a = nom;
+                a = denominator;
                 b = Fraction;
                 // This is Euclid's algorithm on doubles, where a remainder below 1 counts as zero.
                 // 100 and 75 leave 25, giving 3/4.
@@ -781,15 +781,15 @@ namespace Docs.Excel
                     a = b;
                     b = t;
                 }
-                nom /= t;
+                denominator /= t;
                 Fraction /= t;
             }
-            nom = Math.Round(nom);
+            denominator = Math.Round(denominator);
             Fraction = Math.Round(Fraction);
             // A numerator that rounds to 0 is shown as 1.
             if (Fraction < 1)
                 Fraction = 1;
-            Result = Convert.ToString(Fraction) + '/' + Convert.ToString(nom);
+            Result = Convert.ToString(Fraction) + '/' + Convert.ToString(denominator);
             return Result;
         }
         /// <summary>
@@ -800,7 +800,7 @@ namespace Docs.Excel
         private string DateToString(decimal num, string format)
         {
             double HMS;
-            int Z9;
+            int matchIndex;
             long MDY = (long)num;
             double HMStemp = (double)num % 1;
             DateTime Date = new DateTime(1899, 12, 31, 0, 0, 0);
@@ -839,27 +839,27 @@ namespace Docs.Excel
             MatchCollection M = Regex.Matches(format, "m+");
             for (int i = 0; i < M.Count; i++)
             {
-                Z9 = M[i].Index;
-                if (Z9 == 0)
+                matchIndex = M[i].Index;
+                if (matchIndex == 0)
                 {
                     if (M[i].Length + 1 >= format.Length || format[M[i].Length + 1] == 'y' | format[M[i].Length + 1] == 'd')
                     {
-                        format = format.Remove(Z9, M[i].Length);
+                        format = format.Remove(matchIndex, M[i].Length);
                         for (int d = 0; d < M[i].Length; d++)
                         {
-                            format = format.Insert(Z9, "M");
+                            format = format.Insert(matchIndex, "M");
                         }
                     }
                 }
                 else
-                    if (Z9 > 1)
+                    if (matchIndex > 1)
                     {
-                        if (format[Z9 - 2] == 'y' | format[Z9 - 2] == 'd')
+                        if (format[matchIndex - 2] == 'y' | format[matchIndex - 2] == 'd')
                         {
-                            format = format.Remove(Z9, M[i].Length);
+                            format = format.Remove(matchIndex, M[i].Length);
                             for (int d = 0; d < M[i].Length; d++)
                             {
-                                format = format.Insert(Z9, "M");
+                                format = format.Insert(matchIndex, "M");
                             }
                         }
                     }
@@ -913,11 +913,11 @@ namespace Docs.Excel
             }
             foreach (BasicExcelCell cell in UsingCells)
             {
-                int rst = cell.CellIndex.RowIndex;
-                int colst = cell.CellIndex.ColumnIndex;
+                int row = cell.CellIndex.RowIndex;
+                int column = cell.CellIndex.ColumnIndex;
                 int wsheet = cell.CellIndex.WsheetIndex;
-                if (!ParentWsheet.ParentWbook._Worksheets[wsheet].Rows[rst][colst].IsUsedInCell(this))
-                    ParentWsheet.ParentWbook._Worksheets[wsheet].Rows[rst][colst].UsedInCells.Add(this);
+                if (!ParentWsheet.ParentWbook._Worksheets[wsheet].Rows[row][column].IsUsedInCell(this))
+                    ParentWsheet.ParentWbook._Worksheets[wsheet].Rows[row][column].UsedInCells.Add(this);
             }
         }
 
@@ -1365,7 +1365,7 @@ namespace Docs.Excel
             switch (this.CellType)
             {
                 case TypeOfCells.Hyperlink:
-                    int tempInt = 0;
+                    int length = 0;
                     #region WriteHyperlink
                     writer.NotCryptedWrite((short)BIFFTYPE.LabelSST);
                     // 10 covers row, column and XF index (2 bytes each) plus the 4-byte IndSst,
@@ -1381,22 +1381,22 @@ namespace Docs.Excel
                         // Each string counts two bytes per character plus 6. A 2-character
                         // description and a 10-character link give 10 + 26 = 36 before the fixed
                         // part is added.
-                        tempInt = Hyperlink.Description.Length * 2 + 6;
+                        length = Hyperlink.Description.Length * 2 + 6;
                     }
                     else
                     {
-                        tempInt = 0;
+                        length = 0;
                     }
-                    tempInt += Hyperlink.Link.Length * 2 + 6;
+                    length += Hyperlink.Link.Length * 2 + 6;
                     if (Hyperlink.TypeOfLink == TypeOfHyperlink.BOOKMARK)
                     {
                         // 32 = rows and columns (8), CLSID (16), stream version (4) and flags (4).
-                        writer.NotCryptedWrite((short)(tempInt + 32));
+                        writer.NotCryptedWrite((short)(length + 32));
                         writer.Write((short)this.CellIndex.RowIndex);
                         writer.Write((short)this.CellIndex.RowIndex);
                         writer.Write((short)this.CellIndex.ColumnIndex);
                         writer.Write((short)this.CellIndex.ColumnIndex);
-                        writer.Write(Hyperlink.StreamVersion);
+                        writer.Write(Hyperlink.HyperlinkClsid);
                         writer.Write(2);
                         writer.Write(28);
                         if (Hyperlink.Description != null)
@@ -1407,7 +1407,7 @@ namespace Docs.Excel
                     }
                     else
                     {
-                        writer.NotCryptedWrite((short)(tempInt + 72));
+                        writer.NotCryptedWrite((short)(length + 72));
                         writer.Write((short)this.CellIndex.RowIndex);
                         writer.Write((short)this.CellIndex.RowIndex);
                         writer.Write((short)this.CellIndex.ColumnIndex);
@@ -1415,7 +1415,7 @@ namespace Docs.Excel
                         
 
                         
-                        writer.Write(Hyperlink.StreamVersion);
+                        writer.Write(Hyperlink.HyperlinkClsid);
 
                         writer.Write(2);
 
@@ -1441,8 +1441,8 @@ namespace Docs.Excel
                         writer.NotCryptedWrite((short)BIFFTYPE.ToolTip);
                         // The length is 12 plus two bytes per tooltip character, so 10 characters
                         // give 32.
-                        tempInt = 12 + (this.Hyperlink.Tooltip.Length) * 2;
-                        writer.NotCryptedWrite((short)tempInt);
+                        length = 12 + (this.Hyperlink.Tooltip.Length) * 2;
+                        writer.NotCryptedWrite((short)length);
 
                         writer.Write((short)BIFFTYPE.ToolTip);
                         writer.Write((short)this.CellIndex.RowIndex);
@@ -1529,9 +1529,9 @@ namespace Docs.Excel
                                 // A text result is followed by a STRING record that holds the
                                 // string itself.
                                 writer.NotCryptedWrite((short)BIFFTYPE.String);
-                                byte[] temp = StringFactory.GetUnicodeBytes(this.Value.ToString(), TypeOfInputString.FormulaOrSST);
-                                writer.NotCryptedWrite((short)temp.Length);
-                                writer.Write(temp);
+                                byte[] bytes = StringFactory.GetUnicodeBytes(this.Value.ToString(), TypeOfInputString.FormulaOrSST);
+                                writer.NotCryptedWrite((short)bytes.Length);
+                                writer.Write(bytes);
                                 break;
                             }
                         }
@@ -1600,21 +1600,21 @@ namespace Docs.Excel
                 Tag.Append(">");
                 if (this._CellType == TypeOfCells.Formula)
                 {
-                    string temp = "";
+                    string formula = "";
                     try
                     {
-                        temp = FormulaParser.RPNToString(_RPN, ParentWsheet.ParentWbook);
+                        formula = FormulaParser.RPNToString(_RPN, ParentWsheet.ParentWbook);
                     }
                     catch
                     {
-                        temp = "NA()";
+                        formula = "NA()";
                         // If the RPN cannot be turned back into text, the formula becomes NA()
                         // with a cached #N/A.
                         _Value = "#N/A";
                     }
                     // Argument separators are written as ','.
-                    temp = temp.Replace(';', ',');
-                    Tag.Append("<f>" + this.XmlValidateString(temp) + "</f>");
+                    formula = formula.Replace(';', ',');
+                    Tag.Append("<f>" + this.XmlValidateString(formula) + "</f>");
                     // A Formula cell writes its cached value here. The type chain below does not
                     // match Formula, so no second 'v' is added.
                     if (Functions.IsDouble(this._Value))

@@ -599,12 +599,12 @@ namespace Docs.Excel
 		/// Tint is expected in [-1, 1]. Negative values darken toward 0 and positive values lighten
 		/// toward 255, with 0 leaving the colour unchanged.
 		/// </summary>
-		internal static Color TintCorrection(Color InavidColor, double Tint)
+		internal static Color TintCorrection(Color baseColor, double Tint)
 		{
 			HSLColor HSLCol;
 			Byte MaxByte = 0xFF;
 
-			HSLCol = new HSLColor(InavidColor);
+			HSLCol = new HSLColor(baseColor);
 
 			if (Tint < 0)
 			{

@@ -48,8 +48,8 @@ namespace Docs.Excel
         {
             NumberStyles NumStyles = NumberStyles.Any;
             CultureInfo CI = new CultureInfo("en-US", false);
-            XmlNodeList CILIST = XmlColumnInfo.ChildNodes;
-            foreach (XmlNode ColInfo in CILIST)
+            XmlNodeList columnNodes = XmlColumnInfo.ChildNodes;
+            foreach (XmlNode ColInfo in columnNodes)
             {
                 int Min = 0;
                 int Max = 0;

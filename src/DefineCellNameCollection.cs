@@ -136,7 +136,7 @@ namespace Docs.Excel
         private short CreateSupbookAndRefStruct(short sheetInd)
         {
             short indSupbook = 0;
-            bool Flag = false;
+            bool found = false;
             _3DRefCollection refs = parentWorkbook._3DRefs;
 
             if (refs.CountOfSupBookBlock == 0)
@@ -156,12 +156,12 @@ namespace Docs.Excel
                         refs.GetSupBook(i).OwnWorkbook == 0x401)
                     {
                         indSupbook = i;
-                        Flag = true;
+                        found = true;
                         break;
                     }
                 }
 
-                if (!Flag)
+                if (!found)
                 {
                     // Like the first-time branch above, this new supbook is sized to the current
                     // sheet count, which the search above matches for later names.
@@ -170,7 +170,7 @@ namespace Docs.Excel
             }
 
             short indExtSht = 0;
-            Flag = false;
+            found = false;
             if (refs.CountOfExternSheetRec == 0)
             {
                 // Extern-sheet entries are deduplicated by supbook and sheet range, and the
@@ -188,11 +188,11 @@ namespace Docs.Excel
                         crs.IndLastSheet == sheetInd)
                     {
                         indExtSht = i;
-                        Flag = true;
+                        found = true;
                         break;
                     }
                 }
-                if (!Flag)
+                if (!found)
                 {
                     indExtSht = (short)refs.Add(new RefStructures(indSupbook, sheetInd, sheetInd));
                 }

@@ -51,16 +51,16 @@ namespace Docs.Excel
             }
             else
             {
-                foreach (BasicExcelCell l in ExcelCells)
+                foreach (BasicExcelCell cell in ExcelCells)
                 {
-                    l.Style.Borders.TopLineStyle = TopLineStyle;
-                    l.Style.Borders.TopLineColor = TopLineColor;
-                    l.Style.Borders.BottomLineStyle = BottomLineStyle;
-                    l.Style.Borders.BottomLineColor = BottomLineColor;
-                    l.Style.Borders.LeftLineStyle = LeftLineStyle;
-                    l.Style.Borders.LeftLineColor = LeftLineColor;
-                    l.Style.Borders.RightLineStyle = RightLineStyle;
-                    l.Style.Borders.RightLineColor = RightLineColor;
+                    cell.Style.Borders.TopLineStyle = TopLineStyle;
+                    cell.Style.Borders.TopLineColor = TopLineColor;
+                    cell.Style.Borders.BottomLineStyle = BottomLineStyle;
+                    cell.Style.Borders.BottomLineColor = BottomLineColor;
+                    cell.Style.Borders.LeftLineStyle = LeftLineStyle;
+                    cell.Style.Borders.LeftLineColor = LeftLineColor;
+                    cell.Style.Borders.RightLineStyle = RightLineStyle;
+                    cell.Style.Borders.RightLineColor = RightLineColor;
                 }
             }
         }

@@ -75,17 +75,17 @@ namespace Docs.Excel
                     Transposition(ref TopLeftColumnIndex, ref BottomRightColumnIndex);
                 }
 
-                List<BasicExcelCell> temp = new List<BasicExcelCell>();
+                List<BasicExcelCell> cells = new List<BasicExcelCell>();
                 // Cells are collected row by row. For example, a 2x3 range yields 6 cells, and
                 // merged cells are not rejected here.
                 for (int i = TopLeftRowIndex; i <= BottomRightRowIndex; i++)
                 {
                     for (int j = TopLeftColumnIndex; j <= BottomRightColumnIndex; j++)
                     {
-                        temp.Add(Rows[i][j]);
+                        cells.Add(Rows[i][j]);
                     }
                 }
-                return new ExcelCell(ParentWsheet, temp);
+                return new ExcelCell(ParentWsheet, cells);
             }
         }
 
@@ -100,9 +100,9 @@ namespace Docs.Excel
                 // Surrounding spaces are trimmed before the split. "A1" is a single cell, "A1:C3"
                 // is a range, and anything with more colons is rejected.
                 Index = Index.Trim();
-                string[] temp = Index.Split(':');
+                string[] parts = Index.Split(':');
 
-                switch (temp.Length)
+                switch (parts.Length)
                 {
                     case 1:
                         {
@@ -112,7 +112,7 @@ namespace Docs.Excel
                     case 2:
                         {
                             List<BasicExcelCell> cells = new List<BasicExcelCell>();
-                            ExcelCellAddress[] addresses = GetComplexIndex(temp, ParentWsheet.WorksheetNumber);
+                            ExcelCellAddress[] addresses = GetComplexIndex(parts, ParentWsheet.WorksheetNumber);
                             BasicExcelCell bec;
                             for (int i = 0; i < addresses.Length; i++)
                             {
@@ -155,12 +155,12 @@ namespace Docs.Excel
         /// <param name="IsRecounFormulas">Indicates whether it is necessary to recount all formulas in workbook.</param>
         internal void MoveCell(int RowIndex, int ColumnIndex, int RowPosition, int ColumnPosition, bool IsRecounFormulas)
         {
-            BasicExcelCell temp = Rows[RowIndex][ColumnIndex];
+            BasicExcelCell cell = Rows[RowIndex][ColumnIndex];
             // The moved cell's address is updated to the target and its sheet index is kept.
-            temp.CellIndex = new ExcelCellAddress(RowPosition, ColumnPosition, temp.CellIndex.WsheetIndex);
+            cell.CellIndex = new ExcelCellAddress(RowPosition, ColumnPosition, cell.CellIndex.WsheetIndex);
             // Whatever was at the target is overwritten, and the source gets a new empty cell with
             // the sheet's empty-cell XF.
-            Rows[RowPosition][ColumnPosition] = temp;
+            Rows[RowPosition][ColumnPosition] = cell;
             Rows[RowIndex][ColumnIndex] = new BasicExcelCell(new BasicExcelCellStyle(ParentWsheet.XFEmptyCell, null), ParentWsheet, RowIndex, ColumnIndex);
             if (IsRecounFormulas)
             {
@@ -247,13 +247,13 @@ namespace Docs.Excel
             int columns = eColumn - bColumn + 1;
             ExcelCellAddress[] result = new ExcelCellAddress[rows * columns];
 
-            int temp = 0;
+            int index = 0;
             for (int i = bRow; i <= eRow; i++)
             {
                 for (int j = bColumn; j <= eColumn; j++)
                 {
-                    result[temp] = new ExcelCellAddress(i, j, WorksheetNumber);
-                    temp++;
+                    result[index] = new ExcelCellAddress(i, j, WorksheetNumber);
+                    index++;
                 }
             }
             return result;

@@ -619,18 +619,18 @@ namespace Docs.Excel
         //---------------------------------------------------------------------
         public override bool Equals(object obj)
         {
-            ExcelCellFont _obj;
+            ExcelCellFont font;
             // When obj cannot be cast to ExcelCellFont, the method returns false and does not
             // throw.
             try
             {
-            _obj = (ExcelCellFont)obj;
+            font = (ExcelCellFont)obj;
             }
             catch( System.Exception )
             {
                 return false;
             }
-            return (this == _obj);
+            return (this == font);
         }
         //---------------------------------------------------------------------
         public override int GetHashCode(){  return System.HashCode.Combine( _Atributes, _BoldStyle, _Color, _Height, _Name, _Script, _Underline );}

@@ -80,9 +80,9 @@ namespace Docs.Excel
 			// position and pushes the source column one to the right.
 			if (ColumnPosition >= ColumnIndex) ColumnPosition++; else ColumnIndex++;
 			Insert(ColumnPosition);
-			ExcelRow[] Rowss = Rows.GetRows();
-			for (int index = 0; index < Rowss.Length; ++index)
-				ParentWsheet.Cells.MoveCell(Rowss[index].RowIndex, ColumnIndex, Rowss[index].RowIndex, ColumnPosition);
+			ExcelRow[] rows = Rows.GetRows();
+			for (int index = 0; index < rows.Length; ++index)
+				ParentWsheet.Cells.MoveCell(rows[index].RowIndex, ColumnIndex, rows[index].RowIndex, ColumnPosition);
 			// Formulas are recounted after the cells move and before the source column is removed.
 			ParentWsheet.ParentWbook.RecountFormulas();
 			Remove(ColumnIndex);

@@ -26,9 +26,9 @@ namespace Docs.Excel
         /// <returns>A instance of ExcelCell which corresponde Name of cell.</returns>
         public ExcelCell GetCellByName(string cellName)
         {
-            CellName cellName1 = defineCellNameList.GetCellName(cellName);
-            return _Worksheets[cellName1.worksheetInd].Cells[cellName1.topLeft.RowIndex, cellName1.topLeft.ColumnIndex, 
-                cellName1.bottomRight.RowIndex, cellName1.bottomRight.ColumnIndex];
+            CellName definedName = defineCellNameList.GetCellName(cellName);
+            return _Worksheets[definedName.worksheetInd].Cells[definedName.topLeft.RowIndex, definedName.topLeft.ColumnIndex, 
+                definedName.bottomRight.RowIndex, definedName.bottomRight.ColumnIndex];
         }
 
         #endregion //Methods Extensions

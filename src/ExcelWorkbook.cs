@@ -1967,8 +1967,8 @@ namespace Docs.Excel
                 //Fills the line on the table from the file. 
                 for (int ColInd = 0; ColInd < CsvSplitedString.Count; ColInd++)
                 {
-                    BasicExcelCell Cells = new BasicExcelCell(Worksheet);
-                    Cells.CellIndex = new ExcelCellAddress(rowIndex, ColInd, Worksheet.WorksheetNumber);
+                    BasicExcelCell cell = new BasicExcelCell(Worksheet);
+                    cell.CellIndex = new ExcelCellAddress(rowIndex, ColInd, Worksheet.WorksheetNumber);
 
                     //Conversion of csv-cell value.
                     if (CsvSplitedString[ColInd].Length > 0)
@@ -1977,22 +1977,22 @@ namespace Docs.Excel
                         double doubleCellValue;
                         if (double.TryParse(CsvSplitedString[ColInd], digitType, digitCulture, out doubleCellValue))
                         {
-                            Cells.CellType = TypeOfCells.Number;
-                            Cells._Value = doubleCellValue;                          
+                            cell.CellType = TypeOfCells.Number;
+                            cell._Value = doubleCellValue;                          
                         }
                         else
                         {
                             if (CsvSplitedString[ColInd].Contains("\n") || CsvSplitedString[ColInd].Contains("\r"))                            
-                                Cells.Style.WrapText = true;                            
+                                cell.Style.WrapText = true;                            
 
-                            Cells.CellType = TypeOfCells.LabelSST;
-                            Cells._Value = CsvSplitedString[ColInd];                       
+                            cell.CellType = TypeOfCells.LabelSST;
+                            cell._Value = CsvSplitedString[ColInd];                       
                         }
                     }
                     else
-                        Cells.CellType = TypeOfCells.Blank;
+                        cell.CellType = TypeOfCells.Blank;
 
-                    Worksheet.Rows[rowIndex][ColInd] = Cells;
+                    Worksheet.Rows[rowIndex][ColInd] = cell;
                 }
 
                 rowIndex++;
@@ -2025,9 +2025,9 @@ namespace Docs.Excel
         /// <returns>A split string.</returns>
         private List<string> SplitString(string InputString, char Delimeter)
         {
-            List<string> Line = new List<string>();
+            List<string> fields = new List<string>();
 
-            string reb;
+            string field;
             bool indissolubleFlag = false;
             int startIndex = 0;
 
@@ -2040,17 +2040,17 @@ namespace Docs.Excel
                 {
                     if (!indissolubleFlag)
                     {
-                        reb = InputString.Substring(startIndex, i - startIndex);
-                        reb = reb.Replace("\"", "");
-                        Line.Add(reb);
+                        field = InputString.Substring(startIndex, i - startIndex);
+                        field = field.Replace("\"", "");
+                        fields.Add(field);
                         startIndex = i + 1;
                     }
                 }
             }
 
-            Line.Add(InputString.Substring(startIndex, InputString.Length - startIndex).Replace("\"", ""));
+            fields.Add(InputString.Substring(startIndex, InputString.Length - startIndex).Replace("\"", ""));
 
-            return Line;
+            return fields;
         }
 
         /// <summary>

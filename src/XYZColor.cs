@@ -13,9 +13,9 @@ namespace Docs.Excel
         public double Z;
         public XYZColor(Color color)
         {
-            double SubtempLeft;
-            double SubtempRight;
-            double SubtempMiddle;
+            double linearR;
+            double linearG;
+            double linearB;
 
             double SRGB_R = ((double)color.R / 255);
             double SRGB_G = ((double)color.G / 255);
@@ -25,37 +25,37 @@ namespace Docs.Excel
             // Example: 128/255 = 0.502 becomes about 0.216.
             if (SRGB_R > 0.04045)
             {
-                SubtempLeft = Math.Pow((SRGB_R + 0.055) / 1.055, 2.4);
+                linearR = Math.Pow((SRGB_R + 0.055) / 1.055, 2.4);
             }
             else
             {
-                SubtempLeft = SRGB_R / 12.92;
+                linearR = SRGB_R / 12.92;
             }
             if (SRGB_G > 0.04045)
             {
-                SubtempRight = Math.Pow((SRGB_G + 0.055) / 1.055, 2.4);
+                linearG = Math.Pow((SRGB_G + 0.055) / 1.055, 2.4);
             }
             else
             {
-                SubtempRight = SRGB_G / 12.92;
+                linearG = SRGB_G / 12.92;
             }
             if (SRGB_B > 0.04045)
             {
-                SubtempMiddle = Math.Pow((SRGB_B + 0.055) / 1.055, 2.4);
+                linearB = Math.Pow((SRGB_B + 0.055) / 1.055, 2.4);
             }
             else
             {
-                SubtempMiddle = SRGB_B / 12.92;
+                linearB = SRGB_B / 12.92;
             }
-            SubtempLeft *= 100;
-            SubtempRight *= 100;
-            SubtempMiddle *= 100;
+            linearR *= 100;
+            linearG *= 100;
+            linearB *= 100;
 
             // Linear RGB to XYZ matrix for the D65 white point; white (255,255,255) gives about X
             // 95.05, Y 100, Z 108.9.
-            X = SubtempLeft * 0.4124564 + SubtempRight * 0.3575761 + SubtempMiddle * 0.1804375;
-            Y = SubtempLeft * 0.2126729 + SubtempRight * 0.7151522 + SubtempMiddle * 0.0721750;
-            Z = SubtempLeft * 0.0193339 + SubtempRight * 0.1191920 + SubtempMiddle * 0.9503041;
+            X = linearR * 0.4124564 + linearG * 0.3575761 + linearB * 0.1804375;
+            Y = linearR * 0.2126729 + linearG * 0.7151522 + linearB * 0.0721750;
+            Z = linearR * 0.0193339 + linearG * 0.1191920 + linearB * 0.9503041;
         }
     }
 }
