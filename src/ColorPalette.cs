@@ -548,21 +548,21 @@ namespace Docs.Excel
 				// could stop at a lower key holding the same ARGB, such as a named colour at 0-7.
 				switch ((uint)userColor.ToArgb())
 				{
-					case (uint)0xFF000000:
+					case 0xFF000000:
 						return 8;
-					case (uint)0xFFFFFFFF:
+					case 0xFFFFFFFF:
 						return 9;
-					case (uint)0xFFFF0000:
+					case 0xFFFF0000:
 						return 10;
-					case (uint)0xFF00FF00:
+					case 0xFF00FF00:
 						return 11;
-					case (uint)0xFF0000FF:
+					case 0xFF0000FF:
 						return 12;
-					case (uint)0xFFFFFF00:
+					case 0xFFFFFF00:
 						return 13;
-					case (uint)0xFFFF00FF:
+					case 0xFFFF00FF:
 						return 14;
-					case (uint)0xFF00FFFF:
+					case 0xFF00FFFF:
 						return 15;
 				}
 
@@ -575,7 +575,7 @@ namespace Docs.Excel
 				{
 					if (colorList[i] == userColor)
 					{
-						result = (Int16)indexList[i];
+						result = indexList[i];
 						break;
 					}
 				}
