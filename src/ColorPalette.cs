@@ -548,21 +548,21 @@ namespace Docs.Excel
 				// could stop at a lower key holding the same ARGB, such as a named colour at 0-7.
 				switch ((uint)userColor.ToArgb())
 				{
-					case (uint)0xFF000000:
+					case 0xFF000000:
 						return 8;
-					case (uint)0xFFFFFFFF:
+					case 0xFFFFFFFF:
 						return 9;
-					case (uint)0xFFFF0000:
+					case 0xFFFF0000:
 						return 10;
-					case (uint)0xFF00FF00:
+					case 0xFF00FF00:
 						return 11;
-					case (uint)0xFF0000FF:
+					case 0xFF0000FF:
 						return 12;
-					case (uint)0xFFFFFF00:
+					case 0xFFFFFF00:
 						return 13;
-					case (uint)0xFFFF00FF:
+					case 0xFFFF00FF:
 						return 14;
-					case (uint)0xFF00FFFF:
+					case 0xFF00FFFF:
 						return 15;
 				}
 
@@ -575,7 +575,7 @@ namespace Docs.Excel
 				{
 					if (colorList[i] == userColor)
 					{
-						result = (Int16)indexList[i];
+						result = indexList[i];
 						break;
 					}
 				}
@@ -599,29 +599,25 @@ namespace Docs.Excel
 		/// Tint is expected in [-1, 1]. Negative values darken toward 0 and positive values lighten
 		/// toward 255, with 0 leaving the colour unchanged.
 		/// </summary>
-		internal static Color TintCorrection(Color InavidColor, double Tint)
+		internal static Color TintCorrection(Color baseColor, double Tint)
 		{
-			Color ActualColor;
 			HSLColor HSLCol;
 			Byte MaxByte = 0xFF;
 
-			HSLCol = new HSLColor(InavidColor);
+			HSLCol = new HSLColor(baseColor);
 
 			if (Tint < 0)
 			{
 				// Scales luminosity down. With L = 100 and Tint = -0.25, the result is 75.
-				HSLCol.Luminosity = (Double)(HSLCol.Luminosity * (1 + Tint));
+				HSLCol.Luminosity = HSLCol.Luminosity * (1 + Tint);
 			}
 			else if (Tint > 0)
 			{
 				// Blends toward 255: L*(1-t) + 255*t. With L = 100 and Tint = 0.5, the result is
 				// 50 + 127.5 = 177.5. This assumes HSLColor keeps luminosity on a 0-255 scale.
-				HSLCol.Luminosity = (Double)((HSLCol.Luminosity) * (1 - Tint) + (MaxByte - MaxByte * (1 - Tint)));
+				HSLCol.Luminosity = (HSLCol.Luminosity) * (1 - Tint) + (MaxByte - MaxByte * (1 - Tint));
 			}
-			ActualColor = (Color)HSLCol;
-
-
-			return ActualColor;
+			return (Color)HSLCol;
 
 
 		}

@@ -27,7 +27,6 @@ namespace Docs.Excel
 		{
 			// Only the first character is checked, and it must be an uppercase Latin letter.
 			// Converting the rest of the name is left to ColumNameToIndex.
-			char symb = address.ToUpper()[address.Length - 1];
 			if (address[0] < 'A' || address[0] > 'Z') throw new ExcelColumnIndexException("The column index contains odd symbols.");
 			return ExcelColumn.ColumNameToIndex(address);
 		}
@@ -81,9 +80,9 @@ namespace Docs.Excel
 			// position and pushes the source column one to the right.
 			if (ColumnPosition >= ColumnIndex) ColumnPosition++; else ColumnIndex++;
 			Insert(ColumnPosition);
-			ExcelRow[] Rowss = Rows.GetRows();
-			for (int index = 0; index < Rowss.Length; ++index)
-				ParentWsheet.Cells.MoveCell(Rowss[index].RowIndex, ColumnIndex, Rowss[index].RowIndex, ColumnPosition);
+			ExcelRow[] rows = Rows.GetRows();
+			for (int index = 0; index < rows.Length; ++index)
+				ParentWsheet.Cells.MoveCell(rows[index].RowIndex, ColumnIndex, rows[index].RowIndex, ColumnPosition);
 			// Formulas are recounted after the cells move and before the source column is removed.
 			ParentWsheet.ParentWbook.RecountFormulas();
 			Remove(ColumnIndex);
@@ -136,8 +135,7 @@ namespace Docs.Excel
 				if (Index < 0 || Index > 16383)
 					throw new ExcelColumnIndexException("Incorrect index of column.");
 				// Each call returns a new ExcelColumn, so nothing is cached between calls.
-				ExcelColumn _ExcelColumn = new ExcelColumn(Index, ParentWsheet);
-				return _ExcelColumn;
+				return new ExcelColumn(Index, ParentWsheet);
 			}
 		}
 		/// <summary>

@@ -171,8 +171,7 @@ namespace Docs.Excel
             //This block checks if the file name is a URL by separating the 
             //string with the scheme "http", "https" or "ftp".
 
-            string FileName = fileName;
-            string[] URLParts = FileName.Split('/');
+            string[] URLParts = fileName.Split('/');
 
             if (URLParts.Length > 1)
             {
@@ -1792,13 +1791,8 @@ namespace Docs.Excel
         /// <returns>Created object instance.</returns>
         public static ExcelWorkbook ReadCSV(string fileName, char csvDelimeter, System.Text.Encoding characterEncoding)
         {
-            Uri FileURL = null;
-
             if (CheckFileNameIsURL(fileName))
-            {
-                FileURL = new Uri(fileName);
-                return ReadCSV(FileURL, csvDelimeter, characterEncoding);
-            }
+                return ReadCSV(new Uri(fileName), csvDelimeter, characterEncoding);
 
             if (CheckPathOfFileName(fileName))
                 return ReadCSV(CreateFileStream(fileName), csvDelimeter, characterEncoding);
@@ -1816,13 +1810,8 @@ namespace Docs.Excel
         /// <returns>Created object instance.</returns>
         public static ExcelWorkbook ReadCSV(string fileName, char csvDelimeter, System.Text.Encoding characterEncoding, ProgressEventHandler readingProgressHandler)
         {
-            Uri FileURL = null;
-
             if (CheckFileNameIsURL(fileName))
-            {
-                FileURL = new Uri(fileName);
-                return ReadCSV(FileURL, csvDelimeter, characterEncoding, readingProgressHandler);
-            }
+                return ReadCSV(new Uri(fileName), csvDelimeter, characterEncoding, readingProgressHandler);
 
             if (CheckPathOfFileName(fileName))
                 return ReadCSV(CreateFileStream(fileName), csvDelimeter, characterEncoding, readingProgressHandler);
@@ -1975,8 +1964,8 @@ namespace Docs.Excel
                 //Fills the line on the table from the file. 
                 for (int ColInd = 0; ColInd < CsvSplitedString.Count; ColInd++)
                 {
-                    BasicExcelCell Cells = new BasicExcelCell(Worksheet);
-                    Cells.CellIndex = new ExcelCellAddress(rowIndex, ColInd, Worksheet.WorksheetNumber);
+                    BasicExcelCell cell = new BasicExcelCell(Worksheet);
+                    cell.CellIndex = new ExcelCellAddress(rowIndex, ColInd, Worksheet.WorksheetNumber);
 
                     //Conversion of csv-cell value.
                     if (CsvSplitedString[ColInd].Length > 0)
@@ -1985,27 +1974,27 @@ namespace Docs.Excel
                         double doubleCellValue;
                         if (double.TryParse(CsvSplitedString[ColInd], digitType, digitCulture, out doubleCellValue))
                         {
-                            Cells.CellType = TypeOfCells.Number;
-                            Cells._Value = doubleCellValue;                          
+                            cell.CellType = TypeOfCells.Number;
+                            cell._Value = doubleCellValue;                          
                         }
                         else
                         {
                             if (CsvSplitedString[ColInd].Contains("\n") || CsvSplitedString[ColInd].Contains("\r"))                            
-                                Cells.Style.WrapText = true;                            
+                                cell.Style.WrapText = true;                            
 
-                            Cells.CellType = TypeOfCells.LabelSST;
-                            Cells._Value = CsvSplitedString[ColInd];                       
+                            cell.CellType = TypeOfCells.LabelSST;
+                            cell._Value = CsvSplitedString[ColInd];                       
                         }
                     }
                     else
-                        Cells.CellType = TypeOfCells.Blank;
+                        cell.CellType = TypeOfCells.Blank;
 
-                    Worksheet.Rows[rowIndex][ColInd] = Cells;
+                    Worksheet.Rows[rowIndex][ColInd] = cell;
                 }
 
                 rowIndex++;
 
-                OnProgress(((float)CsvInputString.Length / (float)CsvStream.Length) * 100f);
+                OnProgress(((float)CsvInputString.Length / CsvStream.Length) * 100f);
 
                 if (rowIndex >= 64)
                 {
@@ -2033,9 +2022,9 @@ namespace Docs.Excel
         /// <returns>A split string.</returns>
         private List<string> SplitString(string InputString, char Delimeter)
         {
-            List<string> Line = new List<string>();
+            List<string> fields = new List<string>();
 
-            string reb;
+            string field;
             bool indissolubleFlag = false;
             int startIndex = 0;
 
@@ -2048,17 +2037,17 @@ namespace Docs.Excel
                 {
                     if (!indissolubleFlag)
                     {
-                        reb = InputString.Substring(startIndex, i - startIndex);
-                        reb = reb.Replace("\"", "");
-                        Line.Add(reb);
+                        field = InputString.Substring(startIndex, i - startIndex);
+                        field = field.Replace("\"", "");
+                        fields.Add(field);
                         startIndex = i + 1;
                     }
                 }
             }
 
-            Line.Add(InputString.Substring(startIndex, InputString.Length - startIndex).Replace("\"", ""));
+            fields.Add(InputString.Substring(startIndex, InputString.Length - startIndex).Replace("\"", ""));
 
-            return Line;
+            return fields;
         }
 
         /// <summary>
@@ -2866,13 +2855,13 @@ namespace Docs.Excel
                                             Cells[CellInd]._RichString.RichString[RSInd].IndFont = NewFontTable.AddFont(Cells[CellInd]._RichString.RichString[RSInd]._UsingFont, true);
 
                                         int SSTNumber = NewSST.AddUserStrings(Cells[CellInd]._RichString);
-                                        Worksheets[i].Rows[rows[RowInd].RowIndex][Cells[CellInd].CellIndex.ColumnIndex].IndSst = (int)SSTNumber;
+                                        Worksheets[i].Rows[rows[RowInd].RowIndex][Cells[CellInd].CellIndex.ColumnIndex].IndSst = SSTNumber;
                                     } 
                                     else
                                     {
                                         string line = Convert.ToString(Cells[CellInd].Value, digitCulture);
                                         int SSTNumber = NewSST.AddUserStrings(new RichTextString(line, Cells[CellInd]));
-                                        Worksheets[i].Rows[rows[RowInd].RowIndex][Cells[CellInd].CellIndex.ColumnIndex].IndSst = (int)SSTNumber;
+                                        Worksheets[i].Rows[rows[RowInd].RowIndex][Cells[CellInd].CellIndex.ColumnIndex].IndSst = SSTNumber;
                                     }
 
                                     if ((Cells[CellInd].CellType == TypeOfCells.Hyperlink) && (!IsXls))
