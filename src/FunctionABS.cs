@@ -9,15 +9,13 @@ namespace Docs.Excel
         /// <summary>Constructor</summary>
         public FunctionABS(int locationId)
         {
-            string[] unit;
             // The entries follow the LocId order from Functions.InitFunctions, index 0 to 6. An
             // index outside that range throws IndexOutOfRangeException.
-            string[] strUnit = {"ABS", "ABS", "ABS", "ABS", "ABS", "ASS", "ABS"};
-            unit = strUnit;
+            string[] ABSName = {"ABS", "ABS", "ABS", "ABS", "ABS", "ASS", "ABS"};
             _ID = 24;
             _Name = "ABS";
 
-            LocalName = unit[(int)locationId];
+            LocalName = ABSName[locationId];
             _MinPar = 1;
             _MaxPar = 1;
             _RetClass = 'V';

@@ -9,15 +9,13 @@ namespace Docs.Excel
         /// <summary>Constructor</summary>
         public FunctionACOS(int locationId)
         {
-            string[] unit;
             // The entries follow the LocId order, index 0 to 6, the same order as every other
             // function's name array.
-            string[] strUnit = {"ACOS", "ARCCOS", "ARCCOS", "ACOS", "ACOS", "ARCCOS", "ACOS"};
-            unit = strUnit;
+            string[] ACOSName = {"ACOS", "ARCCOS", "ARCCOS", "ACOS", "ACOS", "ARCCOS", "ACOS"};
             _ID = 99;
             _Name = "ACOS";
 
-            LocalName = unit[(int)locationId];
+            LocalName = ACOSName[locationId];
             _MinPar = 1;
             _MaxPar = 1;
             _RetClass = 'V';
@@ -28,10 +26,10 @@ namespace Docs.Excel
         /// <param name="Values">Parameters</param>
         public override object Calculate(object[] Values)
         {
-            double[] TempVal = Functions.ObjectToDouble(Values);
+            double[] DValues = Functions.ObjectToDouble(Values);
             // Math.Acos returns radians and gives NaN for inputs outside -1..1. For example, 0
             // gives about 1.5708.
-            return Math.Acos(TempVal[0]);
+            return Math.Acos(DValues[0]);
         }
     }
 }
