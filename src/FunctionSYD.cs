@@ -29,11 +29,10 @@ namespace Docs.Excel
         public override Object
         Calculate(Object[] Values)
         {
-            double Result;
             double[] DNumbers;
             double Value;
+            double RemainingLife;
             double Life;
-            double Period;
 
 
             double SummatoryYearsDigits;
@@ -44,18 +43,17 @@ namespace Docs.Excel
             // Index 3 minus index 2 is the amount to depreciate, index 1 is the life and index 0
             // is the period.
             Value = DNumbers[3] - DNumbers[2];
-            Life = DNumbers[1] - DNumbers[0] + 1;
-            Period = DNumbers[1];
+            RemainingLife = DNumbers[1] - DNumbers[0] + 1;
+            Life = DNumbers[1];
 
-            PeriodDepreciationExpense = (Value) * Life;
+            PeriodDepreciationExpense = (Value) * RemainingLife;
             PeriodDepreciationExpense *= 2;
             // life * (life + 1) is twice the sum of the year digits, which is why the numerator is
             // doubled. Example: 30000 - 7500 = 22500 over life 10, period 1 gives 22500 * 10 * 2 /
             // 110 = 4090.91.
-            SummatoryYearsDigits = Period * (Period + 1);
-            Result = PeriodDepreciationExpense / SummatoryYearsDigits;
+            SummatoryYearsDigits = Life * (Life + 1);
 
-            return Result;
+            return PeriodDepreciationExpense / SummatoryYearsDigits;
         }/* Calculate */
     }
 }

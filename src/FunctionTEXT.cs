@@ -28,13 +28,11 @@ namespace Docs.Excel
         {
             // Values[1] must be numeric; anything else throws before formatting.
             if (!Functions.IsDouble(Values[1])) { throw new Exception("Incorrect value."); }
-            string res;
             // Values[0] is the format and Values[1] the number.
             string format = Convert.ToString(Values[0]);                                    
             // This is a .NET numeric format string under the current culture, e.g. 1234.5 with
             // "0.00" gives "1234.50" with the culture's decimal separator.
-            res = Convert.ToDouble(Values[1], new System.Globalization.CultureInfo("en-US", false)).ToString(format);
-            return (Object)res;
+            return Convert.ToDouble(Values[1], new System.Globalization.CultureInfo("en-US", false)).ToString(format);
         }// Calculate
     }
 }

@@ -48,7 +48,6 @@ namespace Docs.Excel
         public object
         Calculate(double Hour, double Min, double Sec)
         {
-            double Result;
 
             if (Hour > 23)
             {
@@ -61,20 +60,19 @@ namespace Docs.Excel
 
             double NormalizedValue;
 
-            double Node;
-            Node = Hour * 3600;
-            Node += Min * 60;
-            Node += Sec;
+            double Seconds;
+            Seconds = Hour * 3600;
+            Seconds += Min * 60;
+            Seconds += Sec;
 
             // Seconds are turned into a fraction of a day, e.g. 12:00:00 is 43200 / 86400 = 0.5.
-            NormalizedValue = Node * (1.0 / 86400.0);
+            NormalizedValue = Seconds * (1.0 / 86400.0);
             // Rounds to 8 decimal places: one second is 0.0000115740… and becomes 0.00001157.
             NormalizedValue *= 1e8;
             NormalizedValue = Math.Round(NormalizedValue);
             NormalizedValue *= 1e-8;
-            Result = NormalizedValue;
 
-            return Result;
+            return NormalizedValue;
         }/* Calculate */
     }
 }

@@ -28,7 +28,6 @@ namespace Docs.Excel
         public override Object
         Calculate(Object[] Values)
         {
-            double Result = 0;
             double[] DValues;
             double TruncIndex;
 
@@ -71,11 +70,10 @@ namespace Docs.Excel
             TruncIndex = (double)((decimal)DValues[1] / (decimal)Precision);
             // Math.Truncate rounds toward zero, so 3.14159 with 2 digits gives 314 * 0.01 = 3.14,
             // and -2.7 with 0 digits gives -2.
-            double Node = Math.Truncate(TruncIndex);
-            Value = (double)((decimal)Node * (decimal)Precision);
-            Result = Value;
+            double Truncated = Math.Truncate(TruncIndex);
+            Value = (double)((decimal)Truncated * (decimal)Precision);
 
-            return Result;
+            return Value;
         }/* Calculate */
     }
 }

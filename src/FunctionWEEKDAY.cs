@@ -70,15 +70,13 @@ namespace Docs.Excel
 
 
                 case 2:
-                    byte ossCalNode;
-                    ossCalNode = WeekDays[WeekDay];
-                    return ossCalNode += 1;
+                    byte MondayBasedDay;
+                    MondayBasedDay = WeekDays[WeekDay];
+                    return MondayBasedDay += 1;
 
 
                 case 3:
-                    byte incCalNode;
-                    incCalNode = WeekDays[WeekDay];
-                    return incCalNode;
+                    return WeekDays[WeekDay];
 
                 default:
                     throw new Exception("Incorrect type.");

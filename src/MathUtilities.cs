@@ -41,7 +41,7 @@ namespace Docs.Excel
             double y = Math.Floor(number * n + 0.5);
 
             //divide back to the designated decimal places.
-            return ((double)y) / ((double)n);
+            return y / n;
         }//method
 
         /// <summary>
