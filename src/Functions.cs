@@ -521,15 +521,14 @@ namespace Docs.Excel
 		/// <returns>Is wsheet name</returns>
 		public static bool IsWorsheetName(string EnterString, ExcelWorksheet WSheet)
 		{
-			System.String str=EnterString;
-			System.String[] strArr=null;
+			System.String[] Parts=null;
 			// An area reference such as "Sheet1:Sheet3" is split, and the method returns true as
 			// soon as any part equals a worksheet name. The comparison is case-sensitive.
-			strArr=str.Split(':');
-			System.String[] str1 = WSheet.ParentWbook.Worksheets.Names;
-			foreach (string WSheetName in strArr)
-				foreach (string str2 in str1)
-					if (WSheetName == str2) return true;
+			Parts=EnterString.Split(':');
+			System.String[] WSheetNames = WSheet.ParentWbook.Worksheets.Names;
+			foreach (string Part in Parts)
+				foreach (string WSheetName in WSheetNames)
+					if (Part == WSheetName) return true;
 			return false;
 		}
 		/// <summary>Calculate result of function by her iden.</summary>
