@@ -104,20 +104,20 @@ namespace Docs.Excel.Converting {
         /// <summary>
         /// Calcola la larghezza della cella
         /// </summary>        
-        private void CalculationWidth(int easilyWidth) {
+        private void CalculationWidth(int availableWidth) {
             // PlaceWidth calls this on every inner cell before the column widths are reconciled,
             // and the result is then overwritten.
-            Width = ConvertWidth(OriginalWidth, easilyWidth);
+            Width = ConvertWidth(OriginalWidth, availableWidth);
         }
 
         /// <summary>
         /// Assegna la larghezza alle celle comprese le celle incapsulate
         /// </summary>        
-        public void PlaceWidth(int easilyWidth) {
+        public void PlaceWidth(int availableWidth) {
             // A cell without inner rows takes its own width, with percentages resolved against
-            // easilyWidth.
+            // availableWidth.
             if (InsideCellList.Count == 0) {
-                Width = ConvertWidth(OriginalWidth, easilyWidth);
+                Width = ConvertWidth(OriginalWidth, availableWidth);
             } else {
                 int maxRowColSpan = 0;
                 //Ripristina pezzi mancanti delle tabelle
@@ -147,7 +147,7 @@ namespace Docs.Excel.Converting {
                 //Calcola la larghezza di ogni cella
                 for (int rowIndex = 0; rowIndex < InsideCellList.Count; rowIndex++) {
                     for (int columnIndex = 0; columnIndex < InsideCellList[rowIndex].Count; columnIndex++) {
-                        InsideCellList[rowIndex][columnIndex].CalculationWidth(easilyWidth);
+                        InsideCellList[rowIndex][columnIndex].CalculationWidth(availableWidth);
                     }
                 }
 
@@ -157,13 +157,13 @@ namespace Docs.Excel.Converting {
 
 
                 //Trova delle possibili misure delle celle
-                for (int secondIndex = 0; secondIndex < InsideCellList.Count; secondIndex++) {
-                    for (int thirdIndex = 0; thirdIndex < InsideCellList[secondIndex].Count; thirdIndex++) {
-                        if (InsideCellList[secondIndex][thirdIndex].Width > 0) {
-                            if (InsideCellList[secondIndex][thirdIndex].ColSpan > 0) {
-                                sizeMatch[thirdIndex] = InsideCellList[secondIndex][thirdIndex].Width / InsideCellList[secondIndex][thirdIndex].ColSpan;
+                for (int rowIndex = 0; rowIndex < InsideCellList.Count; rowIndex++) {
+                    for (int columnIndex = 0; columnIndex < InsideCellList[rowIndex].Count; columnIndex++) {
+                        if (InsideCellList[rowIndex][columnIndex].Width > 0) {
+                            if (InsideCellList[rowIndex][columnIndex].ColSpan > 0) {
+                                sizeMatch[columnIndex] = InsideCellList[rowIndex][columnIndex].Width / InsideCellList[rowIndex][columnIndex].ColSpan;
                             } else {
-                                sizeMatch[thirdIndex] = InsideCellList[secondIndex][thirdIndex].Width;
+                                sizeMatch[columnIndex] = InsideCellList[rowIndex][columnIndex].Width;
                             }
                         }
                     }
@@ -184,11 +184,11 @@ namespace Docs.Excel.Converting {
                 int widthToAdd = 0;
 
                 // The width left after the known columns is split evenly, with integer division,
-                // among the columns that have none. Example: easilyWidth 600 with known widths 200
+                // among the columns that have none. Example: availableWidth 600 with known widths 200
                 // and 100 gives each of two unknown columns 150. With no unknown columns nothing
                 // is added.
                 if (numberOfZeros > 0) {
-                    widthToAdd = (easilyWidth - defaultWidth) / numberOfZeros;
+                    widthToAdd = (availableWidth - defaultWidth) / numberOfZeros;
                 }
 
 
@@ -243,14 +243,14 @@ namespace Docs.Excel.Converting {
         /// <summary>
         /// Converte una larghezza stringa in un numero .
         /// </summary>        
-        private int ConvertWidth(string widthString, int easilyWidth) {
+        private int ConvertWidth(string widthString, int availableWidth) {
             // Only the first run of digits is read, and the width is a percentage only when
-            // exactly "%" follows it. Example: "50%" with easilyWidth 600 gives 300, and "120px"
+            // exactly "%" follows it. Example: "50%" with availableWidth 600 gives 300, and "120px"
             // gives 120. A width with no digits throws FormatException.
             Match widthMatch = Regex.Match(widthString, "[0-9]+");
             string sizeType = widthString.Substring(widthMatch.Index + widthMatch.Length);
             if (sizeType == "%")
-                return easilyWidth * Convert.ToInt32(widthMatch.Value) / 100;
+                return availableWidth * Convert.ToInt32(widthMatch.Value) / 100;
             else
                 return Convert.ToInt32(widthMatch.Value);
         }
@@ -258,23 +258,23 @@ namespace Docs.Excel.Converting {
         /// <summary>
         /// Inserisce la GridCell in ExcelSpreadSheet nella posizione indicata
         /// </summary>
-        public int PlaceExcelCell(ExcelWorkbook workbook, List<int> widthList, int rowIndex, int сolumnIndex, int sensitivity) {
+        public int PlaceExcelCell(ExcelWorkbook workbook, List<int> widthList, int rowIndex, int columnIndex, int sensitivity) {
             // Returns the number of extra sheet columns this cell took, so the caller can shift
             // the cells after it.
             if (InsideCellList.Count == 0) {
                 // The cell's right edge is its width plus the left edge of its column, which is
-                // widthList[сolumnIndex - 1].
+                // widthList[columnIndex - 1].
                 int resWidth = Width;
 
-                if (сolumnIndex > 0)
-                    resWidth += widthList[сolumnIndex - 1];
+                if (columnIndex > 0)
+                    resWidth += widthList[columnIndex - 1];
 
                 // The first boundary at or beyond the right edge, less sensitivity, ends the
-                // merge. Example: widthList 100, 200, 300 with сolumnIndex 1 and Width 200 gives
+                // merge. Example: widthList 100, 200, 300 with columnIndex 1 and Width 200 gives
                 // an edge of 300 and MergedColumn 1.
-                for (int i = сolumnIndex; i < widthList.Count; i++) {
+                for (int i = columnIndex; i < widthList.Count; i++) {
                     if (resWidth - widthList[i] <= sensitivity) {
-                        MergedColumn = i - сolumnIndex;
+                        MergedColumn = i - columnIndex;
                         break;
                     }
                 }
@@ -282,11 +282,11 @@ namespace Docs.Excel.Converting {
                 // The parent fills mergedRow before this call. Either kind of span merges the
                 // whole rectangle from the origin cell.
                 if (mergedRow > 0 || MergedColumn > 0) {
-                    string address = new ExcelCellAddress((rowIndex), (сolumnIndex)) + ":" + new ExcelCellAddress(rowIndex + mergedRow, сolumnIndex + MergedColumn);
+                    string address = new ExcelCellAddress((rowIndex), (columnIndex)) + ":" + new ExcelCellAddress(rowIndex + mergedRow, columnIndex + MergedColumn);
                     workbook._Worksheets[0]._Cells[address].IsMerged = true;
                 }
 
-                string strOrigin = new ExcelCellAddress(rowIndex, сolumnIndex).ToString();
+                string strOrigin = new ExcelCellAddress(rowIndex, columnIndex).ToString();
                 workbook._Worksheets[0]._Cells[strOrigin].Value = Text;
                 workbook._Worksheets[0]._Cells[strOrigin].Style.WrapText = true;
                 this.Style.ToExcelStyle(workbook._Worksheets[0]._Cells[strOrigin].Style.BasicStyle);
@@ -331,13 +331,13 @@ namespace Docs.Excel.Converting {
                                 InsideCellList[i][j].Width += InsideCellList[i][j + merges + 1].Width;
                             }
 
-                            MergedColumn += InsideCellList[i][j].PlaceExcelCell(workbook, widthList, rowIndex + subtractionRows + i, сolumnIndex + MergedColumn + j + subtractionMerges, sensitivity);
+                            MergedColumn += InsideCellList[i][j].PlaceExcelCell(workbook, widthList, rowIndex + subtractionRows + i, columnIndex + MergedColumn + j + subtractionMerges, sensitivity);
                             MergedColumn -= InsideCellList[i][j].ColSpan - 1;
                             j += InsideCellList[i][j].ColSpan - 1;
                         } else if (InsideCellList[i][j].RowSpanStatus == SpanStatus.continued) {
                             MergedColumn += InsideCellList[i - 1][j].MergedColumn;
                         } else {
-                            MergedColumn += InsideCellList[i][j].PlaceExcelCell(workbook, widthList, rowIndex + subtractionRows + i, сolumnIndex + MergedColumn + j + subtractionMerges, sensitivity);
+                            MergedColumn += InsideCellList[i][j].PlaceExcelCell(workbook, widthList, rowIndex + subtractionRows + i, columnIndex + MergedColumn + j + subtractionMerges, sensitivity);
                         }
 
                     }

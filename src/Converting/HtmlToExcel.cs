@@ -154,10 +154,10 @@ namespace Docs.Excel.Converting {
         /// <summary>
         /// Reads the CSS.
         /// </summary>
-        private void ReadCSS(string SccStyles) {
+        private void ReadCSS(string cssStyles) {
             CssParser cssParser = new CssParser();
             // The rules of every style block and stylesheet are kept together, in the order read.
-            this.cssDoc.RuleSets.AddRange(cssParser.ParseText(SccStyles).RuleSets);
+            this.cssDoc.RuleSets.AddRange(cssParser.ParseText(cssStyles).RuleSets);
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace Docs.Excel.Converting {
             int thisRow = 0;
             int thisColumn = 0;
             int leafRow;
-            int newLeft;
+            int farEdge;
             int leafColumn;
 
             int indexPicture = 0;
@@ -298,26 +298,26 @@ namespace Docs.Excel.Converting {
             foreach (Leaf leaf in renderTree.Tree) {
                 leafRow = 0;
                 leafColumn = 0;
-                newLeft = leaf.Position.X + leaf.LeafSize.Width;
+                farEdge = leaf.Position.X + leaf.LeafSize.Width;
 
                 for (int i = 0; i < widthList.Count; i++) {
                     if (this.Compare(leaf.Position.X, widthList[i], this.sensitivity) == true) {
                         thisColumn = i;
                     }
-                    if (this.Compare(newLeft, widthList[i], this.sensitivity) == true) {
+                    if (this.Compare(farEdge, widthList[i], this.sensitivity) == true) {
                         break;
                     }
                     leafColumn++;
                 }
 
-                newLeft = leaf.Position.Y + leaf.LeafSize.Height;
+                farEdge = leaf.Position.Y + leaf.LeafSize.Height;
 
                 // Rows use the same tolerance of 4 that AddValue used for heights.
                 for (int i = 0; i < heightList.Count; i++) {
                     if (this.Compare(leaf.Position.Y, heightList[i], 4) == true) {
                         thisRow = i;
                     }
-                    if (this.Compare(newLeft, heightList[i], 4) == true) {
+                    if (this.Compare(farEdge, heightList[i], 4) == true) {
                         break;
                     }
                     leafRow++;

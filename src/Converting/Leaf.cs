@@ -112,7 +112,7 @@ namespace Docs.Excel.Converting
             StringWidth = 0;
             SizeF strSize;
             Font font;
-            int lineHeight = 1;
+            int lineCount = 1;
 
             string[] strArray;
             for (int n = 0; n < Text.Count; n++)//Для каждой строки
@@ -137,7 +137,7 @@ namespace Docs.Excel.Converting
                         StringWidth = (int)strSize.Width;
                         LeafSize.Height += (int)strSize.Height;
                         LeafSize.Width = availableWidth;
-                        lineHeight++;
+                        lineCount++;
                     }
                     else
                     {

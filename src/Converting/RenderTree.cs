@@ -59,7 +59,7 @@ namespace Docs.Excel.Converting
             {
                 var tag = node as HtmlTag;
 
-                int extraTagWidth;
+                int tableTop;
                 List<CellDescriptor[]> tableDescriptorsFromParent;
                 //Согласно тэга и стилевых свойств приятного к нему, выполняем процессинг:
                 switch (tag.Name.ToLower())
@@ -67,7 +67,7 @@ namespace Docs.Excel.Converting
                     case "table":
                         CreateLeaf(tag, availableWidth, true);//создаём лист, заранее выделяем ему пространство (от родительского). 
 
-                        extraTagWidth = currentHeight;
+                        tableTop = currentHeight;
                         if (insideLevel == 0)
                         {
                             firstTableLeaf = currentLeaf;
@@ -83,7 +83,7 @@ namespace Docs.Excel.Converting
 
                         // Reading the cells lays out their content and moves currentHeight.
                         // Restoring it keeps the table starting at its own leaf's top.
-                        currentHeight = extraTagWidth;
+                        currentHeight = tableTop;
                         tableDescriptors = tableDescriptorsFromParent;
                         leafCreated = true;
                         createNewLeaf = true;
@@ -310,7 +310,7 @@ namespace Docs.Excel.Converting
         private void TableLayout(Leaf leaf, int startXPos)
         {
             startXPos += GetXPosition(leaf);
-            int extraTagHeight = currentHeight;
+            int rowTop = currentHeight;
             int rowSpanSize = 0, fx, rowCounter = 0;
 
             CellDescriptor[] row;
@@ -321,7 +321,7 @@ namespace Docs.Excel.Converting
                 row = leaf.TableDescriptors[y];
                 fx = startXPos;
                 rowCounter = 0;
-                extraTagHeight = currentHeight;
+                rowTop = currentHeight;
 
                 for (int x = 0; x < row.Length; x++)
                 {
@@ -348,7 +348,7 @@ namespace Docs.Excel.Converting
                     }
 
                     // Every cell in a row starts at the row's top.
-                    currentHeight = extraTagHeight;
+                    currentHeight = rowTop;
                     for (int i = 0; i < tmp.leafs.Count; i++)
                     {
                         currentLeaf = tmp.leafs[i];
@@ -383,16 +383,16 @@ namespace Docs.Excel.Converting
             int ColSpan = 0;
             int Rowspan = 0;
             CellDescriptor tmp;
-            for (int tag = 0; tag < table.Count; tag++)
+            for (int row = 0; row < table.Count; row++)
             {
-                for (int colum = 0; colum < table[tag].Length; colum++)
+                for (int column = 0; column < table[row].Length; column++)
                 {
-                    tmp = table[tag][colum];
+                    tmp = table[row][column];
                     // Clamp the row span to the rows that remain. For example, rowspan 5 in row 1
                     // of a 3-row table becomes 2.
-                    if (tmp.RowSpan > table.Count - tag)
+                    if (tmp.RowSpan > table.Count - row)
                     {
-                        tmp.RowSpan = table.Count - tag;
+                        tmp.RowSpan = table.Count - row;
                     }
                     Rowspan = tmp.RowSpan;
                     ColSpan = tmp.ColSpan;
@@ -404,14 +404,14 @@ namespace Docs.Excel.Converting
                     {
                         for (int i = 1; i < ColSpan; i++)
                         {
-                            InsertCell(table, tag, colum + i, true, true);
+                            InsertCell(table, row, column + i, true, true);
                         }
 
                         for (int y = 1; y < Rowspan; y++)
                         {
                             for (int x = 0; x < ColSpan; x++)
                             {
-                                InsertCell(table, tag + y, colum + x, true, true);
+                                InsertCell(table, row + y, column + x, true, true);
                             }
                         }
                     }
@@ -419,17 +419,17 @@ namespace Docs.Excel.Converting
                     {
                         for (int i = 0; i < Rowspan - 1; i++)
                         {
-                            InsertCell(table, tag + 1 + i, colum, false, true);
+                            InsertCell(table, row + 1 + i, column, false, true);
                         }
                         for (int i = 0; i < ColSpan - 1; i++)
                         {
-                            InsertCell(table, tag, colum + 1, true, false);
+                            InsertCell(table, row, column + 1, true, false);
                         }
                     }
                     if (ColSpan > 0)
                     {
                         // Step past the placeholders just inserted for this cell.
-                        colum += ColSpan - 1;
+                        column += ColSpan - 1;
                     }
                     for (int i = 0; i < tmp.leafs.Count; i++)
                     {
@@ -616,11 +616,11 @@ namespace Docs.Excel.Converting
         private void TransformCell(List<CellDescriptor[]> tableDescriptors, int[] widthList)
         {
             int w;
-            int billetLength;
+            int rowHeight;
             CellDescriptor descriptor;
             for (int row = 0; row < tableDescriptors.Count; row++)
             {
-                billetLength = 0;
+                rowHeight = 0;
                 int endIndex;
                 int startIndex;
                 for (int column = 0; column < tableDescriptors[row].Length; column++)
@@ -679,9 +679,9 @@ namespace Docs.Excel.Converting
                         }
                     }
                     
-                    if (billetLength < descriptor.bounds.Height)
+                    if (rowHeight < descriptor.bounds.Height)
                     {
-                        billetLength = descriptor.bounds.Height;
+                        rowHeight = descriptor.bounds.Height;
                     }
                 }
                 
@@ -689,11 +689,11 @@ namespace Docs.Excel.Converting
                 // height gets 10.
                 for (int i = 0; i < tableDescriptors[row].Length; i++)
                 {
-                    if (billetLength == 0)
+                    if (rowHeight == 0)
                     {
-                        billetLength = 10;
+                        rowHeight = 10;
                     }
-                    tableDescriptors[row][i].bounds.Height = billetLength;
+                    tableDescriptors[row][i].bounds.Height = rowHeight;
                     tableDescriptors[row][i].SetHeight();
                 }
             }
