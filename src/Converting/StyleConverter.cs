@@ -37,7 +37,7 @@ namespace Docs.Excel.Converting
         /// </summary>
         public static Font FontConvert(ExcelCellFont excelFont)
         {
-            Font font = new Font(excelFont._Name, (float)excelFont.Size);
+            Font font = new Font(excelFont._Name, excelFont.Size);
             return font;
         }
 
@@ -288,29 +288,29 @@ namespace Docs.Excel.Converting
         public static void SetBorderStyle(BasicExcelCellStyle cellStyle, string Side, string Value)
         {
             string[] Styles = new string[] { "solid", "dashed", "dotted", "none", "double", "thin", "medium", "thick" };
-            string[] Atributesis = Value.Split(' ');
+            string[] words = Value.Split(' ');
             string Color = "";
             string LineStyle = "";
             // Thickness is taken from the first number followed by "pt" or "px" anywhere in the
             // value; a bare number with no unit is ignored here.
             Match LineThickness = Regex.Match(Value, @"[0-9]+p[t|x]");
-            for (int i = 0; i < Atributesis.Length; i++)
+            for (int i = 0; i < words.Length; i++)
             {
-                // Verify if Atributesis[i] is a Color type
+                // Verify if words[i] is a Color type
                 for (int j = 0; j < ColorConverter.ColorNames.Length; j++)
                 {
-                    if (ColorConverter.ColorNames[j] == Atributesis[i].ToLower())
+                    if (ColorConverter.ColorNames[j] == words[i].ToLower())
                     {
-                        Color = Atributesis[i].ToLower();
+                        Color = words[i].ToLower();
                         break;
                     }
                 }
                 // The bound 8 is the length of Styles; adding a style name means changing both.
                 for (int j = 0; j < 8; j++)
                 {
-                    if (Styles[j] == Atributesis[i].ToLower())
+                    if (Styles[j] == words[i].ToLower())
                     {
-                        LineStyle = Atributesis[i].ToLower();
+                        LineStyle = words[i].ToLower();
                         break;
                     }
                 }
@@ -620,7 +620,7 @@ namespace Docs.Excel.Converting
             // The unit match is read only to reject percentages; "pt" and "px" both pass through
             // unchanged, so "12px" and "12pt" both give 12. A value with no unit, such as "14",
             // also gives 14.
-            Match meditionUnit = Regex.Match(size, @"%|p[t|x]$");
+            Match unit = Regex.Match(size, @"%|p[t|x]$");
 
             double dblNumber = 0;
 
@@ -631,7 +631,7 @@ namespace Docs.Excel.Converting
             {
                 return -1;
             }
-            switch(meditionUnit.Value.ToLower())
+            switch(unit.Value.ToLower())
             {
                 case "pt":
                     break;

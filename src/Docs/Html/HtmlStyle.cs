@@ -142,17 +142,17 @@ namespace Docs.Html
 						// A numeric weight above 400 sets Bold and any other clears it, so "700"
 						// is bold and "400" is not. A non-numeric value such as "bold"
 						// goes to SetFontStyle.
-						double size = 400;
-						if (double.TryParse(declaration.Expression.Terms[0].Value, out size))
+						double weight = 400;
+						if (double.TryParse(declaration.Expression.Terms[0].Value, out weight))
 						{
-							if (size > 400) GridFont.Bold = true;
+							if (weight > 400) GridFont.Bold = true;
 							else GridFont.Bold = false;
 						}
 						else GridFont.SetFontStyle(declaration.Expression.Terms[0].Value);
 						break;
 					case "color":
-						bool e;
-						GridFont.Color = ColorConverter.GetColor(declaration.Expression.Terms[0].ToString(), out e);
+						bool isColor;
+						GridFont.Color = ColorConverter.GetColor(declaration.Expression.Terms[0].ToString(), out isColor);
 						break;
 					case "text-decoration":
 						GridFont.SetDecoration(declaration.Expression.Terms[0].Value);
@@ -239,8 +239,8 @@ namespace Docs.Html
 						// continue skips to the next declaration, so a non-colour value leaves
 						// Background as it was.
 						if (!declaration.Expression.Terms[0].IsColor) continue;
-						bool a;
-						Background = ColorConverter.GetColor(declaration.Expression.Terms[0].Value, out a);
+						bool isBackgroundColor;
+						Background = ColorConverter.GetColor(declaration.Expression.Terms[0].Value, out isBackgroundColor);
 						break;
 					case "text-align":
 					case "align":
@@ -363,16 +363,16 @@ namespace Docs.Html
 					GridFont.SetSize(attributeValue);
 					break;
 				case "font-weight":
-					double size = 400;
+					double weight = 400;
 					// "bold" and "bolder" count as 700, and another word such as "normal" leaves
 					// Bold unchanged. This path only ever sets Bold and never clears it.
-					if (!double.TryParse(attributeValue, out size))
-						size = attributeValue.ToLower().StartsWith("bold") ? 700 : 0;
-					if(size>400)GridFont.Bold = true;
+					if (!double.TryParse(attributeValue, out weight))
+						weight = attributeValue.ToLower().StartsWith("bold") ? 700 : 0;
+					if(weight>400)GridFont.Bold = true;
 					break;
 				case "color":
-					bool e;
-					GridFont.Color = ColorConverter.GetColor(attributeValue, out e);
+					bool isColor;
+					GridFont.Color = ColorConverter.GetColor(attributeValue, out isColor);
 					break;
 				case "border":
 					BorderBottom.SetGridBorder(attributeValue.Split(' '));
@@ -557,7 +557,7 @@ namespace Docs.Html
 		/// Only leading digits are read, so "12.5pt" gives 12. A value with no leading digit,
 		/// including an empty one, returns -1.
 		/// </summary>
-		int GetSize(string size,int availableWidth)
+		int GetSize(string size,int availableSize)
 		{
 			Match num = Regex.Match(size, @"^[0-9]+");
 			Match measure = Regex.Match(size,"%|p[t|x]$");
@@ -574,7 +574,7 @@ namespace Docs.Html
 				default:
 					return (int)width;
 				case "%":
-					return (int)((double)availableWidth * width / 100);
+					return (int)(availableSize * width / 100);
 			}
 		}
 
