@@ -40,7 +40,7 @@ namespace Docs.Excel.Tests
                 + "<tr><td style=\"font-weight:bold\">South</td><td>7</td></tr></table><img src=\"data:image/png;base64," + png + "\"><p>End</p></body></html>";
 
             ExcelWorkbook wb = new HtmlToExcel { RowStart = 1, ColumnStart = 1 }.Convert(HtmlDoc.Create(html));
-            string path = Path.Combine(Path.GetTempPath(), "html_J15.xlsx");
+            string path = Path.Combine(Path.GetTempPath(), "HtmlTests.xlsx");
             wb.WriteXLSX(path);
             ExcelWorksheet ws = wb.Worksheets[0];
 
