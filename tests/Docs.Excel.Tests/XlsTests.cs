@@ -91,7 +91,7 @@ namespace Docs.Excel.Tests
             // A formula on another sheet, and a page break below row 32767.
             wb.Worksheets[0].Cells["C4"].Value = "=Second!A1";
             wb.Worksheets[0].HorizontalPageBreaks.Add(40000);
-            string path = Path.Combine(Path.GetTempPath(), "XlsTests-j5.xls");
+            string path = Path.Combine(Path.GetTempPath(), "XlsTests.xls");
             wb.WriteXLS(path);
             byte[] bytes = wb.WriteXLS().ToArray();
             string expected = Dump(wb);
